@@ -1,0 +1,10 @@
+using UnityEngine;
+
+public class AppQuitButton : MonoBehaviour
+{
+	private void OnClick()
+	{
+		NotificationCenter.Instance.SuppressWPPopup(false);
+		Application.Quit();
+	}
+}

@@ -1,0 +1,10 @@
+namespace Core.Server.Request
+{
+    public class BonusGameRequest : SlotRequest
+    {
+        public BonusGameRequest(string action)
+            : base(action)
+        {
+        }
+    }
+}

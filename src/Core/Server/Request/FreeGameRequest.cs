@@ -1,0 +1,10 @@
+namespace Core.Server.Request
+{
+    public class FreeGameRequest : SlotRequest
+    {
+        public FreeGameRequest()
+            : base("freegame")
+        {
+        }
+    }
+}

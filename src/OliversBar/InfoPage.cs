@@ -1,0 +1,70 @@
+using UnityEngine;
+using System;
+using UnitySlot;
+
+namespace OliversBar
+{
+    public class InfoPage : MonoBehaviour
+    {
+        [Serializable]
+        public class Info
+        {
+            public UILabel Label;
+            public int Index;
+            public int Coef;
+	        public bool dependLineCount;
+        }
+
+        [SerializeField]
+        private Info[] infoList;
+
+        private RewardInfo rewardInfo;
+
+        private void OnEnable()
+        {
+	        // On the first enable this only creates rewardInfo, and Start fills the labels. Later
+	        // enables refresh the labels straight away.
+	        if (rewardInfo == null)
+	        {
+		        rewardInfo = new RewardInfo();
+	        }
+	        else
+	        {
+		        Set();
+	        }
+        }
+
+        private void Start()
+        {
+            Set();
+        }
+
+        private void BetMessage(int i)
+        {
+            Set();
+        }
+
+	    private void MaxBetMessage(int i)
+	    {
+		    Set();
+	    }
+
+	    private void LinesMessage(int i)
+	    {
+		    Set();
+	    }
+
+		private void Set()
+		{
+			int multiplier = 1;
+			int lineCount = GameState.CurrentGame.Lines;
+
+			foreach (var info in infoList)
+			{
+				// For example, Coef 5 with dependLineCount on 20 lines requests the label for 100.
+				// Multiplier is always 1 here.
+				info.Label.text = rewardInfo.GetInfoLabel(info.Index, info.Coef * multiplier * (info.dependLineCount ? lineCount : 1));
+			}
+		}
+    }
+}

@@ -1,0 +1,12 @@
+using UnityEngine;
+
+public class OnCashboxLoaded : MonoBehaviour
+{
+	private void Start()
+	{
+	}
+
+	private void OnDestroy()
+	{
+	}
+}

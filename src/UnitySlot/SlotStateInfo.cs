@@ -1,0 +1,28 @@
+namespace UnitySlot
+{
+    using System;
+    using System.Collections.Generic;
+    using Core.Event;
+
+    using UnityEngine;
+
+    /// <summary>
+    /// Serializable so Unity can store the bet index, line count and symbol list.
+    /// </summary>
+    [Serializable]
+    public class SlotStateInfo
+    {
+        [SerializeField]
+        public int betIndex;
+
+        [SerializeField]
+        public int lines;
+
+        [SerializeField]
+        public List<int> symbols = new List<int>();
+
+        public SlotStateInfo()
+        {
+        }
+    }
+}
