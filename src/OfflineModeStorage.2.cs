@@ -1,6 +1,4 @@
-using UnityEngine.UI;
 using UnityEngine;
-using BestHTTP.JSON;
 using BestHTTP;
 
 public static partial class OfflineModeStorage

@@ -6,26 +6,18 @@ using Core.Server;
 using Core.Server.Entity;
 using Core.Server.http;
 using Core.Server.http.impl;
-using Core.Server.Manager;
 using Core.Server.Request;
 using Core.Server.Request.Game;
 using Core.Server.Response;
 using Core.Server.Response.Game;
 using Core.Server.Response.Game.Fruit;
-using Core.Server.Response.Dranenia.GetFullBet;
-using Core.Server.Response.Dranenia.GetResult;
-using Core.Server.Response.Dranenia.GetTotalLostGold;
 using Core.Server.Response.User;
 using Core.Server.Response.Сashier;
-using SlotsData;
 using Slots.Server;
 using Newtonsoft.Json;
-using Dranenia;
 using UnitySlot;
 using UnityEngine;
-using GetJackpotRequest = Core.Server.Request.GetJackpotRequest;
 using Newtonsoft.Json.Linq;
-using Core.Server.Request.Dranenia;
 using CurrentGame = UnitySlot.CurrentGameState;
 
 /// <summary>

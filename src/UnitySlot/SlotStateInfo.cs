@@ -2,7 +2,6 @@ namespace UnitySlot
 {
     using System;
     using System.Collections.Generic;
-    using Core.Event;
 
     using UnityEngine;
 

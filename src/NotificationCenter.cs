@@ -1,0 +1,76 @@
+using System;
+using System.Collections.Generic;
+using Core.Server.Response.User;
+
+/// <summary>
+/// Local notifications of the device. The scheduled ones are kept in Scheduled, in the order they
+/// were scheduled; a notification whose time has not come stays there until it is removed.
+/// </summary>
+public class NotificationCenter
+{
+    private static NotificationCenter _instance;
+
+    private List<Bonus> lastBonuses = new List<Bonus>();
+
+    public static NotificationCenter Instance
+    {
+        get { return _instance ?? (_instance = new NotificationCenter()); }
+    }
+
+    public List<Notification> Scheduled { get; private set; }
+
+    public bool IsWPPopupSuppressed { get; private set; }
+
+    private NotificationCenter()
+    {
+        Scheduled = new List<Notification>();
+    }
+
+    /// <summary>
+    /// Schedules one notification per available bonus that becomes ready later, at the time the
+    /// bonus is ready. Earlier bonus notifications are replaced.
+    /// </summary>
+    public void ScheduleNotification(List<Bonus> bonuses)
+    {
+        lastBonuses = bonuses ?? new List<Bonus>();
+        Scheduled.RemoveAll(n => n.tag == "bonus");
+        foreach (var bonus in lastBonuses)
+        {
+            if (bonus == null || bonus.LeftSeconds == null || bonus.LeftSeconds <= 0)
+            {
+                continue;
+            }
+            Scheduled.Add(new Notification
+            {
+                id = Scheduled.Count + 1,
+                title = Constants.BonusMoreInformation,
+                message = bonus.Name,
+                tag = "bonus",
+                date = DateTime.Now.AddSeconds(bonus.LeftSeconds.Value),
+                sysName = bonus.SysName,
+                name = bonus.Name
+            });
+        }
+        LogUtil.D(string.Format("[NotificationCenter] Scheduled: {0}", StringUtil.List2Str(Scheduled)));
+    }
+
+    public void RemoveAllNotification()
+    {
+        Scheduled.Clear();
+        LogUtil.D("[NotificationCenter] All notifications removed.");
+    }
+
+    /// <summary>
+    /// Schedules again the bonus notifications of the last bonus list, after they were switched
+    /// back on.
+    /// </summary>
+    public void ReInitNotificationsWP()
+    {
+        ScheduleNotification(lastBonuses);
+    }
+
+    public void SuppressWPPopup(bool suppress)
+    {
+        IsWPPopupSuppressed = suppress;
+    }
+}
