@@ -54,6 +54,12 @@ public static class GamePrefs
         PlayerPrefs.Save();
     }
 
+    // A double (the offline balance) is read back with GetInt, so it is kept as a whole number.
+    public static void Add(string key, double value)
+    {
+        Add(key, (int)Math.Round(value));
+    }
+
     public static void Add(string key, bool value)
     {
         Add(key, value ? 1 : 0);
