@@ -21,6 +21,8 @@ public class NotificationCenter
 
     public bool IsWPPopupSuppressed { get; private set; }
 
+    public bool IsRegistered { get; private set; }
+
     private NotificationCenter()
     {
         Scheduled = new List<Notification>();
@@ -52,6 +54,15 @@ public class NotificationCenter
             });
         }
         LogUtil.D(string.Format("[NotificationCenter] Scheduled: {0}", StringUtil.List2Str(Scheduled)));
+    }
+
+    /// <summary>
+    /// Registers the game for the device's local notifications.
+    /// </summary>
+    public void RegisterNotificationSettings()
+    {
+        IsRegistered = true;
+        LogUtil.D("[NotificationCenter] Registered for notifications.");
     }
 
     public void RemoveAllNotification()

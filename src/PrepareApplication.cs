@@ -1,14 +1,11 @@
 using Analytics;
-using Assets.Scripts.Core.Server;
 using Prime31;
-using SweetLife.Core.Server;
 using System;
 using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 using UnitySlot;
-using UnitySlot.Server;
 
 public class PrepareApplication : BaseController
 {

@@ -1,6 +1,9 @@
 using System;
+using System.Collections.Generic;
 using System.IO;
 using System.Net;
+using System.Net.Http;
+using System.Reflection;
 using System.Net.Sockets;
 using System.Text;
 using System.Threading;
@@ -62,8 +65,68 @@ namespace Game.Tests
         }
     }
 
+    /// <summary>
+    /// The game-server stand-in, started in this process once per mode, and the proxy setting that
+    /// points the game's .example hosts at it (null: no server, as on a machine without one).
+    /// </summary>
+    public sealed class GameServerProxy : IWebProxy
+    {
+        private static readonly Dictionary<string, Uri> Servers = new Dictionary<string, Uri>();
+
+        public static Uri Target { get; set; }
+
+        public static Uri Start(string mode)
+        {
+            Uri url;
+            if (!Servers.TryGetValue(mode, out url))
+            {
+                var probe = new TcpListener(IPAddress.Loopback, 0);
+                probe.Start();
+                var port = ((IPEndPoint)probe.LocalEndpoint).Port;
+                probe.Stop();
+                url = new Uri("http://127.0.0.1:" + port);
+                var args = new[] { "--urls", url.ToString().TrimEnd('/'), "--mode", mode };
+                new Thread(() => Assembly.Load("GameServer").EntryPoint.Invoke(null, new object[] { args })) { IsBackground = true }.Start();
+                var end = DateTime.UtcNow.AddSeconds(30);
+                while (DateTime.UtcNow < end)
+                {
+                    try
+                    {
+                        new TcpClient("127.0.0.1", port).Dispose();
+                        break;
+                    }
+                    catch (SocketException)
+                    {
+                        Thread.Sleep(50);
+                    }
+                }
+                Servers[mode] = url;
+            }
+            return url;
+        }
+
+        public ICredentials Credentials { get; set; }
+
+        public Uri GetProxy(Uri destination)
+        {
+            return Target;
+        }
+
+        public bool IsBypassed(Uri host)
+        {
+            return Target == null || host.IsLoopback;
+        }
+    }
+
     public static class Loop
     {
+        private static readonly string Domain = SessionData.Instance.ProductionDomain;
+
+        static Loop()
+        {
+            HttpClient.DefaultProxy = new GameServerProxy();
+        }
+
         /// <summary>
         /// Runs frames until done, giving background work real time between frames.
         /// </summary>
@@ -81,10 +144,12 @@ namespace Game.Tests
         /// <summary>
         /// A clean engine and saved settings, as on a first start.
         /// </summary>
-        public static void Reset()
+        public static void Reset(string server = null)
         {
             Player.Reset();
             PlayerPrefs.DeleteAll();
+            SessionData.Instance.ProductionDomain = Domain;
+            GameServerProxy.Target = server == null ? null : GameServerProxy.Start(server);
         }
     }
 }
