@@ -3,7 +3,7 @@ using UnityEngine;
 using System.Collections;
 
 using UnitySlot;
-using CommonHelper;
+using static CommonHelper;
 
 public class InfoBoxBonus : MonoBehaviour
 {
@@ -59,7 +59,7 @@ public class InfoBoxBonus : MonoBehaviour
             winFullLabel.text = winCoefFull.ToString();
 
             SoundManager.Instance.Play("bonus:move");
-            SlotMenuInfoBar.Win += GameState.CurrentGame.TotalBet;
+            CommonHelper.SlotMenuInfoBar.Win += GameState.CurrentGame.TotalBet;
 		}  
 
 		// postAction runs 0.7 s after the count-out ends.

@@ -5,7 +5,6 @@ using System.Collections.Generic;
 using System.Linq;
 using UnitySlot;
 using UnityEngine;
-using UnityEngine.UI;
 
 /// <summary>
 /// Presents wins on the reels: frames and animates winning lines and scatters, cycles them on a

@@ -2,7 +2,7 @@ using UnityEngine;
 using System.Collections;
 
 using UnitySlot;
-using CommonHelper;
+using static CommonHelper;
 
 namespace FairyLand2
 {
@@ -279,7 +279,7 @@ namespace FairyLand2
 			// resumes.
 			StopAllCoroutines();
 			CancelInvoke();
-			SlotController.BonusGameEnded();			
+			CommonHelper.SlotController.BonusGameEnded();			
 		}
 
         [System.Serializable]

@@ -1,7 +1,7 @@
 using UnityEngine;
 
 using UnitySlot;
-using CommonHelper;
+using static CommonHelper;
 
 namespace FairyLand2
 {

@@ -2,7 +2,7 @@ using System;
 using UnityEngine;
 
 using UnitySlot;
-using CommonHelper;
+using static CommonHelper;
 
 namespace FairyLand2
 {

@@ -1,7 +1,7 @@
 using UnityEngine;
 using System.Collections;
 using UnitySlot;
-using CommonHelper;
+using static CommonHelper;
 
 namespace FairyLand2
 {
@@ -168,7 +168,7 @@ namespace FairyLand2
             SoundManager.Instance.Stop("superbonus:background");
             StopAllCoroutines();
 			CancelInvoke();
-			SlotController.BonusGameEnded();
+			CommonHelper.SlotController.BonusGameEnded();
 		}
 	}
 }

@@ -1,9 +1,4 @@
 using System;
-using Infrastructure.DI;
-using Infrastructure.Model.Coins;
-using Infrastructure.Model.Common;
-using Infrastructure.Model.Common.Animation;
-using Infrastructure.Model.Slot;
 using UnityEngine;
 
 namespace UnitySlot

@@ -1,0 +1,11 @@
+namespace UnitySlots
+{
+    /// <summary>
+    /// Whether a frame animation plays once or repeats.
+    /// </summary>
+    public enum AnimationLoop
+    {
+        Once,
+        Loop
+    }
+}
