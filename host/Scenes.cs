@@ -13,7 +13,9 @@ namespace Host
         private static readonly Dictionary<string, Action> Builders = new Dictionary<string, Action>
         {
             { "SplashScreen", BuildSplash },
-            { "SlotMenuLoader", BuildSlotMenuLoader }
+            { "SlotMenuLoader", BuildSlotMenuLoader },
+            { "SlotmenuDemo", () => SlotScene.Build(buttons) },
+            { "Slotmenu", () => SlotScene.Build(buttons) }
         };
 
         // What the typed words do in the scene that is up.
@@ -22,6 +24,14 @@ namespace Host
         private static int loadedAt;
 
         public static bool Ended { get; private set; }
+
+        // Whether the scene takes a typed word now (a slot takes none while it spins).
+        public static Func<bool> Ready = () => true;
+
+        public static bool HasButtons
+        {
+            get { return buttons.Count > 0 && Ready(); }
+        }
 
         public static int FramesUp
         {
@@ -38,10 +48,12 @@ namespace Host
                 return;
             }
             registered = true;
+            SlotScene.RegisterPrefabs();
             SceneManager.sceneLoaded += (scene, mode) =>
             {
                 loadedAt = Time.frameCount;
                 buttons = new Dictionary<string, Action<string>>();
+                Ready = () => true;
                 Action build;
                 if (Builders.TryGetValue(scene.name, out build))
                 {

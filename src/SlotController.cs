@@ -39,6 +39,7 @@ public class SlotController : MonoBehaviour
 
     private List<double> bets;
     private int betIndex;
+    private bool isRoundOpen;
     private bool isWinPending;
     private bool isFreeGame;
     private bool isLastFreeGame;
@@ -244,6 +245,7 @@ public class SlotController : MonoBehaviour
             }
         }
         slotState = SlotGameState.Spin;
+        isRoundOpen = true;
         session.TempUserBalance = session.Balance;
         game.Clear();
         CommonHelper.SlotMenuInfoBar.Win = 0;
@@ -384,6 +386,11 @@ public class SlotController : MonoBehaviour
     /// </summary>
     private void Collect()
     {
+        if (!isRoundOpen)
+        {
+            return;
+        }
+        isRoundOpen = false;
         isWinPending = false;
         session.Balance = session.TempUserBalance;
         if (session.IsRealMode && !session.IsOfflineMode)

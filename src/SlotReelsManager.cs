@@ -24,8 +24,7 @@ public class SlotReelsManager : MonoBehaviour
 
     void Awake()
     {
-        slotInfo = GameObject.FindGameObjectWithTag("SlotContainer").GetComponent<CurrentSlotInfo>();
-        icons = slotInfo.icons;
+        icons = GetSlotInfo().icons;
         spinning = new bool[reelsCount];
         for (int reel = 0; reel < reelsCount; reel++)
         {
@@ -48,6 +47,10 @@ public class SlotReelsManager : MonoBehaviour
 
     public CurrentSlotInfo GetSlotInfo()
     {
+        if (slotInfo == null)
+        {
+            slotInfo = GameObject.FindGameObjectWithTag("SlotContainer").GetComponent<CurrentSlotInfo>();
+        }
         return slotInfo;
     }
 

@@ -24,6 +24,7 @@ public sealed class User
     public readonly List<string> Mobiles = new List<string>();
     public readonly List<UserBonus> Available = new List<UserBonus>();
     public readonly List<UserBonus> Obtained = new List<UserBonus>();
+    public readonly Dictionary<string, FreeGames> Free = new Dictionary<string, FreeGames>();    // by game
 
     public bool IsUsd => Currency == "USD";
 }
@@ -37,6 +38,15 @@ public sealed class UserBonus
     public decimal MinDep;
     public decimal MaxDep;
     public long Date;                   // unix seconds when it was granted
+}
+
+// A user's free games in one slot game: how many are left, and the series' wild symbol (-1: none),
+// sent once more with the first free game.
+public sealed class FreeGames
+{
+    public int Left;
+    public int Wild = -1;
+    public bool WildSent;
 }
 
 // One step of the level ladder: a user is on the last level whose MinExp his experience reaches.

@@ -1,0 +1,110 @@
+// The slot scene (Slotmenu and SlotmenuDemo) as its scene file would hold it: the tagged slot machine
+// with its reels and lines, the slot's settings, the info bar, the top bar added by AddTopBar, and the
+// menu's buttons as typed words. A small report prints the reels, the won lines and the balance.
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using Core.Server;
+using UnitySlot;
+using UnityEngine;
+
+namespace Host
+{
+    public static class SlotScene
+    {
+        // The 9 lines of a 5x3 slot, as rows per reel (0 top), turned into masks over the cells.
+        private static readonly int[][] Lines =
+        {
+            new[] { 1, 1, 1, 1, 1 }, new[] { 0, 0, 0, 0, 0 }, new[] { 2, 2, 2, 2, 2 },
+            new[] { 0, 1, 2, 1, 0 }, new[] { 2, 1, 0, 1, 2 }, new[] { 0, 0, 1, 2, 2 },
+            new[] { 2, 2, 1, 0, 0 }, new[] { 1, 2, 2, 2, 1 }, new[] { 1, 0, 0, 0, 1 }
+        };
+
+        public static int[] LineMasks()
+        {
+            return Lines.Select(rows => rows.Select((row, reel) => 1 << (reel * 3 + row)).Sum()).ToArray();
+        }
+
+        public static void RegisterPrefabs()
+        {
+            Resources.Register("Prefabs/Common/TopContainerDemo", () => TopContainer<TopBarDemo>("TopContainerDemo", (bar, label) => bar.BalanceLabel = label));
+            Resources.Register("Prefabs/Common/TopContainer", () => TopContainer<TopBar>("TopContainer", (bar, label) => bar.BalanceLabel = label));
+        }
+
+        private static GameObject TopContainer<T>(string name, Action<T, UILabel> setLabel) where T : MonoBehaviour
+        {
+            var go = new GameObject(name);
+            go.AddComponent<UIWidget>();
+            setLabel(go.AddComponent<T>(), Scenes.Child(go, "Balance").AddComponent<UILabel>());
+            return go;
+        }
+
+        public static void Build(Dictionary<string, Action<string>> buttons)
+        {
+            new GameObject("Manager").AddComponent<PopupManager>();
+            new GameObject("Top").AddComponent<AddTopBar>();
+
+            var slot = new GameObject("SlotContainer") { tag = "SlotContainer" };
+            var info = slot.AddComponent<CurrentSlotInfo>();
+            info.icons = Enumerable.Range(1, 11).Select(i => (Sprite)Resources.Load("Slots/symbol" + i, typeof(Sprite))).ToArray();
+            info.linesIndex = LineMasks();
+
+            var infoBarObject = new GameObject("InfoBar") { tag = "InfoBarSlotMenu" };
+            var infoBar = infoBarObject.AddComponent<SlotMenuInfoBar>();
+            infoBar.BetLabel = Scenes.Child(infoBarObject, "Bet").AddComponent<UILabel>();
+            infoBar.LinesLabel = Scenes.Child(infoBarObject, "Lines").AddComponent<UILabel>();
+            infoBar.BetSumLabel = Scenes.Child(infoBarObject, "BetSum").AddComponent<UILabel>();
+            infoBar.WinLabel = Scenes.Child(infoBarObject, "Win").AddComponent<UILabel>();
+
+            var container = new GameObject("SlotMenuGameContainer") { tag = "SlotMenuGameContainer" };
+            var main = Scenes.Child(container, "Main");
+            var reels = Scenes.Child(main, "Reels").AddComponent<SlotReelsManager>();
+            var lines = Scenes.Child(main, "Lines").AddComponent<SlotLinesManager>();
+            var controller = container.AddComponent<SlotController>();
+            Set(controller, "reelsManager", reels);
+            Set(controller, "linesManager", lines);
+            controller.mainGame = main;
+            container.AddComponent<DebugBroadcasts>();
+            container.AddComponent<SpinReport>();
+
+            Scenes.Ready = () => controller.slotState != SlotGameState.Spin && !controller.IsAutoplay;
+            buttons["spin"] = word => container.BroadcastMessage("SpinMessage");
+            buttons["bet"] = word => container.BroadcastMessage("BetMessage", 1);
+            buttons["lines"] = word => container.BroadcastMessage("LinesMessage", 1);
+            buttons["maxbet"] = word => container.BroadcastMessage("MaxBetMessage");
+            buttons["auto"] = word => container.BroadcastMessage("AutoplayMessage");
+        }
+
+        // A serialized private field, as the scene file sets it.
+        public static void Set(object target, string field, object value)
+        {
+            target.GetType().GetField(field, System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Public).SetValue(target, value);
+        }
+    }
+
+    /// <summary>
+    /// The host's window on the slot: prints the reels, each won line and the balance.
+    /// </summary>
+    public class SpinReport : MonoBehaviour
+    {
+        private void SpinCompleteMessage()
+        {
+            var symbols = GameState.CurrentGame.ReelSymbols;
+            for (int row = 0; row < 3; row++)
+            {
+                Debug.Log("[Reels] " + string.Join(" ", Enumerable.Range(0, 5).Select(reel => symbols[reel * 3 + row].ToString().PadLeft(2))));
+            }
+        }
+
+        private void WinMessage(WMWinInfo info)
+        {
+            Debug.Log(string.Format("[Win] line {0}: {1} symbols, {2}", info.line, info.winLinesCount, StringUtil.FormatMoney(info.amount)));
+        }
+
+        private void ShowWinLinesCompletedMessage()
+        {
+            Debug.Log(string.Format("[Balance] {0} (win {1}, bet {2} x {3} lines)", StringUtil.FormatMoney(SessionData.Instance.TempUserBalance),
+                StringUtil.FormatMoney(GameState.CurrentGame.TotalWinScore), GameState.CurrentGame.Bet, GameState.CurrentGame.Lines));
+        }
+    }
+}
