@@ -64,10 +64,11 @@ namespace Host
             Set(controller, "reelsManager", reels);
             Set(controller, "linesManager", lines);
             controller.mainGame = main;
+            RiskScene.Build(controller, buttons);
             container.AddComponent<DebugBroadcasts>();
             container.AddComponent<SpinReport>();
 
-            Scenes.Ready = () => controller.slotState != SlotGameState.Spin && !controller.IsAutoplay;
+            Scenes.Ready = () => controller.slotState != SlotGameState.Spin && !controller.IsAutoplay && !controller.IsRiskWaiting;
             buttons["spin"] = word => container.BroadcastMessage("SpinMessage");
             buttons["bet"] = word => container.BroadcastMessage("BetMessage", 1);
             buttons["lines"] = word => container.BroadcastMessage("LinesMessage", 1);
@@ -99,6 +100,23 @@ namespace Host
         private void WinMessage(WMWinInfo info)
         {
             Debug.Log(string.Format("[Win] line {0}: {1} symbols, {2}", info.line, info.winLinesCount, StringUtil.FormatMoney(info.amount)));
+        }
+
+        private void DoubleWinMessage()
+        {
+            Risk(GameState.CurrentGame.IsDoubleForward ? "forward" : "won");
+        }
+
+        private void DoubleLoseMessage()
+        {
+            Risk("lost");
+        }
+
+        private void Risk(string outcome)
+        {
+            var cards = GameState.CurrentGame.DoubleCards;
+            var shown = cards == null ? string.Empty : " cards " + string.Join(" ", cards.Select(c => CardDescriptor.FromIndex(c)).Select(c => c.IsJoker ? "joker" : c.Value + "/" + c.Suit));
+            Debug.Log(string.Format("[Risk] {0}{1}; win now {2}", outcome, shown, StringUtil.FormatMoney(GameState.CurrentGame.TotalWinScore)));
         }
 
         private void ShowWinLinesCompletedMessage()

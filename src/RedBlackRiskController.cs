@@ -1,6 +1,5 @@
 using UnityEngine;
 using UnitySlot;
-using Infrastructure.Model.Slot;
 
 /// <summary>
 /// Red/black double-up round. The player picks a colour, and the server result decides which card

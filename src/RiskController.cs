@@ -3,7 +3,6 @@ using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
 using UnitySlot;
-using Infrastructure.Service.Log;
 
 /// <summary>
 /// Drives one double-up step. It sends the request, shows the result, then either advances the step

@@ -163,6 +163,17 @@ public class SlotController : MonoBehaviour
             slotState = SlotGameState.Risk;
             SetActive(mainGame, false);
             SetActive(riskGame, true);
+            StartCoroutine(InitRisk());
+        }
+    }
+
+    // The risk game's scripts are set up once they have started.
+    private IEnumerator InitRisk()
+    {
+        yield return null;
+        foreach (var risk in riskGame.GetComponentsInChildren<RiskController>())
+        {
+            risk.InitScene();
         }
     }
 

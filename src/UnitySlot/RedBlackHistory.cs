@@ -1,6 +1,4 @@
 using System.Collections.Generic;
-using Infrastructure.DI;
-using Infrastructure.Model.Slot;
 using UnityEngine;
 
 namespace UnitySlot

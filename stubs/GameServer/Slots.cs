@@ -3,7 +3,7 @@
 // - 5 reels x 3 rows; a spin draws 15 symbols, cell = reel * 3 + row (row 0 at the top). Symbols
 //   1..8 are ordinary, 9 is the bonus symbol, a game may add scatter symbols (Games below). Each
 //   cell is drawn at random: ordinary symbols weigh 20 each, the bonus symbol 8, the game's
-//   scatters 6 shared between them.
+//   scatters ScatterWeight (6) shared between them (a trigger in about 1 of 60 spins).
 // - Lines: Patterns below (the row on each reel); line n is Patterns[n - 1], its bit mask over the
 //   cells is LineMasks[n - 1]. 1..9 are the client's slot scenes' lines, 10..21 our own.
 // - A played line pays when its first 3, 4 or 5 reels hold the same ordinary symbol:
@@ -15,10 +15,11 @@
 namespace GameServer;
 
 // A game's table entry: its scatter symbols, how many of them win (MinScatters..MaxScatters
-// anywhere), the free games they give, whether a free-game series draws a wild symbol, and the
-// bonus flags (SpinResponse: supergame, selectbox, selectkey, superbarrel, superchest) that 3 or
-// more bonus symbols set.
-public sealed record SlotGame(int[] Scatters, int MinScatters, int MaxScatters, int FreeGames, bool Wild, string[] Bonuses);
+// anywhere), the free games they give, whether a free-game series draws a wild symbol, the bonus
+// flags (SpinResponse: supergame, selectbox, selectkey, superbarrel, superchest) that 3 or more
+// bonus symbols set, and the scatters' draw weight.
+public sealed record SlotGame(int[] Scatters, int MinScatters, int MaxScatters, int FreeGames, bool Wild, string[] Bonuses,
+    int ScatterWeight = 6);
 
 public sealed class SpinResult
 {
@@ -47,7 +48,8 @@ public static class Slots
         ["bookofra"] = new SlotGame(new[] { 10 }, 3, 15, 10, true, new string[0]),
         ["columbus"] = new SlotGame(new[] { 10 }, 3, 15, 10, false, new string[0]),
         ["luckylady"] = new SlotGame(new[] { 13 }, 3, 15, 15, false, new string[0]),
-        ["sharky"] = new SlotGame(new[] { 10, 11 }, 2, 2, 10, false, new string[0]),    // exactly 2 ships/islands
+        // exactly 2 ships/islands; rarer, else 2 of 15 would win every 12th spin
+        ["sharky"] = new SlotGame(new[] { 10, 11 }, 2, 2, 10, false, new string[0], 2),
     };
 
     private static readonly SlotGame Plain = new SlotGame(new int[0], 0, 0, 0, false, new string[0]);
@@ -113,7 +115,7 @@ public static class Slots
     private static List<int> Draw(SlotGame game)
     {
         var weights = Enumerable.Range(1, 8).Select(sym => (sym, w: 20)).Append((sym: BonusSymbol, w: 8))
-            .Concat(game.Scatters.Select(sym => (sym, w: 6 / game.Scatters.Length))).ToList();
+            .Concat(game.Scatters.Select(sym => (sym, w: game.ScatterWeight / game.Scatters.Length))).ToList();
         var total = weights.Sum(x => x.w);
         var symbols = new List<int>();
         for (var i = 0; i < Reels * Rows; i++)

@@ -23,12 +23,12 @@ namespace Game.Tests
         }
 
         // The demo slot scene as the host builds it, in offline mode.
-        public static void OpenOfflineSlot(int balance = 500)
+        public static void OpenOfflineSlot(int balance = 500, string slot = "fruit")
         {
             Loop.Reset();
             Session.IsOfflineMode = true;
             Session.IsRealMode = false;
-            GamePrefs.Add("selectedSlot", "fruit");
+            GamePrefs.Add("selectedSlot", slot);
             GamePrefs.Add("OfflineBalance", balance);
             Host.Scenes.Register();
             SceneManager.LoadScene("SlotmenuDemo");

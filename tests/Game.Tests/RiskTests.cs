@@ -1,0 +1,150 @@
+using System.Linq;
+using Core.Server;
+using UnitySlot;
+using UnityEngine;
+using Xunit;
+
+namespace Game.Tests
+{
+    public class RiskTests
+    {
+        private static SessionData Session
+        {
+            get { return SessionData.Instance; }
+        }
+
+        private static SlotController Slot
+        {
+            get { return CommonHelper.SlotController; }
+        }
+
+        // Spins the open slot until a spin wins.
+        public static double WinASpin()
+        {
+            for (int spin = 0; spin < 100 && GameState.CurrentGame.TotalWinScore == 0; spin++)
+            {
+                SlotTests.SpinAndWait();
+            }
+            Assert.True(GameState.CurrentGame.TotalWinScore > 0);
+            return GameState.CurrentGame.TotalWinScore;
+        }
+
+        public static void Double()
+        {
+            SlotTests.Press("DoubleMessage");
+            Assert.Equal(SlotGameState.Risk, Slot.slotState);
+            Player.Run(20);
+        }
+
+        // Waits until the step's result is shown and the next pick is taken, or the game handed back.
+        public static void WaitForStep()
+        {
+            Assert.True(Loop.Until(() => Slot.slotState == SlotGameState.Idle || Slot.IsRiskWaiting));
+            Assert.True(Loop.Until(() => Slot.slotState == SlotGameState.Idle || !Slot.IsRiskWaiting));
+        }
+
+        [Fact]
+        public void OfflineRedOrBlackDoublesTheWinOrLosesItAndHandsBack()
+        {
+            SlotTests.OpenOfflineSlot(slot: "bookofra");
+            Assert.Equal(DoubleType.RedBlack, Slot.doubleType);
+            var game = Slot.transform.Find("Risk/RedBlack").GetComponent<RedBlackRiskController>();
+            var current = Slot.transform.Find("Risk/RedBlack/History/Current").GetComponent<SpriteRenderer>();
+            var history = Slot.transform.Find("Risk/RedBlack/History").GetComponentsInChildren<SpriteRenderer>(true).Where(r => r.name.StartsWith("Slot"));
+            bool sawWin = false, sawLoss = false;
+            for (int round = 0; round < 40 && !(sawWin && sawLoss); round++)
+            {
+                var win = WinASpin();
+                var balance = Session.Balance;
+                Double();
+                Assert.Equal(1, Slot.RiskStep);
+
+                game.RedChoice();
+                WaitForStep();
+
+                if (GameState.CurrentGame.IsDoubleWin)
+                {
+                    sawWin = true;
+                    Assert.Equal(2 * win, GameState.CurrentGame.TotalWinScore);
+                    Assert.Equal("red", history.Last().sprite.name);
+                    Assert.Equal(2, Slot.RiskStep);
+                    Slot.RiskGameEnded();
+                    Assert.Equal(balance + 2 * win, Session.Balance);
+                }
+                else
+                {
+                    sawLoss = true;
+                    Assert.Equal("black", current.sprite.name);
+                    Assert.Equal(SlotGameState.Idle, Slot.slotState);
+                    Assert.Equal(balance, Session.Balance);
+                }
+                Assert.Equal(SlotGameState.Idle, Slot.slotState);
+                Assert.True(Slot.mainGame.activeSelf);
+                GameState.CurrentGame.TotalWinScore = 0;
+            }
+            Assert.True(sawWin && sawLoss);
+        }
+
+        [Fact]
+        public void OfflineFiveCardsJudgeThePickAgainstTheOpenDealerCard()
+        {
+            SlotTests.OpenOfflineSlot();
+            Assert.Equal(DoubleType.FiveCards, Slot.doubleType);
+            var game = Slot.transform.Find("Risk/FiveCards").GetComponent<FiveCardsRiskController>();
+            bool sawWin = false, sawLoss = false, sawForward = false;
+            for (int round = 0; round < 60 && !(sawWin && sawLoss && sawForward); round++)
+            {
+                var win = WinASpin();
+                Double();
+                for (int step = 1; Slot.slotState == SlotGameState.Risk && step <= 5; step++)
+                {
+                    Assert.True(game.Cards[0].openCard);
+                    var dealer = game.Cards[0].card.IntValue;
+                    var before = GameState.CurrentGame.TotalWinScore;
+                    game.ThirdCardTapped();
+                    WaitForStep();
+
+                    var picked = game.Cards[3].card.IntValue;
+                    Assert.Equal(picked >= dealer, GameState.CurrentGame.IsDoubleWin);
+                    if (picked > dealer)
+                    {
+                        sawWin = true;
+                        Assert.Equal(2 * before, GameState.CurrentGame.TotalWinScore);
+                    }
+                    else if (picked == dealer)
+                    {
+                        sawForward = true;
+                        Assert.Equal(before, GameState.CurrentGame.TotalWinScore);
+                    }
+                    else
+                    {
+                        sawLoss = true;
+                        Assert.Equal(SlotGameState.Idle, Slot.slotState);
+                    }
+                }
+                if (Slot.slotState == SlotGameState.Risk)
+                {
+                    Slot.RiskGameEnded();
+                }
+                GameState.CurrentGame.TotalWinScore = 0;
+            }
+            Assert.True(sawWin && sawLoss && sawForward);
+        }
+
+        [Fact]
+        public void TheRiskGameEndsAfterTheLastAllowedDouble()
+        {
+            SlotTests.OpenOfflineSlot();
+            WinASpin();
+            Double();
+            var step = Slot.transform.Find("Risk/Step").GetComponent<RiskStepController>();
+            Assert.Equal(1, step.step);
+
+            Slot.RiskStep = step.step = step.MaxDoublesCount + 1;
+            Slot.gameObject.BroadcastMessage("DoubleNextStepMessage");
+
+            Assert.Equal(SlotGameState.Idle, Slot.slotState);
+            Assert.False(GameObject.Find("SlotMenuGameContainer/Risk") != null);
+        }
+    }
+}
