@@ -206,6 +206,7 @@ public class SlotController : MonoBehaviour
         {
             return;
         }
+        IsRiskWaiting = false;
         SetActive(riskGame, false);
         SetActive(mainGame, true);
         CommonHelper.SlotMenuInfoBar.Win = GameState.CurrentGame.TotalWinScore;

@@ -25,6 +25,7 @@ public sealed class User
     public readonly List<UserBonus> Available = new List<UserBonus>();
     public readonly List<UserBonus> Obtained = new List<UserBonus>();
     public readonly Dictionary<string, FreeGames> Free = new Dictionary<string, FreeGames>();    // by game
+    public readonly Dictionary<string, Risk> Risks = new Dictionary<string, Risk>();            // by game
 
     public bool IsUsd => Currency == "USD";
 }
@@ -138,4 +139,12 @@ public sealed class Store
         var token = request.Cookies[SessionCookie];
         return token != null && sessions.TryGetValue(token, out var user) ? user : null;
     }
+}
+
+// The win of a user's last spin in one slot game, which the risk game doubles or loses, and the
+// dealer's open card for the five-card game.
+public sealed class Risk
+{
+    public decimal Win;
+    public int Dealer;
 }

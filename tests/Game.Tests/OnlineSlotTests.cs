@@ -1,0 +1,108 @@
+using Core.Server;
+using UnitySlot;
+using UnityEngine;
+using UnityEngine.SceneManagement;
+using Xunit;
+
+namespace Game.Tests
+{
+    public class OnlineSlotTests
+    {
+        private static SessionData Session
+        {
+            get { return SessionData.Instance; }
+        }
+
+        private static SlotController Slot
+        {
+            get { return CommonHelper.SlotController; }
+        }
+
+        // From the start against the game-server stand-in, to the slot's scene as the hall opens it.
+        public static void OpenOnlineSlot(string slot)
+        {
+            Loop.Reset("real");
+            Host.Scenes.Register();
+            SceneManager.LoadScene("SplashScreen");
+            Assert.True(Loop.Until(() => SceneManager.GetActiveScene().name == "Gamehall"));
+            var loaded = false;
+            ServerHelper.LoadUserData(() => loaded = true);
+            Assert.True(Loop.Until(() => loaded));
+            GamePrefs.Add("selectedSlot", slot);
+            SceneManager.LoadScene("Slotmenu");
+            Player.Run(2);
+        }
+
+        [Fact]
+        public void OnlineSpinsGoToTheServerAndItsFreeGamesArePlayed()
+        {
+            OpenOnlineSlot("bookofra");
+            var game = GameState.CurrentGame;
+            var freeSpins = 0;
+            var counter = Slot.gameObject.AddComponent<FreeGameCounter>();
+            counter.Counted = () => freeSpins++;
+            for (int spin = 0; spin < 400 && GameState.FreeGame.ScatterScore == 0; spin++)
+            {
+                SlotTests.SpinAndWait();
+                Assert.False(game.IsError);
+                Assert.Equal(15, game.ReelSymbols.Count);
+                // The server's balance after the spin: the balance less the bet, plus the win (free
+                // games credit it at once).
+                Assert.Equal(Session.Balance + (GameState.FreeGame.ScatterScore > 0 ? 0 : game.TotalWinScore), Session.TempUserBalance);
+            }
+            Assert.True(GameState.FreeGame.ScatterScore > 0);
+            Assert.True(GameState.FreeGame.WildBonus >= 1);
+
+            Assert.True(Loop.Until(() => Slot.slotState == SlotGameState.Idle && freeSpins >= 10, 60));
+            Player.Run(100);
+            Assert.Equal(SlotGameState.Idle, Slot.slotState);
+            Assert.Equal(Session.TempUserBalance, Session.Balance);
+        }
+
+        private class FreeGameCounter : MonoBehaviour
+        {
+            public System.Action Counted;
+
+            // A free game's answer says whether it was the last.
+            private void SpinCompleteMessage()
+            {
+                if (GameState.CurrentGame.LastResponse.Contains("\"last\":"))
+                {
+                    Counted();
+                }
+            }
+        }
+
+        [Fact]
+        public void OnlineRiskGamesTakeTheAnswersBalance()
+        {
+            foreach (var slot in new[] { "fruit", "bookofra" })
+            {
+                OpenOnlineSlot(slot);
+                RiskTests.WinASpin();
+                var win = GameState.CurrentGame.TotalWinScore;
+                var serverBalance = Session.TempUserBalance;
+                RiskTests.Double();
+                if (Slot.doubleType == DoubleType.FiveCards)
+                {
+                    var game = Slot.transform.Find("Risk/FiveCards").GetComponent<FiveCardsRiskController>();
+                    var dealer = game.Cards[0].card.IntValue;
+                    game.SecondCardTapped();
+                    RiskTests.WaitForStep();
+                    var picked = game.Cards[2].card.IntValue;
+                    Assert.Equal(picked >= dealer, GameState.CurrentGame.IsDoubleWin);
+                    Assert.Equal(picked > dealer ? 2 * win : picked == dealer ? win : 0, GameState.CurrentGame.TotalWinScore);
+                }
+                else
+                {
+                    Slot.transform.Find("Risk/RedBlack").GetComponent<RedBlackRiskController>().BlackChoice();
+                    RiskTests.WaitForStep();
+                    Assert.Equal(GameState.CurrentGame.IsDoubleWin ? 2 * win : 0, GameState.CurrentGame.TotalWinScore);
+                }
+                Assert.Equal(serverBalance - win + GameState.CurrentGame.TotalWinScore, Session.TempUserBalance);
+                Slot.RiskGameEnded();
+                Assert.Equal(Session.TempUserBalance, Session.Balance);
+            }
+        }
+    }
+}
