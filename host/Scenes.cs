@@ -2,21 +2,52 @@
 // the controllers with their serialized fields, and the children the code finds by name or tag.
 using System;
 using System.Collections.Generic;
+using System.Linq;
+using System.Reflection;
 using Analytics;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 
 namespace Host
 {
+    /// <summary>
+    /// Marks a static method that builds a scene's objects: void (Dictionary&lt;string, Action&lt;string&gt;&gt; buttons).
+    /// </summary>
+    [AttributeUsage(AttributeTargets.Method, AllowMultiple = true)]
+    public sealed class SceneAttribute : Attribute
+    {
+        public SceneAttribute(string name)
+        {
+            Name = name;
+        }
+
+        public string Name { get; private set; }
+    }
+
+    /// <summary>
+    /// Marks a static method that builds a prefab for Resources.Load(path): GameObject ().
+    /// </summary>
+    [AttributeUsage(AttributeTargets.Method, AllowMultiple = true)]
+    public sealed class PrefabAttribute : Attribute
+    {
+        public PrefabAttribute(string path)
+        {
+            Path = path;
+        }
+
+        public string Path { get; private set; }
+    }
+
     public static class Scenes
     {
-        private static readonly Dictionary<string, Action> Builders = new Dictionary<string, Action>
+        private static readonly Dictionary<string, MethodInfo> Builders = new Dictionary<string, MethodInfo>();
+
+        public static IEnumerable<MethodInfo> Marked<T>() where T : Attribute
         {
-            { "SplashScreen", BuildSplash },
-            { "SlotMenuLoader", BuildSlotMenuLoader },
-            { "SlotmenuDemo", () => SlotScene.Build(buttons) },
-            { "Slotmenu", () => SlotScene.Build(buttons) }
-        };
+            return typeof(Scenes).Assembly.GetTypes()
+                .SelectMany(t => t.GetMethods(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic))
+                .Where(m => m.GetCustomAttributes<T>().Any());
+        }
 
         // What the typed words do in the scene that is up.
         private static Dictionary<string, Action<string>> buttons = new Dictionary<string, Action<string>>();
@@ -48,17 +79,31 @@ namespace Host
                 return;
             }
             registered = true;
-            SlotScene.RegisterPrefabs();
+            foreach (var method in Marked<SceneAttribute>())
+            {
+                foreach (var scene in method.GetCustomAttributes<SceneAttribute>())
+                {
+                    Builders[scene.Name] = method;
+                }
+            }
+            foreach (var method in Marked<PrefabAttribute>())
+            {
+                foreach (var prefab in method.GetCustomAttributes<PrefabAttribute>())
+                {
+                    var build = method;
+                    Resources.Register(prefab.Path, () => (GameObject)build.Invoke(null, null));
+                }
+            }
             SceneManager.sceneLoaded += (scene, mode) =>
             {
                 loadedAt = Time.frameCount;
                 buttons = new Dictionary<string, Action<string>>();
                 Ready = () => true;
-                Action build;
+                MethodInfo build;
                 if (Builders.TryGetValue(scene.name, out build))
                 {
                     Debug.Log("[Host] Scene " + scene.name + " loaded.");
-                    build();
+                    build.Invoke(null, new object[] { buttons });
                 }
                 else
                 {
@@ -93,7 +138,7 @@ namespace Host
         }
 
         // The popups' parent, which every scene holds.
-        private static void PopupRoot()
+        public static void PopupRoot()
         {
             new GameObject("Manager").AddComponent<PopupManager>();
         }
@@ -109,7 +154,8 @@ namespace Host
             return container;
         }
 
-        private static void BuildSplash()
+        [Scene("SplashScreen")]
+        private static void BuildSplash(Dictionary<string, Action<string>> buttons)
         {
             PopupRoot();
             var root = new GameObject("PrepareApplication");
@@ -120,7 +166,8 @@ namespace Host
             prepare.appsFlyerController = appsFlyer;
         }
 
-        private static void BuildSlotMenuLoader()
+        [Scene("SlotMenuLoader")]
+        private static void BuildSlotMenuLoader(Dictionary<string, Action<string>> buttons)
         {
             PopupRoot();
             var loader = new GameObject("SceneLoader").AddComponent<SceneLoader>();

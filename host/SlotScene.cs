@@ -4,6 +4,7 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using System.Reflection;
 using Core.Server;
 using UnitySlot;
 using UnityEngine;
@@ -25,10 +26,16 @@ namespace Host
             return Lines.Select(rows => rows.Select((row, reel) => 1 << (reel * 3 + row)).Sum()).ToArray();
         }
 
-        public static void RegisterPrefabs()
+        [Prefab("Prefabs/Common/TopContainerDemo")]
+        public static GameObject TopContainerDemo()
         {
-            Resources.Register("Prefabs/Common/TopContainerDemo", () => TopContainer<TopBarDemo>("TopContainerDemo", (bar, label) => bar.BalanceLabel = label));
-            Resources.Register("Prefabs/Common/TopContainer", () => TopContainer<TopBar>("TopContainer", (bar, label) => bar.BalanceLabel = label));
+            return TopContainer<TopBarDemo>("TopContainerDemo", (bar, label) => bar.BalanceLabel = label);
+        }
+
+        [Prefab("Prefabs/Common/TopContainer")]
+        public static GameObject TopContainerReal()
+        {
+            return TopContainer<TopBar>("TopContainer", (bar, label) => bar.BalanceLabel = label);
         }
 
         private static GameObject TopContainer<T>(string name, Action<T, UILabel> setLabel) where T : MonoBehaviour
@@ -39,9 +46,10 @@ namespace Host
             return go;
         }
 
+        [Scene("SlotmenuDemo"), Scene("Slotmenu")]
         public static void Build(Dictionary<string, Action<string>> buttons)
         {
-            new GameObject("Manager").AddComponent<PopupManager>();
+            Scenes.PopupRoot();
             new GameObject("Top").AddComponent<AddTopBar>();
 
             var slot = new GameObject("SlotContainer") { tag = "SlotContainer" };
@@ -65,6 +73,12 @@ namespace Host
             Set(controller, "linesManager", lines);
             controller.mainGame = main;
             RiskScene.Build(controller, buttons);
+            // The slot's own scripts, as its scene holds them ([Slot] methods: void (SlotController, buttons)).
+            var slotId = GamePrefs.GetString("selectedSlot");
+            foreach (var method in Scenes.Marked<SlotAttribute>().Where(m => m.GetCustomAttributes<SlotAttribute>().Any(a => a.Id == slotId)))
+            {
+                method.Invoke(null, new object[] { controller, buttons });
+            }
             container.AddComponent<DebugBroadcasts>();
             container.AddComponent<SpinReport>();
 
@@ -81,6 +95,21 @@ namespace Host
         {
             target.GetType().GetField(field, System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Public).SetValue(target, value);
         }
+    }
+
+    /// <summary>
+    /// Marks a static method that adds one slot's own scripts to the slot scene:
+    /// void (SlotController controller, Dictionary&lt;string, Action&lt;string&gt;&gt; buttons).
+    /// </summary>
+    [AttributeUsage(AttributeTargets.Method, AllowMultiple = true)]
+    public sealed class SlotAttribute : Attribute
+    {
+        public SlotAttribute(string id)
+        {
+            Id = id;
+        }
+
+        public string Id { get; private set; }
     }
 
     /// <summary>
