@@ -390,7 +390,10 @@ public class SlotController : MonoBehaviour
     private IEnumerator SpinAfterDelay()
     {
         yield return new WaitForSeconds(NextSpinDelay);
-        SpinMessage();
+        if (isFreeGame || IsAutoplay)
+        {
+            SpinMessage();
+        }
     }
 
     /// <summary>

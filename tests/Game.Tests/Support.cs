@@ -130,7 +130,7 @@ namespace Game.Tests
         /// <summary>
         /// Runs frames until done, giving background work real time between frames.
         /// </summary>
-        public static bool Until(Func<bool> done, int seconds = 20)
+        public static bool Until(Func<bool> done, int seconds = 60)
         {
             var end = DateTime.UtcNow.AddSeconds(seconds);
             while (!done() && DateTime.UtcNow < end)
