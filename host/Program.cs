@@ -30,7 +30,7 @@ namespace Host
             }) { IsBackground = true }.Start();
 
             Scenes.Register();
-            SceneManager.LoadScene("SplashScreen");
+            SceneManager.LoadScene(args.Length > 0 && args[0] == "test-scene" ? "TestScene" : "SplashScreen");
 
             var quiet = 0;
             while (!Player.QuitRequested && !Scenes.Ended)

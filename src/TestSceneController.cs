@@ -1,5 +1,4 @@
 using UnityEngine;
-using UnityEngine.UI;
 using Core.Server.Request;
 using Core.Server.Response;
 using Scripts.Slots.Fun.Core.Server;

@@ -1,0 +1,20 @@
+// The sample scene (TestScene, `dotnet run --project host -- test-scene`): the object holding
+// TestSceneController, which sends one Fun request at its start and logs the answer.
+using System;
+using System.Collections.Generic;
+using UnityEngine;
+using UnityEngine.SceneManagement;
+
+namespace Host
+{
+    public static class TestScene
+    {
+        [Scene("TestScene")]
+        private static void Build(Dictionary<string, Action<string>> buttons)
+        {
+            new GameObject("TestSceneController").AddComponent<TestSceneController>();
+            // Loading the scene again starts a new controller, which sends its request again.
+            buttons["send"] = _ => SceneManager.LoadScene("TestScene");
+        }
+    }
+}
