@@ -39,7 +39,7 @@ namespace Host
                 Thread.Sleep(1);
                 quiet++;
                 string word;
-                if (quiet >= SettleFrames && Scenes.FramesUp >= SettleFrames && Scenes.HasButtons && typed.TryDequeue(out word))
+                if (quiet >= SettleFrames && Scenes.FramesUp >= SettleFrames && (Scenes.HasButtons || typed.TryPeek(out word) && word == "quit") && typed.TryDequeue(out word))
                 {
                     quiet = 0;
                     if (word == "quit")

@@ -3,7 +3,6 @@
 using System;
 using System.Collections.Generic;
 using UnityEngine;
-using UnityEngine.SceneManagement;
 
 namespace Host
 {
@@ -13,8 +12,6 @@ namespace Host
         private static void Build(Dictionary<string, Action<string>> buttons)
         {
             new GameObject("TestSceneController").AddComponent<TestSceneController>();
-            // Loading the scene again starts a new controller, which sends its request again.
-            buttons["send"] = _ => SceneManager.LoadScene("TestScene");
         }
     }
 }
