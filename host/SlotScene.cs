@@ -88,6 +88,7 @@ namespace Host
             buttons["lines"] = word => container.BroadcastMessage("LinesMessage", 1);
             buttons["maxbet"] = word => container.BroadcastMessage("MaxBetMessage");
             buttons["auto"] = word => container.BroadcastMessage("AutoplayMessage");
+            buttons["hall"] = word => HallScene.GoToHall();
         }
 
         // A serialized private field, as the scene file sets it.

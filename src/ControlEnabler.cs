@@ -1,8 +1,5 @@
-using Enums;
 using UnityEngine;
 using Core.Server;
-using AssemblyCSharp;
-using Core.Data;
 
 public enum SettingList {
     UseCashierStatus,

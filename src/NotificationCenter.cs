@@ -57,6 +57,27 @@ public class NotificationCenter
     }
 
     /// <summary>
+    /// Schedules the demo hall's free coins notification ("demoCoinsBonus") for the time the next
+    /// free coins are ready; an earlier one is replaced.
+    /// </summary>
+    public void ScheduleDemoCumulativeBonusNotification()
+    {
+        const string sysName = "demoCoinsBonus";
+        Scheduled.RemoveAll(n => n.sysName == sysName);
+        Scheduled.Add(new Notification
+        {
+            id = Scheduled.Count + 1,
+            title = Constants.BonusMoreInformation,
+            message = Localization.Get(sysName),
+            tag = "demo",
+            date = DateTimeOffset.FromUnixTimeSeconds(Core.Server.SessionData.Instance.NextDemoCumulativeBonusTime).LocalDateTime,
+            sysName = sysName,
+            name = sysName
+        });
+        LogUtil.D(string.Format("[NotificationCenter] Scheduled: {0}", StringUtil.List2Str(Scheduled)));
+    }
+
+    /// <summary>
     /// Registers the game for the device's local notifications.
     /// </summary>
     public void RegisterNotificationSettings()

@@ -5,7 +5,6 @@ using Core.Server;
 using Core.Server.Request;
 using Core.Server.Response;
 using Core.Server.Response.Game;
-using NativeDialog;
 using BestHTTP;
 using Core.Server.http;
 using Core.Server.http.impl;
