@@ -259,9 +259,10 @@ namespace Game.Tests
 
             var items = UnityEngine.Object.FindObjectsOfType<SlotItemActionsDemo>();
             Assert.Equal(Session.SlotVariables.Slots.Count, items.Length);
-            Assert.All(items, i => Assert.Equal(i.SlotId == "fruit" ? Color.white : Color.grey, i.Icon.color));
+            Assert.All(items, i => Assert.Equal(Session.IsSlotDownloaded(i.SlotId) ? Color.white : Color.grey, i.Icon.color));
 
             var pirate = items.First(i => i.SlotId == "pirate");
+            Assert.Equal(Color.grey, pirate.Icon.color);
             Host.Scenes.Press("play pirate");
             Assert.True(PopupManager.IsPopupOpened("DownloadSlotDemo"));
             Host.Scenes.Press("yes");
