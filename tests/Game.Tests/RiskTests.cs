@@ -21,7 +21,8 @@ namespace Game.Tests
         // Spins the open slot until a spin wins.
         public static double WinASpin()
         {
-            for (int spin = 0; spin < 100 && GameState.CurrentGame.TotalWinScore == 0; spin++)
+            // A win that starts free games is credited at once, so it cannot be doubled.
+            for (int spin = 0; spin < 100 && (GameState.CurrentGame.TotalWinScore == 0 || GameState.FreeGame.ScatterScore > 0); spin++)
             {
                 SlotTests.SpinAndWait();
             }
@@ -46,7 +47,7 @@ namespace Game.Tests
         [Fact]
         public void OfflineRedOrBlackDoublesTheWinOrLosesItAndHandsBack()
         {
-            SlotTests.OpenOfflineSlot(slot: "bookofra");
+            SlotTests.OpenOfflineSlot(100000, "bookofra");
             Assert.Equal(DoubleType.RedBlack, Slot.doubleType);
             var game = Slot.transform.Find("Risk/RedBlack").GetComponent<RedBlackRiskController>();
             var current = Slot.transform.Find("Risk/RedBlack/History/Current").GetComponent<SpriteRenderer>();
@@ -88,7 +89,7 @@ namespace Game.Tests
         [Fact]
         public void OfflineFiveCardsJudgeThePickAgainstTheOpenDealerCard()
         {
-            SlotTests.OpenOfflineSlot();
+            SlotTests.OpenOfflineSlot(100000);
             Assert.Equal(DoubleType.FiveCards, Slot.doubleType);
             var game = Slot.transform.Find("Risk/FiveCards").GetComponent<FiveCardsRiskController>();
             bool sawWin = false, sawLoss = false, sawForward = false;
