@@ -52,6 +52,12 @@ namespace Host
         // What the typed words do in the scene that is up.
         private static Dictionary<string, Action<string>> buttons = new Dictionary<string, Action<string>>();
 
+        // The typed words of the scene that is up; an open popup adds its own (PopupWords).
+        public static Dictionary<string, Action<string>> Buttons
+        {
+            get { return buttons; }
+        }
+
         private static int loadedAt;
 
         public static bool Ended { get; private set; }

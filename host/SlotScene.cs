@@ -26,15 +26,18 @@ namespace Host
             return Lines.Select(rows => rows.Select((row, reel) => 1 << (reel * 3 + row)).Sum()).ToArray();
         }
 
+        // The top bar's cashbox button is the word `cashbox`: the demo cashier or the cashbox.
         [Prefab("Prefabs/Common/TopContainerDemo")]
         public static GameObject TopContainerDemo()
         {
+            Scenes.Buttons["cashbox"] = word => PopupManager.Open("DemoCashier");
             return TopContainer<TopBarDemo>("TopContainerDemo", (bar, label) => bar.BalanceLabel = label);
         }
 
         [Prefab("Prefabs/Common/TopContainer")]
         public static GameObject TopContainerReal()
         {
+            Scenes.Buttons["cashbox"] = word => TopBar.Instance.ChangeScene();
             return TopContainer<TopBar>("TopContainer", (bar, label) => bar.BalanceLabel = label);
         }
 

@@ -6,7 +6,6 @@ using System;
 using Core.Server.Entity;
 using UnityEngine;
 using UnitySlot;
-using MiniJSON;
 
 public class BonusPopupController : BaseController
 {

@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using Core.Server;
-using UI.Top;
 
 using UnitySlot;
 using UnityEngine;

@@ -1,8 +1,6 @@
-using UIWidgets;
 using UnityEngine;
 using UnitySlot;
 using Core.Server;
-using UI.Cashbox.Model;
 
 public class GetBonusPopupController : MonoBehaviour
 {

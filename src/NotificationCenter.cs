@@ -80,6 +80,15 @@ public class NotificationCenter
         ScheduleNotification(lastBonuses);
     }
 
+    /// <summary>
+    /// Removes the scheduled welcome notification (tag "welcome"); the player has made a payment.
+    /// </summary>
+    public void CancelWelcomeNotif()
+    {
+        Scheduled.RemoveAll(n => n.tag == "welcome");
+        LogUtil.D("[NotificationCenter] Welcome notification cancelled.");
+    }
+
     public void SuppressWPPopup(bool suppress)
     {
         IsWPPopupSuppressed = suppress;

@@ -102,6 +102,8 @@ public static class ServerHelper {
 		SendRequest<BonusData>(new BonusRequest(), data =>
 			{
 				session.UserBonuses = data;
+				BonusDataHelper.Instance.ClearAvailableBonuses();
+				BonusDataHelper.Instance.GetAvailableBonuses().AddRange(data.AvailableBonuses);
 
 				// Notifications are always scheduled first and then all removed if the user has
 				// them turned off. Scheduling therefore still runs with notifications disabled.

@@ -1,4 +1,5 @@
 using Core.Server;
+using Core.Server.Response.User;
 using UnityEngine;
 
 /// <summary>
@@ -10,6 +11,10 @@ public class TopBar : MonoBehaviour
     public static TopBar Instance { get; private set; }
 
     public UILabel BalanceLabel;
+
+    public UILabel BonusLabel;
+
+    public UILabel LevelLabel;
 
     void Awake()
     {
@@ -43,6 +48,39 @@ public class TopBar : MonoBehaviour
         if (BalanceLabel != null)
         {
             BalanceLabel.text = StringUtil.FormatMoney(balance);
+        }
+    }
+
+    /// <summary>
+    /// Opens the cashbox; the cashbox reads the payment tab to show from the session.
+    /// </summary>
+    public void ChangeScene()
+    {
+        PopupManager.Open("CashboxPopup");
+    }
+
+    public void GoToGamehall()
+    {
+        PopupManager.CloseAllPopups();
+        SessionData.Instance.LoadScene("Gamehall");
+    }
+
+    /// <summary>
+    /// Shows how many bonuses the player may take.
+    /// </summary>
+    public void UpdateBonusData(Bonus bonus)
+    {
+        if (BonusLabel != null && bonus != null)
+        {
+            BonusLabel.text = (bonus.Count ?? 0).ToString();
+        }
+    }
+
+    public void UpdateLevelData(UserLevel level)
+    {
+        if (LevelLabel != null && level != null)
+        {
+            LevelLabel.text = level.Name;
         }
     }
 }

@@ -35,4 +35,10 @@ public class TopBarDemo : MonoBehaviour
             BalanceLabel.text = StringUtil.FormatMoney(SessionData.Instance.Balance);
         }
     }
+
+    public void GoToGamehall()
+    {
+        PopupManager.CloseAllPopups();
+        SessionData.Instance.LoadScene("GamehallDemo");
+    }
 }

@@ -39,6 +39,7 @@ public sealed class UserBonus
     public decimal MinDep;
     public decimal MaxDep;
     public long Date;                   // unix seconds when it was granted
+    public long ReadyAt;                // unix seconds from when it may be taken (0: at once)
 }
 
 // A user's free games in one slot game: how many are left, and the series' wild symbol (-1: none),

@@ -1,6 +1,4 @@
 using Core.Server;
-using UI.Dialogs;
-using UI.Top;
 using UnityEngine;
 using System;
 
