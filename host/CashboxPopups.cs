@@ -129,7 +129,15 @@ namespace Host
                     }
                 },
                 ["page"] = word => history.SendMessage(word == "next" ? "NextPage" : word == "prev" ? "PreviousPage" : word == "first" ? "FirstPage" : "LastPage"),
-                ["delete"] = word => history.contentGrid.transform.GetChild(int.Parse(word) - 1).GetComponent<CashHistoryItemController>().OnDeleteItem(),
+                ["delete"] = word =>
+                {
+                    // A row's delete button is there only while its cash-out waits.
+                    var row = history.contentGrid.transform.GetChild(int.Parse(word) - 1).GetComponent<CashHistoryItemController>();
+                    if (row.cancelButton.activeSelf)
+                    {
+                        row.OnDeleteItem();
+                    }
+                },
                 ["bonuses"] = word => PopupManager.Open("BonusItemsPopup"),
                 ["close"] = word => PopupManager.Close("CashboxPopup"),
             });
@@ -267,6 +275,11 @@ namespace Host
             return root;
         }
 
+        private static object Private(object target, string field)
+        {
+            return target.GetType().GetField(field, System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).GetValue(target);
+        }
+
         // What the open popups show.
         public static void Show()
         {
@@ -275,8 +288,11 @@ namespace Host
             var cashIn = UnityEngine.Object.FindObjectOfType<CashInController>();
             if (cashIn != null && cashIn.gameObject.activeInHierarchy)
             {
-                var sums = cashIn.sumsToggles.Select((t, i) => (t.value ? "*" : "") + i + ":" + t.transform.Find("Label").GetComponent<UILabel>().text);
-                Debug.Log(string.Format("[Show] Cash in, tab {0}: sums {1}; number [{2}]", Tabs[cashIn.PaymentTypeToggles.ToList().FindIndex(t => t.value)], string.Join(" ", sums), cashIn.numberInput.text));
+                // The tab and its chosen sum, as the toggles of a group show them.
+                var tab = (int)Private(cashIn, "currentPaymentType");
+                var chosen = ((int[])Private(cashIn, "sumIndexes"))[tab];
+                var sums = cashIn.sumsToggles.Select((t, i) => (i == chosen ? "*" : "") + i + ":" + t.transform.Find("Label").GetComponent<UILabel>().text);
+                Debug.Log(string.Format("[Show] Cash in, tab {0}: sums {1}; number [{2}]", Tabs[tab], string.Join(" ", sums), cashIn.numberInput.text));
             }
             var cashOut = UnityEngine.Object.FindObjectOfType<CashOutController>();
             if (cashOut != null && cashOut.gameObject.activeInHierarchy)
@@ -315,6 +331,11 @@ namespace Host
                 var time = bonus.RemainingTimeContainer.activeSelf ? string.Format(" time left {0}:{1}:{2}", bonus.HoursLabel.text, bonus.MinutesLabel.text, bonus.SecondsLabel.text) : "";
                 Debug.Log(string.Format("[Show] Bonus popup {0}: sum {1}{2}", session.BonusSysNameToShow, session.IsUSD ? bonus.AdditionalSumBucks.GetComponent<UILabel>().text
                     : bonus.AdditionalSumRub.GetComponent<UILabel>().text, time));
+            }
+            var bankrupt = UnityEngine.Object.FindObjectOfType<BankruptPopupController>();
+            if (bankrupt != null)
+            {
+                Debug.Log(bankrupt.FunContainer.activeSelf ? "[Show] Bankrupt: demo money " + bankrupt.FunBankruptLabel.text + " (democashier)" : "[Show] Bankrupt: cashier, hall");
             }
             var qiwi = UnityEngine.Object.FindObjectOfType<QiwiPopupController>();
             if (qiwi != null)

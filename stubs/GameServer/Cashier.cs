@@ -6,7 +6,7 @@ namespace GameServer;
 // A payment method: its form's path for deposits (null: no deposits) and its limits in USD.
 public sealed record PayMethod(string SysName, string Name, string Action, decimal MinIn, decimal MaxIn, decimal MinOut, decimal MaxOut);
 
-// One line of the cashier history: a deposit ("+") or a cash-out ("-"), with its bonus and status.
+// One line of the cashier history: a deposit ("+") or a cash-out ("-", with its requisites and status).
 public sealed class Operation
 {
     public long Id;
@@ -17,7 +17,7 @@ public sealed class Operation
     public string Currency;
     public long Date;                   // unix milliseconds
     public string Requisites;
-    public string Status;               // "fin" done, "new" waiting (a cash-out may be cancelled), "canceled"
+    public string Status;               // "new" waiting (it may be cancelled), "canceled"
 }
 
 public sealed class CashierAccount
@@ -59,9 +59,9 @@ public sealed class Cashier
     // Money in: the balance grows by the sum, and every deposit bonus whose least deposit the sum
     // reaches is taken: its percentage of the sum (up to its largest deposit) is added too. Taking the
     // first deposit bonus opens the eight-days bonus, whose first day comes a day later.
-    public Operation Deposit(User user, PayMethod method, decimal sum, string requisites)
+    public Operation Deposit(User user, PayMethod method, decimal sum)
     {
-        var op = Add(user, "+", method, sum, requisites, "fin");
+        var op = Add(user, "+", method, sum, null, null);
         user.Balance += sum;
         foreach (var bonus in user.Available.Where(b => b.MinDep > 0 && sum >= b.MinDep).ToList())
         {
@@ -111,7 +111,7 @@ public sealed class Cashier
     {
         if (!pages.Remove(token, out var page))
             return false;
-        Deposit(page.User, Method("cc"), page.Sum, PageCard);
+        Deposit(page.User, Method("cc"), page.Sum);
         if (!Of(page.User).Cards.Contains(PageCard))
             Of(page.User).Cards.Add(PageCard);
         return true;
