@@ -41,7 +41,6 @@ namespace Game.Tests
         // or picker that an earlier test left open is closed while its screen is still there.
         public static void NewPlayer()
         {
-            typeof(SessionData).GetProperty("_DeviceIdentifier", BindingFlags.Instance | BindingFlags.NonPublic).SetValue(Session, null);
             // The cashbox's remembered tab and sums, as a new process starts them.
             Session.CashierInPaymentType = PaymentType.CreditCard;
             Session.TempOtherBillingSum = new int[3];

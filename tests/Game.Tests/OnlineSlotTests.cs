@@ -39,8 +39,15 @@ namespace Game.Tests
             OpenOnlineSlot("bookofra");
             var game = GameState.CurrentGame;
             var freeSpins = 0;
+            var sawLast = false;
             var counter = Slot.gameObject.AddComponent<FreeGameCounter>();
-            counter.Counted = () => freeSpins++;
+            counter.Counted = last =>
+            {
+                freeSpins++;
+                sawLast = last;
+            };
+            // One line, so the new player's balance lasts until the scatters come.
+            SlotTests.Press("LinesMessage", 1);
             for (int spin = 0; spin < 400 && GameState.FreeGame.ScatterScore == 0; spin++)
             {
                 SlotTests.SpinAndWait();
@@ -53,7 +60,8 @@ namespace Game.Tests
             Assert.True(GameState.FreeGame.ScatterScore > 0);
             Assert.True(GameState.FreeGame.WildBonus >= 1);
 
-            Assert.True(Loop.Until(() => Slot.slotState == SlotGameState.Idle && freeSpins >= 10, 60));
+            Assert.True(Loop.Until(() => Slot.slotState == SlotGameState.Idle && sawLast, 60));
+            Assert.True(freeSpins >= 10);
             Player.Run(100);
             Assert.Equal(SlotGameState.Idle, Slot.slotState);
             Assert.Equal(Session.TempUserBalance, Session.Balance);
@@ -61,14 +69,14 @@ namespace Game.Tests
 
         private class FreeGameCounter : MonoBehaviour
         {
-            public System.Action Counted;
+            public System.Action<bool> Counted;
 
             // A free game's answer says whether it was the last.
             private void SpinCompleteMessage()
             {
                 if (GameState.CurrentGame.LastResponse.Contains("\"last\":"))
                 {
-                    Counted();
+                    Counted(GameState.CurrentGame.LastResponse.Contains("\"last\":1"));
                 }
             }
         }

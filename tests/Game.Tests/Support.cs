@@ -149,6 +149,13 @@ namespace Game.Tests
             Player.Reset();
             PlayerPrefs.DeleteAll();
             SessionData.Instance.ProductionDomain = Domain;
+            // What a new process starts with: no popups open, no notifications scheduled.
+            var statics = BindingFlags.Static | BindingFlags.NonPublic;
+            ((System.Collections.IList)typeof(PopupManager).GetField("OpenedPopupNames", statics).GetValue(null)).Clear();
+            ((System.Collections.IDictionary)typeof(PopupManager).GetField("OpenedPopupsObjects", statics).GetValue(null)).Clear();
+            NotificationCenter.Instance.RemoveAllNotification();
+            // A new device, so that each test is a new player of the game-server stand-in.
+            typeof(SessionData).GetProperty("_DeviceIdentifier", BindingFlags.Instance | BindingFlags.NonPublic).SetValue(SessionData.Instance, null);
             GameServerProxy.Target = server == null ? null : GameServerProxy.Start(server);
         }
     }
