@@ -1,7 +1,6 @@
 namespace Columbus
 {
     using UnityEngine;
-    using UnityEngine.UI;
     using UnitySlot;
 
     public class InfoPage : MonoBehaviour

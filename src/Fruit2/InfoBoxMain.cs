@@ -4,7 +4,6 @@ using System.Linq;
 using System.Collections;
 using System.Collections.Generic;
 using UnitySlot;
-using UnitySlot.Interface;
 
 namespace Fruit2
 {

@@ -1,4 +1,3 @@
-using Slots.Scripts.UI.Slots.Haunter;
 using UnityEngine;
 using System.Collections.Generic;
 using System.Linq;
