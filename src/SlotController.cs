@@ -32,6 +32,9 @@ public class SlotController : MonoBehaviour
 
     public DoubleType doubleType;
 
+    // Whether a scatter win starts free games; in some slots the scatters only pay.
+    public bool scatterFreeGames = true;
+
     // The bonus games of this slot; a spin queues those that the server names.
     public BonusGameData[] bonusKeywords = new BonusGameData[0];
 
@@ -335,9 +338,10 @@ public class SlotController : MonoBehaviour
         {
             isFreeGame = false;
         }
-        else if (!isFreeGame && GameState.FreeGame.ScatterScore > 0)
+        else if (!isFreeGame && scatterFreeGames && !session.IsOfflineMode && GameState.FreeGame.ScatterScore > 0)
         {
             // A scatter win starts the free games; they are played until the server says the last.
+            // Offline there is no server to play them, so the scatter win only pays.
             isFreeGame = true;
             isWinPending = false;
         }

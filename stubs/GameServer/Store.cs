@@ -48,6 +48,7 @@ public sealed class FreeGames
     public int Left;
     public int Wild = -1;
     public bool WildSent;
+    public List<int> Boats = new List<int>();   // "sharky": the cells with a boat
 }
 
 // One step of the level ladder: a user is on the last level whose MinExp his experience reaches.

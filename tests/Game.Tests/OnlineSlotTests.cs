@@ -53,7 +53,8 @@ namespace Game.Tests
             Assert.True(GameState.FreeGame.ScatterScore > 0);
             Assert.True(GameState.FreeGame.WildBonus >= 1);
 
-            Assert.True(Loop.Until(() => Slot.slotState == SlotGameState.Idle && freeSpins >= 10, 60));
+            // A scatter win in the free games adds to them; the server's last one ends them.
+            Assert.True(Loop.Until(() => Slot.slotState == SlotGameState.Idle && freeSpins >= 10 && game.LastResponse.Contains("\"last\":1"), 60));
             Player.Run(100);
             Assert.Equal(SlotGameState.Idle, Slot.slotState);
             Assert.Equal(Session.TempUserBalance, Session.Balance);

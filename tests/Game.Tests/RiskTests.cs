@@ -18,10 +18,11 @@ namespace Game.Tests
             get { return CommonHelper.SlotController; }
         }
 
-        // Spins the open slot until a spin wins.
+        // Spins the open slot until a paid spin wins (a scatter win starts free games instead).
         public static double WinASpin()
         {
-            for (int spin = 0; spin < 100 && GameState.CurrentGame.TotalWinScore == 0; spin++)
+            for (int spin = 0; spin < 300 && (GameState.CurrentGame.TotalWinScore == 0 || GameState.FreeGame.ScatterScore > 0
+                || !Session.IsOfflineMode && GameState.CurrentGame.LastResponse.Contains("\"last\":")); spin++)
             {
                 SlotTests.SpinAndWait();
             }

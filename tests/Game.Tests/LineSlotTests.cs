@@ -1,0 +1,221 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using Core.Server;
+using UnitySlot;
+using UnityEngine;
+using Xunit;
+
+namespace Game.Tests
+{
+    /// <summary>
+    /// The line slots on the game-server stand-in: a won spin's display, a free-game run from the
+    /// scatter win to its end, the risk sounds; then the rules they rest on.
+    /// </summary>
+    public class LineSlotTests
+    {
+        private static SlotController Slot
+        {
+            get { return CommonHelper.SlotController; }
+        }
+
+        private static Transform Decor
+        {
+            get { return Slot.transform.Find("Main/Decor"); }
+        }
+
+        private static string Text(string label)
+        {
+            return Decor.Find(label).GetComponent<UILabel>().text;
+        }
+
+        private static bool IsFreeAnswer
+        {
+            get { return GameState.CurrentGame.LastResponse.Contains("\"last\":"); }
+        }
+
+        // Spins until the slot is idle and stays so (free games spin on by themselves).
+        private static void SpinAndSettle()
+        {
+            SlotTests.Press("SpinMessage");
+            do
+            {
+                Assert.True(Loop.Until(() => Slot.slotState == SlotGameState.Idle, 120));
+                Player.Run(20);
+            }
+            while (Slot.slotState != SlotGameState.Idle);
+        }
+
+        /// <summary>
+        /// Spins until a paid spin wins lines and nothing else, and checks what it shows: the reels,
+        /// the frame of a won line on its cells, the line score (when the slot has one) and the win
+        /// in the info box.
+        /// </summary>
+        private static void WinALineAndSeeIt(string slot, bool lineScore = true)
+        {
+            OnlineSlotTests.OpenOnlineSlot(slot);
+            var game = GameState.CurrentGame;
+            for (int spin = 0; spin < 100 && !(game.WinLines.Count > 0 && GameState.FreeGame.ScatterScore == 0 && !IsFreeAnswer); spin++)
+            {
+                SpinAndSettle();
+            }
+            Assert.True(game.WinLines.Count > 0);
+
+            var cells = Slot.transform.Find("Main/Reels").GetComponentsInChildren<SpriteRenderer>();
+            var icons = Slot.SlotReelsManager.GetSlotInfo().icons;
+            Assert.All(Enumerable.Range(0, 15), i => Assert.Equal(icons[game.ReelSymbols[i] - 1], cells[i].sprite));
+            var wins = Slot.WinInfos();
+            var overlay = Decor.Find("Overlay");
+            var framed = Enumerable.Range(0, 15).Where(i => overlay.GetChild(i).Find("Frame").GetComponent<SpriteRenderer>().sprite != null).ToList();
+            var shown = wins.Single(w => framed.All(cell => w.symbols.Take(Math.Abs(w.winLinesCount)).Contains(cell)) && framed.Count == Math.Abs(w.winLinesCount));
+            Assert.All(framed, cell => Assert.Equal("frame" + shown.line, overlay.GetChild(cell).Find("Frame").GetComponent<SpriteRenderer>().sprite.name));
+            if (lineScore)
+            {
+                Assert.Equal(StringUtil.FormatMoney(shown.amount), overlay.Find("LineScore/Label").GetComponent<UILabel>().text);
+            }
+            Assert.Equal(string.Format("{0} won", StringUtil.FormatMoney(game.TotalWinScore)), Text("Infobox"));
+            Assert.Equal(game.TotalWinScore, CommonHelper.SlotMenuInfoBar.Win);
+        }
+
+        /// <summary>
+        /// What a free-game run showed: the info box's texts in order, the big-win text, the win of
+        /// every spin from the one that started it, and what the recorder checked on each free spin.
+        /// </summary>
+        private sealed class FreeRun
+        {
+            public readonly List<string> Texts = new List<string>();
+            public string BigWin = string.Empty;
+            public double Won;
+            public int FreeSpins;
+        }
+
+        private class Recorder : MonoBehaviour
+        {
+            public FreeRun Run;
+            public Action OnFreeSpin;
+
+            private void ShowWinLinesCompletedMessage()
+            {
+                if (Run != null)
+                {
+                    Run.Won += GameState.CurrentGame.TotalWinScore;
+                    if (IsFreeAnswer)
+                    {
+                        Run.FreeSpins++;
+                        if (OnFreeSpin != null)
+                        {
+                            OnFreeSpin();
+                        }
+                    }
+                }
+            }
+        }
+
+        /// <summary>
+        /// Spins until a scatter win starts free games, then follows them to the end: the free spins
+        /// count up in the info box to the total, the end shows the run's whole win, and the slot is
+        /// back to paid spins with the balance the server gave.
+        /// </summary>
+        private static FreeRun PlayFreeGames(string bigWin, Action onFreeSpin = null)
+        {
+            // One line costs least, so the balance lasts until the scatters come.
+            SlotTests.Press("LinesMessage", 1);
+            Assert.Equal(1, GameState.CurrentGame.Lines);
+            var recorder = Slot.gameObject.AddComponent<Recorder>();
+            recorder.OnFreeSpin = onFreeSpin;
+            var run = new FreeRun();
+            for (int spin = 0; spin < 600 && GameState.FreeGame.ScatterScore == 0; spin++)
+            {
+                recorder.Run = run;
+                run.Won = 0;
+                SlotTests.SpinAndWait();
+            }
+            Assert.True(GameState.FreeGame.ScatterScore > 0);
+            Func<bool> settled = () => Slot.slotState == SlotGameState.Idle && run.FreeSpins > 0 && IsFreeAnswer
+                && GameState.CurrentGame.LastResponse.Contains("\"last\":1") && GameState.CurrentGame.IsDone;
+            for (int check = 0; check < 2; check++)
+            {
+                Assert.True(Loop.Until(() =>
+                {
+                    var text = Text("Infobox");
+                    if (run.Texts.LastOrDefault() != text)
+                    {
+                        run.Texts.Add(text);
+                    }
+                    if (Text(bigWin).Length > 0)
+                    {
+                        run.BigWin = Text(bigWin);
+                    }
+                    return settled();
+                }, 120));
+                Player.Run(20);
+            }
+            Assert.True(settled());
+
+            var counts = run.Texts.Where(t => t.StartsWith("Free spin ")).ToList();
+            var total = counts.Last().Split(' ').Last();
+            Assert.Equal("Free spin 1 of ", counts.First().Substring(0, 15));
+            Assert.Equal("Free spin " + total + " of " + total, counts.Last());
+            Assert.Equal(int.Parse(total), run.FreeSpins);
+            Assert.Equal(run.FreeSpins, counts.Count);
+            Assert.Equal(StringUtil.FormatMoney(run.Won), run.BigWin);
+            Assert.Equal(SessionData.Instance.TempUserBalance, SessionData.Instance.Balance);
+            return run;
+        }
+
+        // The line slots, for the tests that go through all of them.
+        private static readonly string[] Slots = { "bookofra" };
+
+        [Fact]
+        public void RiskSoundsPlayOnTheRiskMessagesOfEachSlot()
+        {
+            foreach (var slot in Slots)
+            {
+                OnlineSlotTests.OpenOnlineSlot(slot);
+                var sounds = Slot.GetComponentInChildren<SoundPlayer>();
+                RiskTests.WinASpin();
+                RiskTests.Double();
+                // Each step waits for the pick; the first opening plays no start sound.
+                Assert.True(sounds.GetClip("risk:wait").IsPlaying, slot);
+                Assert.False(sounds.GetClip("risk:start").IsPlaying, slot);
+                Slot.transform.Find("Risk/RedBlack").GetComponent<RedBlackRiskController>().RedChoice();
+                RiskTests.WaitForStep();
+                Assert.Equal(GameState.CurrentGame.IsDoubleWin, sounds.GetClip("risk:win").IsPlaying);
+                Slot.RiskGameEnded();
+                GameState.CurrentGame.TotalWinScore = 0;
+                RiskTests.WinASpin();
+                RiskTests.Double();
+                Assert.True(sounds.GetClip("risk:start").IsPlaying, slot);
+            }
+        }
+
+        [Fact]
+        public void BookOfRaShowsAWonLine()
+        {
+            WinALineAndSeeIt("bookofra");
+        }
+
+        [Fact]
+        public void BookOfRaFreeGamesOpenTheBookAndItsSymbolFillsTheReels()
+        {
+            OnlineSlotTests.OpenOnlineSlot("bookofra");
+            int wildShown = 0;
+            var cells = Slot.transform.Find("Main/Reels").GetComponentsInChildren<SpriteRenderer>();
+            string book = null;
+            PlayFreeGames("BigWinText", () =>
+            {
+                var wild = GameState.FreeGame.WildBonus;
+                book = book ?? Decor.Find("Book/Icon").GetComponent<SpriteRenderer>().sprite.name + " " + Text("Book/Label");
+                var symbols = GameState.CurrentGame.ReelSymbols;
+                wildShown += Enumerable.Range(0, 15).Count(i => symbols[i] == wild && cells[i].sprite.name == "wild" + wild);
+                Assert.All(Enumerable.Range(0, 15).Where(i => symbols[i] != wild), i => Assert.Equal("symbol" + symbols[i], cells[i].sprite.name));
+            });
+            var game = GameState.CurrentGame;
+            Assert.Equal("book" + GameState.FreeGame.WildBonus + " " + new BookOfRa.RewardInfo().GetLabel(GameState.FreeGame.WildBonus, game.Bet, game.Lines), book);
+            Assert.True(wildShown > 0);
+            // Back to the plain art and no book.
+            Assert.Null(Decor.Find("Book/Icon").GetComponent<SpriteRenderer>().sprite);
+            Assert.All(Enumerable.Range(0, 15), i => Assert.Equal("symbol" + game.ReelSymbols[i], cells[i].sprite.name));
+        }
+    }
+}
