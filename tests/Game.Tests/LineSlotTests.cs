@@ -164,7 +164,7 @@ namespace Game.Tests
         }
 
         // The line slots, for the tests that go through all of them.
-        private static readonly string[] Slots = { "bookofra" };
+        private static readonly string[] Slots = { "bookofra", "columbus" };
 
         [Fact]
         public void RiskSoundsPlayOnTheRiskMessagesOfEachSlot()
@@ -216,6 +216,28 @@ namespace Game.Tests
             // Back to the plain art and no book.
             Assert.Null(Decor.Find("Book/Icon").GetComponent<SpriteRenderer>().sprite);
             Assert.All(Enumerable.Range(0, 15), i => Assert.Equal("symbol" + game.ReelSymbols[i], cells[i].sprite.name));
+        }
+
+        // The symbols' art on the reels: the free games' art for those that wild gives (null: none).
+        private static void AssertReelArt(Func<int, string> wild)
+        {
+            var cells = Slot.transform.Find("Main/Reels").GetComponentsInChildren<SpriteRenderer>();
+            var symbols = GameState.CurrentGame.ReelSymbols;
+            Assert.All(Enumerable.Range(0, 15), i => Assert.Equal(wild(symbols[i]) ?? "symbol" + symbols[i], cells[i].sprite.name));
+        }
+
+        [Fact]
+        public void ColumbusShowsAWonLine()
+        {
+            WinALineAndSeeIt("columbus", lineScore: false);
+        }
+
+        [Fact]
+        public void ColumbusFreeGamesShowTheScattersWild()
+        {
+            OnlineSlotTests.OpenOnlineSlot("columbus");
+            PlayFreeGames("BigWin", () => AssertReelArt(symbol => symbol >= 10 ? "wild" + (symbol - 9) : null));
+            AssertReelArt(symbol => null);
         }
     }
 }
