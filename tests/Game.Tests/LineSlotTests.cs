@@ -164,7 +164,7 @@ namespace Game.Tests
         }
 
         // The line slots, for the tests that go through all of them.
-        private static readonly string[] Slots = { "bookofra", "columbus" };
+        private static readonly string[] Slots = { "bookofra", "columbus", "luckylady" };
 
         [Fact]
         public void RiskSoundsPlayOnTheRiskMessagesOfEachSlot()
@@ -238,6 +238,19 @@ namespace Game.Tests
             OnlineSlotTests.OpenOnlineSlot("columbus");
             PlayFreeGames("BigWin", () => AssertReelArt(symbol => symbol >= 10 ? "wild" + (symbol - 9) : null));
             AssertReelArt(symbol => null);
+        }
+        [Fact]
+        public void LuckyLadyShowsAWonLine()
+        {
+            WinALineAndSeeIt("luckylady", lineScore: false);
+        }
+
+        [Fact]
+        public void LuckyLadyFreeGamesKeepTheTopTableWithTheirTotal()
+        {
+            OnlineSlotTests.OpenOnlineSlot("luckylady");
+            PlayFreeGames("BigWin", () => Assert.True(Decor.Find("Top").gameObject.activeSelf));
+            Assert.False(Decor.Find("Top").gameObject.activeSelf);
         }
     }
 }
