@@ -164,7 +164,7 @@ namespace Game.Tests
         }
 
         // The line slots, for the tests that go through all of them.
-        private static readonly string[] Slots = { "bookofra", "columbus", "luckylady" };
+        private static readonly string[] Slots = { "bookofra", "columbus", "luckylady", "oliversbar" };
 
         [Fact]
         public void RiskSoundsPlayOnTheRiskMessagesOfEachSlot()
@@ -251,6 +251,19 @@ namespace Game.Tests
             OnlineSlotTests.OpenOnlineSlot("luckylady");
             PlayFreeGames("BigWin", () => Assert.True(Decor.Find("Top").gameObject.activeSelf));
             Assert.False(Decor.Find("Top").gameObject.activeSelf);
+        }
+        [Fact]
+        public void OliversBarShowsAWonLine()
+        {
+            WinALineAndSeeIt("oliversbar");
+        }
+
+        [Fact]
+        public void OliversBarFreeGamesKeepTheirTopUp()
+        {
+            OnlineSlotTests.OpenOnlineSlot("oliversbar");
+            PlayFreeGames("BigWinText", () => Assert.True(Decor.Find("FreespinTop").gameObject.activeSelf));
+            Assert.False(Decor.Find("FreespinTop").gameObject.activeSelf);
         }
     }
 }
