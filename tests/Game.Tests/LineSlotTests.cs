@@ -112,11 +112,11 @@ namespace Game.Tests
         }
 
         /// <summary>
-        /// Spins until a scatter win starts free games, then follows them to the end: the free spins
-        /// count up in the info box to the total, the end shows the run's whole win, and the slot is
-        /// back to paid spins with the balance the server gave.
+        /// Spins until a scatter win starts free games (onStart sees the slot before the first), then
+        /// follows them to the end: the free spins count up in the info box to the total, the end shows
+        /// the run's whole win, and the slot is back to paid spins with the balance the server gave.
         /// </summary>
-        private static FreeRun PlayFreeGames(string bigWin, Action onFreeSpin = null)
+        private static FreeRun PlayFreeGames(string bigWin, Action onFreeSpin = null, Action onStart = null)
         {
             // One line costs least, so the balance lasts until the scatters come.
             SlotTests.Press("LinesMessage", 1);
@@ -131,6 +131,10 @@ namespace Game.Tests
                 SlotTests.SpinAndWait();
             }
             Assert.True(GameState.FreeGame.ScatterScore > 0);
+            if (onStart != null)
+            {
+                onStart();
+            }
             Func<bool> settled = () => Slot.slotState == SlotGameState.Idle && run.FreeSpins > 0 && IsFreeAnswer
                 && GameState.CurrentGame.LastResponse.Contains("\"last\":1") && GameState.CurrentGame.IsDone;
             for (int check = 0; check < 2; check++)
@@ -164,7 +168,7 @@ namespace Game.Tests
         }
 
         // The line slots, for the tests that go through all of them.
-        private static readonly string[] Slots = { "bookofra", "columbus", "luckylady", "oliversbar" };
+        private static readonly string[] Slots = { "bookofra", "columbus", "luckylady", "oliversbar", "sharky" };
 
         [Fact]
         public void RiskSoundsPlayOnTheRiskMessagesOfEachSlot()
@@ -264,6 +268,25 @@ namespace Game.Tests
             OnlineSlotTests.OpenOnlineSlot("oliversbar");
             PlayFreeGames("BigWinText", () => Assert.True(Decor.Find("FreespinTop").gameObject.activeSelf));
             Assert.False(Decor.Find("FreespinTop").gameObject.activeSelf);
+        }
+        [Fact]
+        public void SharkyShowsAWonLine()
+        {
+            WinALineAndSeeIt("sharky");
+        }
+
+        [Fact]
+        public void SharkyFreeGamesSailABoatFromTheShipAndItsDiverFindsTheChests()
+        {
+            OnlineSlotTests.OpenOnlineSlot("sharky");
+            // The run's whole win shows the chests' prizes too, each where the boat found it.
+            PlayFreeGames("FreespinCenterInfoBack/BigWin", onStart: () =>
+            {
+                var ship = GameState.CurrentGame.ReelSymbols.IndexOf(10);
+                var boat = Decor.Find("Overlay/Cell" + ship + "/Boat").GetComponent<Animator>();
+                Assert.True(boat.GetCurrentAnimatorStateInfo(0).IsName("boat_sitting"));
+            });
+            Assert.All(Enumerable.Range(0, 15), i => Assert.False(Decor.Find("Overlay/Cell" + i + "/Boat").GetComponent<Animator>().GetCurrentAnimatorStateInfo(0).IsName("boat_sitting")));
         }
     }
 }
