@@ -51,15 +51,16 @@ namespace Game.Tests
         /// the frame of a won line on its cells, the line score (when the slot has one) and the win
         /// in the info box.
         /// </summary>
-        private static void WinALineAndSeeIt(string slot, bool lineScore = true)
+        private static WMWinInfo WinALineAndSeeIt(string slot, bool lineScore = true, Func<bool> wanted = null)
         {
             OnlineSlotTests.OpenOnlineSlot(slot);
             var game = GameState.CurrentGame;
-            for (int spin = 0; spin < 100 && !(game.WinLines.Count > 0 && GameState.FreeGame.ScatterScore == 0 && !IsFreeAnswer); spin++)
+            Func<bool> won = () => game.WinLines.Count > 0 && GameState.FreeGame.ScatterScore == 0 && !IsFreeAnswer && (wanted == null || wanted());
+            for (int spin = 0; spin < 300 && !won(); spin++)
             {
                 SpinAndSettle();
             }
-            Assert.True(game.WinLines.Count > 0);
+            Assert.True(won());
 
             var cells = Slot.transform.Find("Main/Reels").GetComponentsInChildren<SpriteRenderer>();
             var icons = Slot.SlotReelsManager.GetSlotInfo().icons;
@@ -67,7 +68,8 @@ namespace Game.Tests
             var wins = Slot.WinInfos();
             var overlay = Decor.Find("Overlay");
             var framed = Enumerable.Range(0, 15).Where(i => overlay.GetChild(i).Find("Frame").GetComponent<SpriteRenderer>().sprite != null).ToList();
-            var shown = wins.Single(w => framed.All(cell => w.symbols.Take(Math.Abs(w.winLinesCount)).Contains(cell)) && framed.Count == Math.Abs(w.winLinesCount));
+            // The won cells of the line shown now, and in SecretElixir its multiplier on reel 5.
+            var shown = wins.Single(w => w.symbols.Take(Math.Abs(w.winLinesCount)).All(framed.Contains) && framed.All(w.symbols.Contains));
             Assert.All(framed, cell => Assert.Equal("frame" + shown.line, overlay.GetChild(cell).Find("Frame").GetComponent<SpriteRenderer>().sprite.name));
             if (lineScore)
             {
@@ -75,6 +77,7 @@ namespace Game.Tests
             }
             Assert.Equal(string.Format("{0} won", StringUtil.FormatMoney(game.TotalWinScore)), Text("Infobox"));
             Assert.Equal(game.TotalWinScore, CommonHelper.SlotMenuInfoBar.Win);
+            return shown;
         }
 
         /// <summary>
@@ -168,7 +171,7 @@ namespace Game.Tests
         }
 
         // The line slots, for the tests that go through all of them.
-        private static readonly string[] Slots = { "bookofra", "columbus", "luckylady", "oliversbar", "sharky" };
+        private static readonly string[] Slots = { "bookofra", "columbus", "luckylady", "oliversbar", "sharky", "secretelixir" };
 
         [Fact]
         public void RiskSoundsPlayOnTheRiskMessagesOfEachSlot()
@@ -287,6 +290,29 @@ namespace Game.Tests
                 Assert.True(boat.GetCurrentAnimatorStateInfo(0).IsName("boat_sitting"));
             });
             Assert.All(Enumerable.Range(0, 15), i => Assert.False(Decor.Find("Overlay/Cell" + i + "/Boat").GetComponent<Animator>().GetCurrentAnimatorStateInfo(0).IsName("boat_sitting")));
+        }
+        [Fact]
+        public void SecretElixirShowsAWonLineWithItsMultiplier()
+        {
+            // One won line, its reel 5 holding a multiplier.
+            Func<int> multiplier = () => GameState.CurrentGame.ReelSymbols[12 + new[] { 1, 0, 2, 0, 2, 2, 0, 1, 1 }[GameState.CurrentGame.WinLines[0] - 1]];
+            var shown = WinALineAndSeeIt("secretelixir", wanted: () => GameState.CurrentGame.WinLines.Count == 1 && multiplier() > 1);
+            var sprite = "multiplier" + (new List<int> { 2, 3, 5, 10, 20 }.IndexOf(multiplier()) + 1);
+            var cells = Decor.Find("Overlay");
+            Assert.All(shown.symbols.Take(Math.Abs(shown.winLinesCount)), cell => Assert.Equal(sprite, cells.GetChild(cell).Find("Multiplier").GetComponent<SpriteRenderer>().sprite.name));
+        }
+
+        [Fact]
+        public void SecretElixirFreeGamesSwitchToTheirForegroundAndWild()
+        {
+            OnlineSlotTests.OpenOnlineSlot("secretelixir");
+            PlayFreeGames("BigWin", () =>
+            {
+                Assert.True(Decor.Find("ForegroundFree").gameObject.activeSelf);
+                AssertReelArt(symbol => symbol == 1 || symbol == 13 ? "wild1" : null);
+            });
+            Assert.True(Decor.Find("Foreground").gameObject.activeSelf);
+            AssertReelArt(symbol => null);
         }
     }
 }
