@@ -60,7 +60,7 @@ public static class Slots
     // The scatter ids, counts and free games are those the client's slot scenes count.
     public static readonly Dictionary<string, SlotGame> Games = new Dictionary<string, SlotGame>
     {
-        // The line slots' scatters weigh 12, so that their free games come about once in 20 spins.
+        // The line slots' scatters weigh 12, so that they win about once in 20 spins.
         ["bookofra"] = new SlotGame(new[] { 10 }, 3, 15, 10, true, new string[0], 12),
         ["columbus"] = new SlotGame(new[] { 10, 11, 12 }, 3, 15, 10, false, new string[0], 12),
         ["luckylady"] = new SlotGame(new[] { 13 }, 3, 15, 15, false, new string[0], 12),
@@ -71,8 +71,8 @@ public static class Slots
         ["secretelixir"] = new SlotGame(new[] { 12 }, 3, 12, 12, false, new string[0], 12, MultiplierReel: true),
         ["bananas"] = new SlotGame(new[] { 13 }, 3, 15, 45, false, new string[0], 12),
         // scatter wins without free games
-        ["justjewels"] = new SlotGame(new[] { 8 }, 3, 15, 0, false, new string[0]),
-        ["sizzlinghotdeluxe"] = new SlotGame(new[] { 8 }, 3, 15, 0, false, new string[0]),
+        ["justjewels"] = new SlotGame(new[] { 8 }, 3, 15, 0, false, new string[0], 12),
+        ["sizzlinghotdeluxe"] = new SlotGame(new[] { 8 }, 3, 15, 0, false, new string[0], 12),
     };
 
     private static readonly SlotGame Plain = new SlotGame(new int[0], 0, 0, 0, false, new string[0]);

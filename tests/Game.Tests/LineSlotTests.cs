@@ -171,14 +171,14 @@ namespace Game.Tests
         }
 
         // The line slots, for the tests that go through all of them.
-        private static readonly string[] Slots = { "bookofra", "columbus", "luckylady", "oliversbar", "sharky", "secretelixir" };
+        private static readonly string[] Slots = { "bookofra", "columbus", "luckylady", "oliversbar", "sharky", "secretelixir", "justjewels", "sizzlinghotdeluxe" };
 
         [Fact]
         public void RiskSoundsPlayOnTheRiskMessagesOfEachSlot()
         {
             foreach (var slot in Slots)
             {
-                OnlineSlotTests.OpenOnlineSlot(slot);
+                SlotTests.OpenOfflineSlot(slot: slot);
                 var sounds = Slot.GetComponentInChildren<SoundPlayer>();
                 RiskTests.WinASpin();
                 RiskTests.Double();
@@ -313,6 +313,41 @@ namespace Game.Tests
             });
             Assert.True(Decor.Find("Foreground").gameObject.activeSelf);
             AssertReelArt(symbol => null);
+        }
+        // A scatter win with no won line: every scatter framed, its win on the first, and no free games.
+        private static void ScatterWinPaysWithoutFreeGames(string slot)
+        {
+            OnlineSlotTests.OpenOnlineSlot(slot);
+            var game = GameState.CurrentGame;
+            for (int spin = 0; spin < 300 && !(GameState.FreeGame.ScatterScore > 0 && game.WinLines.Count == 0); spin++)
+            {
+                SpinAndSettle();
+            }
+            Assert.True(GameState.FreeGame.ScatterScore > 0 && game.WinLines.Count == 0);
+            Player.Run(40);
+            Assert.Equal(SlotGameState.Idle, Slot.slotState);
+
+            var overlay = Decor.Find("Overlay");
+            var framed = Enumerable.Range(0, 15).Where(i => overlay.GetChild(i).Find("Frame").GetComponent<SpriteRenderer>().sprite != null);
+            Assert.Equal(Enumerable.Range(0, 15).Where(i => game.ReelSymbols[i] == 8), framed);
+            Assert.All(framed, cell => Assert.Equal("frame2", overlay.GetChild(cell).Find("Frame").GetComponent<SpriteRenderer>().sprite.name));
+            Assert.Equal(StringUtil.FormatMoney(GameState.FreeGame.ScatterScore), overlay.Find("LineScore/Label").GetComponent<UILabel>().text);
+            Assert.Equal(game.TotalWinScore, CommonHelper.SlotMenuInfoBar.Win);
+            Assert.Equal(SessionData.Instance.Balance + game.TotalWinScore, SessionData.Instance.TempUserBalance);
+        }
+
+        [Fact]
+        public void JustJewelsShowsAWonLineAndAScatterWin()
+        {
+            WinALineAndSeeIt("justjewels");
+            ScatterWinPaysWithoutFreeGames("justjewels");
+        }
+
+        [Fact]
+        public void SizzlingHotDeluxeShowsAWonLineAndAScatterWin()
+        {
+            WinALineAndSeeIt("sizzlinghotdeluxe");
+            ScatterWinPaysWithoutFreeGames("sizzlinghotdeluxe");
         }
     }
 }
