@@ -171,7 +171,7 @@ namespace Game.Tests
         }
 
         // The line slots, for the tests that go through all of them.
-        private static readonly string[] Slots = { "bookofra", "columbus", "luckylady", "oliversbar", "sharky", "secretelixir", "justjewels", "sizzlinghotdeluxe" };
+        private static readonly string[] Slots = { "bookofra", "columbus", "luckylady", "oliversbar", "sharky", "secretelixir", "justjewels", "sizzlinghotdeluxe", "bananas" };
 
         [Fact]
         public void RiskSoundsPlayOnTheRiskMessagesOfEachSlot()
@@ -348,6 +348,20 @@ namespace Game.Tests
         {
             WinALineAndSeeIt("sizzlinghotdeluxe");
             ScatterWinPaysWithoutFreeGames("sizzlinghotdeluxe");
+        }
+        [Fact]
+        public void BananasShowsAWonLine()
+        {
+            WinALineAndSeeIt("bananas", lineScore: false);
+            Assert.Equal(StringUtil.FormatMoney(GameState.CurrentGame.TotalWinScore), Text("TopTable"));
+        }
+
+        [Fact]
+        public void BananasFreeGamesKeepTheTopUp()
+        {
+            OnlineSlotTests.OpenOnlineSlot("bananas");
+            PlayFreeGames("BigWin", () => Assert.True(Decor.Find("Top").gameObject.activeSelf));
+            Assert.False(Decor.Find("Top").gameObject.activeSelf);
         }
     }
 }
