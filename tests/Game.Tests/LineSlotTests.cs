@@ -363,5 +363,35 @@ namespace Game.Tests
             PlayFreeGames("BigWin", () => Assert.True(Decor.Find("Top").gameObject.activeSelf));
             Assert.False(Decor.Find("Top").gameObject.activeSelf);
         }
+        [Fact]
+        public void FruitInfoBoxShowsEachWonLineThenTheRiskPrompt()
+        {
+            SlotTests.OpenOfflineSlot();
+            var box = Slot.transform.Find("Main/InfoBox");
+            Func<string, bool> shown = part => box.Find(part).gameObject.activeSelf;
+            var seen = new List<string>();
+            for (int spin = 0; spin < 50 && !(GameState.CurrentGame.WinLines.Count > 0 && GameState.FreeGame.ScatterScore == 0); spin++)
+            {
+                seen.Clear();
+                SlotTests.Press("SpinMessage");
+                Assert.True(shown("Common"));
+                Assert.True(Loop.Until(() =>
+                {
+                    var line = box.Find("Win/LineNumber").GetComponent<UILabel>().text + " " + box.Find("Win/LineScore").GetComponent<UILabel>().text;
+                    if (shown("Win") && seen.LastOrDefault() != line)
+                    {
+                        seen.Add(line);
+                    }
+                    return Slot.slotState == SlotGameState.Idle;
+                }));
+                Player.Run(30);
+                Assert.True(GameState.CurrentGame.WinLines.Count > 0 ? shown("Risk") : shown("Bet"));
+            }
+            var wins = Slot.WinInfos();
+            Assert.Equal(wins.Select(w => w.line + " " + StringUtil.FormatMoney(w.amount)), seen);
+            var last = wins.Last();
+            var places = box.Find("Win/Table").GetComponentsInChildren<UI2DSprite>(true);
+            Assert.Equal(Math.Abs(last.winLinesCount), places.Count(p => p.gameObject.activeSelf));
+        }
     }
 }
