@@ -393,5 +393,77 @@ namespace Game.Tests
             var places = box.Find("Win/Table").GetComponentsInChildren<UI2DSprite>(true);
             Assert.Equal(Math.Abs(last.winLinesCount), places.Count(p => p.gameObject.activeSelf));
         }
+        [Fact]
+        public void InfoPagesShowTheRewardsForTheLinesPlayed()
+        {
+            var pages = new Dictionary<string, KeyValuePair<string, Func<int, string>>>
+            {
+                { "bookofra", new KeyValuePair<string, Func<int, string>>("scatter", lines => new BookOfRa.RewardInfo().GetInfoLabel(10, 1, lines)) },
+                { "columbus", new KeyValuePair<string, Func<int, string>>("nine", lines => new Columbus.RewardInfo().GetInfoLabel(9, 1, lines)) },
+                { "luckylady", new KeyValuePair<string, Func<int, string>>("scatter", lines => new LuckyLady.RewardInfo().GetInfoLabel(13, 1, lines)) },
+                { "oliversbar", new KeyValuePair<string, Func<int, string>>("Symbol12", lines => new OliversBar.RewardInfo().GetInfoLabel(12, lines)) },
+                { "sharky", new KeyValuePair<string, Func<int, string>>("Symbol12", lines => new Sharky.RewardInfo().GetInfoLabel(12, lines)) },
+                { "secretelixir", new KeyValuePair<string, Func<int, string>>("scatter", lines => 25 * lines + "\n" + 5 * lines) },
+            };
+            foreach (var page in pages)
+            {
+                SlotTests.OpenOfflineSlot(slot: page.Key);
+                var label = Slot.transform.Find("Info/" + page.Value.Key).GetComponent<UILabel>();
+                foreach (var lines in new[] { 9, 1 })
+                {
+                    SlotTests.Press("LinesMessage", lines - GameState.CurrentGame.Lines);
+                    SlotTests.Press("ShowInfoMessage");
+                    Player.Run(2);
+                    Assert.Equal(page.Value.Value(lines), label.text);
+                    SlotTests.Press("ShowInfoMessage");
+                }
+            }
+        }
+
+        [Fact]
+        public void RewardInfoLabelsPayTheBetAndTheScatterTheWholeBet()
+        {
+            var bookOfRa = new BookOfRa.RewardInfo();
+            Assert.Equal("5 - 1500\n4 - 200\n3 - 60\n2 - 10", bookOfRa.GetLabel(6, 2, 10));
+            Assert.Equal("5 - 4000\n4 - 400\n3 - 40\n", bookOfRa.GetLabel(10, 2, 10));
+            Assert.Equal(2, bookOfRa.GetMinLineLength(6));
+            Assert.Equal(3, bookOfRa.GetMinLineLength(1));
+            Assert.Equal("5 - 500\n4 - 150\n3 - 30\n2 - 10", new Columbus.RewardInfo().GetLabel(6, 2, 10));
+            Assert.Equal("18000\n5000\n500\n20", new LuckyLady.RewardInfo().GetX2InfoLabel(12, 1, 10));
+            Assert.Equal("10000\n400\n100\n40", new LuckyLady.RewardInfo().GetInfoLabel(13, 2, 10));
+            Assert.Equal("400\n100\n20\n", new Sharky.RewardInfo().GetInfoLabel(1, 2));
+        }
+
+        [Fact]
+        public void TheScatterCountGivesEachSlotItsFreeSpins()
+        {
+            // Slot, its scatters on the reels, and the free spins they give (0: none).
+            var cases = new List<Tuple<string, int[], int>>
+            {
+                Tuple.Create("bookofra", new[] { 10, 10 }, 0), Tuple.Create("bookofra", new[] { 10, 10, 10 }, 10),
+                Tuple.Create("columbus", new[] { 10, 11, 12 }, 10), Tuple.Create("luckylady", new[] { 13, 13, 13, 13 }, 15),
+                Tuple.Create("oliversbar", new[] { 15, 15, 15 }, 20), Tuple.Create("secretelixir", new[] { 12, 12, 12 }, 12),
+                Tuple.Create("bananas", new[] { 13, 13, 13 }, 45), Tuple.Create("bananas", new[] { 13, 13 }, 0),
+                Tuple.Create("sharky", new[] { 10, 11 }, 10), Tuple.Create("sharky", new[] { 10, 11, 11 }, 0),
+            };
+            foreach (var test in cases)
+            {
+                SlotTests.OpenOfflineSlot(slot: test.Item1);
+                var symbols = Enumerable.Repeat(2, 15).ToList();
+                for (int i = 0; i < test.Item2.Length; i++)
+                {
+                    symbols[i * 4] = test.Item2[i];
+                }
+                GameState.CurrentGame.ReelSymbols = symbols;
+                for (int reel = 0; reel < 5; reel++)
+                {
+                    SlotTests.Press("StopReelMessage", reel);
+                }
+                SlotTests.Press("ShowWinLinesCompletedMessage");
+                Assert.True(Loop.Until(() => GameState.CurrentGame.IsDone));
+                SlotTests.Press("SpinStartMessage");
+                Assert.Equal(test.Item3 > 0 ? "Free spin 1 of " + test.Item3 : "Good luck!", Text("Infobox"));
+            }
+        }
     }
 }
