@@ -47,9 +47,9 @@ namespace Game.Tests
         }
 
         /// <summary>
-        /// Spins until a paid spin wins lines and nothing else, and checks what it shows: the reels,
-        /// the frame of a won line on its cells, the line score (when the slot has one) and the win
-        /// in the info box.
+        /// Spins until a paid spin wins lines and nothing else (and what `wanted` asks), and checks
+        /// what it shows: the reels, the frame of a won line on its cells, the line score (when the
+        /// slot has one) and the win in the info box.
         /// </summary>
         private static WMWinInfo WinALineAndSeeIt(string slot, bool lineScore = true, Func<bool> wanted = null)
         {
@@ -82,7 +82,7 @@ namespace Game.Tests
 
         /// <summary>
         /// What a free-game run showed: the info box's texts in order, the big-win text, the win of
-        /// every spin from the one that started it, and what the recorder checked on each free spin.
+        /// every spin from the one that started it, and the free spins played.
         /// </summary>
         private sealed class FreeRun
         {
@@ -119,17 +119,17 @@ namespace Game.Tests
         /// follows them to the end: the free spins count up in the info box to the total, the end shows
         /// the run's whole win, and the slot is back to paid spins with the balance the server gave.
         /// </summary>
-        private static FreeRun PlayFreeGames(string bigWin, Action onFreeSpin = null, Action onStart = null)
+        private static void PlayFreeGames(string bigWin, Action onFreeSpin = null, Action onStart = null)
         {
             // One line costs least, so the balance lasts until the scatters come.
             SlotTests.Press("LinesMessage", 1);
             Assert.Equal(1, GameState.CurrentGame.Lines);
+            var run = new FreeRun();
             var recorder = Slot.gameObject.AddComponent<Recorder>();
             recorder.OnFreeSpin = onFreeSpin;
-            var run = new FreeRun();
+            recorder.Run = run;
             for (int spin = 0; spin < 600 && GameState.FreeGame.ScatterScore == 0; spin++)
             {
-                recorder.Run = run;
                 run.Won = 0;
                 SlotTests.SpinAndWait();
             }
@@ -167,11 +167,13 @@ namespace Game.Tests
             Assert.Equal(run.FreeSpins, counts.Count);
             Assert.Equal(StringUtil.FormatMoney(run.Won), run.BigWin);
             Assert.Equal(SessionData.Instance.TempUserBalance, SessionData.Instance.Balance);
-            return run;
         }
 
         // The line slots, for the tests that go through all of them.
-        private static readonly string[] Slots = { "bookofra", "columbus", "luckylady", "oliversbar", "sharky", "secretelixir", "justjewels", "sizzlinghotdeluxe", "bananas" };
+        private static readonly string[] Slots =
+        {
+            "bookofra", "columbus", "luckylady", "oliversbar", "sharky", "secretelixir", "justjewels", "sizzlinghotdeluxe", "bananas"
+        };
 
         [Fact]
         public void RiskSoundsPlayOnTheRiskMessagesOfEachSlot()
