@@ -84,4 +84,38 @@ public class NotificationCenter
     {
         IsWPPopupSuppressed = suppress;
     }
+
+    /// <summary>
+    /// Schedules the demo hall's free coins at the session's next demo bonus time, replacing the
+    /// earlier one.
+    /// </summary>
+    public void ScheduleDemoCumulativeBonusNotification()
+    {
+        Scheduled.RemoveAll(n => n.tag == "demoBonus");
+        Scheduled.Add(new Notification
+        {
+            id = Scheduled.Count + 1,
+            title = Constants.BonusMoreInformation,
+            message = Constants.BonusMoreInformation,
+            tag = "demoBonus",
+            date = DateTimeOffset.FromUnixTimeSeconds(Core.Server.SessionData.Instance.NextDemoCumulativeBonusTime).LocalDateTime
+        });
+        LogUtil.D(string.Format("[NotificationCenter] Scheduled: {0}", StringUtil.List2Str(Scheduled)));
+    }
+
+    /// <summary>
+    /// Cancels the welcome notification that invites a new player to the cashbox.
+    /// </summary>
+    public void CancelWelcomeNotif()
+    {
+        Scheduled.RemoveAll(n => n.tag == "welcome");
+    }
+
+    /// <summary>
+    /// Opens the device's settings page of the game, where the player allows notifications.
+    /// </summary>
+    public void OpenApplicationSetting()
+    {
+        LogUtil.D("[NotificationCenter] The application's settings are opened.");
+    }
 }

@@ -1,6 +1,7 @@
 using System;
 using Core.Server;
 using Core.Server.http;
+using UnitySlot;
 using UnityEngine;
 
 public class OpenUrlController : MonoBehaviour {

@@ -4,7 +4,6 @@ using Core.Server;
 using UnitySlot;
 using UnityEngine;
 
-using Extension;
 
 
 /// <summary>
