@@ -38,6 +38,15 @@ namespace Host
         public string Path { get; private set; }
     }
 
+    /// <summary>
+    /// Marks a static method that adds typed words to every scene the host builds (a scene's own word
+    /// of the same name wins): void (Dictionary&lt;string, Action&lt;string&gt;&gt; buttons).
+    /// </summary>
+    [AttributeUsage(AttributeTargets.Method)]
+    public sealed class WordsAttribute : Attribute
+    {
+    }
+
     public static class Scenes
     {
         private static readonly Dictionary<string, MethodInfo> Builders = new Dictionary<string, MethodInfo>();
@@ -104,6 +113,10 @@ namespace Host
                 {
                     Debug.Log("[Host] Scene " + scene.name + " loaded.");
                     build.Invoke(null, new object[] { buttons });
+                    foreach (var words in Marked<WordsAttribute>())
+                    {
+                        words.Invoke(null, new object[] { buttons });
+                    }
                 }
                 else
                 {
@@ -158,10 +171,11 @@ namespace Host
         private static void BuildSplash(Dictionary<string, Action<string>> buttons)
         {
             PopupRoot();
-            var root = new GameObject("PrepareApplication");
-            var appsFlyer = root.AddComponent<AppsFlyerController>();
+            // The attribution object keeps itself across scenes; the UI root, which the restore popup
+            // and Reconnect look up by name, goes with the splash.
+            var appsFlyer = new GameObject("AppsFlyer").AddComponent<AppsFlyerController>();
             appsFlyer.enabled = false;
-            var prepare = root.AddComponent<PrepareApplication>();
+            var prepare = new GameObject("UI Root (2D)").AddComponent<PrepareApplication>();
             prepare.iOS = ProgressContainer("iOS");
             prepare.appsFlyerController = appsFlyer;
         }

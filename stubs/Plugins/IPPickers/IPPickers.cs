@@ -49,6 +49,7 @@ public abstract class IPPickerBase : MonoBehaviour
         {
             uiLabels[i].text = Count == 0 ? string.Empty : TextAt(((Index + i - VisibleLabels / 2) % Count + Count) % Count);
         }
+        Debug.Log(string.Format("[Roll] {0}: {1}", name, uiLabels[VisibleLabels / 2].text));
     }
 
     protected void Picked()
