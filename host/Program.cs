@@ -30,7 +30,7 @@ namespace Host
             }) { IsBackground = true }.Start();
 
             Scenes.Register();
-            SceneManager.LoadScene("SplashScreen");
+            SceneManager.LoadScene(args.Length > 0 && args[0] == "test-scene" ? "TestScene" : "SplashScreen");
 
             var quiet = 0;
             while (!Player.QuitRequested && !Scenes.Ended)
@@ -39,7 +39,7 @@ namespace Host
                 Thread.Sleep(1);
                 quiet++;
                 string word;
-                if (quiet >= SettleFrames && Scenes.FramesUp >= SettleFrames && Scenes.HasButtons && typed.TryDequeue(out word))
+                if (quiet >= SettleFrames && Scenes.FramesUp >= SettleFrames && (Scenes.HasButtons || typed.TryPeek(out word) && word == "quit") && typed.TryDequeue(out word))
                 {
                     quiet = 0;
                     if (word == "quit")

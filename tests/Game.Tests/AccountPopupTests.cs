@@ -299,7 +299,7 @@ namespace Game.Tests
             Start();
             Session.NextDemoCumulativeBonusTime = DateUtil.currentTimeSeconds() + 7200;
             NotificationCenter.Instance.ScheduleDemoCumulativeBonusNotification();
-            Assert.Contains(NotificationCenter.Instance.Scheduled, n => n.tag == "demoBonus");
+            Assert.Contains(NotificationCenter.Instance.Scheduled, n => n.sysName == "demoCoinsBonus");
             Open("Setting");
             Tap("Notifications");
             Assert.Empty(NotificationCenter.Instance.Scheduled);
