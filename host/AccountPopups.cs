@@ -231,6 +231,30 @@ namespace Host
             return go;
         }
 
+        [Prefab("Prefabs/Popup/FirstWelcome")]
+        private static GameObject FirstWelcome()
+        {
+            var go = new GameObject("FirstWelcome");
+            var c = go.AddComponent<FirstWelcomePopupController>();
+            c.ButtonsContainer = Scenes.Child(go, "Buttons").AddComponent<UIWidget>();
+            c.Grid = c.ButtonsContainer.gameObject.AddComponent<UIGrid>();
+            Button(c.ButtonsContainer.gameObject, "Card", c.OpenCashboxCC);
+            Button(c.ButtonsContainer.gameObject, "Qiwi", c.OpenCashboxQiwi);
+            Button(c.ButtonsContainer.gameObject, "Mobile", c.OpenCashboxMobile);
+            CloseButton(go);
+            return go;
+        }
+
+        [Prefab("Prefabs/Popup/LostConnection"), Prefab("Prefabs/Popup/LostConnectionDemo")]
+        private static GameObject LostConnection()
+        {
+            var go = new GameObject("LostConnection");
+            var c = go.AddComponent<Reconnect>();
+            c.PopupContainer = Scenes.Child(go, "Container");
+            Button(c.PopupContainer, "Retry", c.TryReconnect);
+            return go;
+        }
+
         [Words]
         private static void Words(Dictionary<string, Action<string>> buttons)
         {
@@ -239,9 +263,13 @@ namespace Host
             {
                 return;
             }
+            // A native dialog or picker over a busy scene still takes its answer.
+            var ready = Scenes.Ready;
+            Scenes.Ready = () => ready() || NativeDialogs.Instance.IsOpen || NativePicker.Instance.IsOpen;
             buttons.TryAdd("popup", PopupManager.Open);
             buttons.TryAdd("close", PopupManager.Close);
             buttons.TryAdd("tap", Tap);
+            buttons.TryAdd("show", word => Show());
             buttons.TryAdd("dialog", Dialog);
             buttons.TryAdd("pick", Pick);
             buttons.TryAdd("roll", Roll);
@@ -291,6 +319,21 @@ namespace Host
                 return;
             }
             target.SendMessage("OnClick", SendMessageOptions.DontRequireReceiver);
+        }
+
+        // What the open popups show: their texts, inputs and checkboxes.
+        public static void Show()
+        {
+            foreach (var go in Shown())
+            {
+                var input = go.GetComponent<UIInput>();
+                var label = go.GetComponent<UILabel>();
+                var toggle = go.GetComponent<UIToggle>();
+                if (input != null || toggle != null || (label != null && label.text.Length > 0 && go.transform.parent.GetComponent<UIInput>() == null))
+                {
+                    Debug.Log(string.Format("[Popup] {0}: {1}", go.name, input != null ? input.value : toggle != null ? (toggle.value ? "on" : "off") : label.text));
+                }
+            }
         }
 
         // `dialog <button number or label> [text]`: a person's answer to the open native dialog.

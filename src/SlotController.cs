@@ -12,7 +12,7 @@ using UnityEngine;
 /// WinSymbolsMessage(wins), WinMessage(win) per line and ShowWinLinesCompletedMessage.
 /// A spin's win stays pending for the risk game until the next spin collects it.
 /// </summary>
-public class SlotController : MonoBehaviour
+public class SlotController : BaseController
 {
     private const float MinSpinTime = 1f;
     private const float ReelStopInterval = 0.3f;
@@ -34,8 +34,6 @@ public class SlotController : MonoBehaviour
 
     // The bonus games of this slot; a spin queues those that the server names.
     public BonusGameData[] bonusKeywords = new BonusGameData[0];
-
-    private readonly SessionData session = SessionData.Instance;
 
     private List<double> bets;
     private int betIndex;

@@ -385,5 +385,36 @@ namespace Game.Tests
             Assert.Equal("textfields_anketa_bad", support.MessageInputTransform.Find("Background").GetComponent<UISprite>().spriteName);
             Assert.False(NativeDialogs.Instance.IsOpen);
         }
+
+        [Fact]
+        public void ReconnectWaitsForTheServerAndThenTheSlotGoesOn()
+        {
+            Start();
+            var slot = CommonHelper.SlotController;
+            var server = GameServerProxy.Target;
+            GameServerProxy.Target = new Uri("http://127.0.0.1:1");
+            try
+            {
+                SlotTests.Press("SpinMessage");
+                Assert.True(Loop.Until(() => PopupManager.IsPopupOpened("LostConnection")));
+                Player.Run(2);
+                var container = PopupManager.Instance.transform.Find("LostConnection(Clone)/Container").gameObject;
+                Tap("Retry");
+                Assert.False(container.activeSelf);
+                Assert.True(Loop.Until(() => container.activeSelf));
+                Assert.True(PopupManager.IsPopupOpened("LostConnection"));
+                Assert.Equal(SlotGameState.Idle, slot.slotState);
+            }
+            finally
+            {
+                GameServerProxy.Target = server;
+            }
+
+            Tap("Retry");
+            Assert.True(Loop.Until(() => !PopupManager.IsOpenedPopupExist()));
+            Assert.False(GameState.CurrentGame.IsError);
+            SlotTests.SpinAndWait();
+            Assert.False(GameState.CurrentGame.IsError);
+        }
     }
 }
