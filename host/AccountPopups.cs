@@ -103,8 +103,7 @@ namespace Host
         {
             var go = new GameObject("Setting");
             var c = go.AddComponent<SettingsController>();
-            go.AddComponent<SettingsFieldsChecker>();
-            var checker = go.GetComponent<SettingsFieldsChecker>();
+            var checker = go.AddComponent<SettingsFieldsChecker>();
 
             var general = Scenes.Child(go, "GeneralTab");
             c.SoundCheckbox = Checkbox(general, "Sound", c.RevertSoundState);
@@ -112,7 +111,6 @@ namespace Host
             c.NotificationCheckbox = Checkbox(general, "Notifications", c.RevertNotificationState);
             c.VersionLabel = Label(general, "Version");
             c.Language = Scenes.Child(general, "Language");
-            c.Language.AddComponent<UIPopupList>();
             c.EmailLabel = Button(general, "Email", c.ShowEmailPopup).AddComponent<UILabel>();
 
             var form = Scenes.Child(go, "FormTab");

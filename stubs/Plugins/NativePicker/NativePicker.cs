@@ -18,9 +18,6 @@ public class NativePicker
     /// <summary>The list shown, or null for a date picker.</summary>
     public string[] Items { get; private set; }
 
-    /// <summary>The item index, or the date, that the picker opened at.</summary>
-    public long Selected { get; private set; }
-
     public bool IsOpen
     {
         get { return onPick != null; }
@@ -29,14 +26,14 @@ public class NativePicker
     /// <summary>The picked item's index goes to onSelected; the extra add button, when given, picks -1.</summary>
     public void ShowSimplePicker(Rect rect, string[] items, int selectedItem, string title, string cancelButton, string okButton, string addButton, Action<long> onSelected, Action onCanceled)
     {
-        Open(items, selectedItem, onSelected, onCanceled);
+        Open(items, onSelected, onCanceled);
         Debug.Log(string.Format("[Picker] {0}: {1} (at {2}){3}", title, string.Join(" | ", items), selectedItem, addButton != null ? " [" + addButton + "]" : string.Empty));
     }
 
     /// <summary>The picked date goes to onSelected as seconds since 1970 (ConvertToDateTime reads it).</summary>
     public void ShowDatePicker(Rect rect, DateTime date, string cancelButton, string okButton, Action<long> onSelected, Action onCanceled)
     {
-        Open(null, ToValue(date), onSelected, onCanceled);
+        Open(null, onSelected, onCanceled);
         Debug.Log("[Picker] date: " + date.ToString("dd.MM.yyyy"));
     }
 
@@ -84,10 +81,9 @@ public class NativePicker
         }
     }
 
-    private void Open(string[] items, long selected, Action<long> onSelected, Action onCanceled)
+    private void Open(string[] items, Action<long> onSelected, Action onCanceled)
     {
         Items = items;
-        Selected = selected;
         onPick = onSelected;
         onCancel = onCanceled;
     }

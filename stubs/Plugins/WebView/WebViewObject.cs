@@ -1,20 +1,17 @@
-// Stand-in for the web-view plugin's WebViewObject: no page is drawn. It records the page it is asked
-// to show and whether it is shown.
+// Stand-in for the web-view plugin's WebViewObject: no page is drawn or run, so no page sends the game
+// a message. It records the page it is asked to show and whether it is shown.
 using System;
 using UnityEngine;
 
 public class WebViewObject : MonoBehaviour
 {
-    private Action<string> callback;
-
     public string Url { get; private set; }
 
     public bool IsVisible { get; private set; }
 
-    /// <summary>The callback takes the page's messages to the game.</summary>
+    /// <summary>The callback would take the page's messages to the game.</summary>
     public void Init(string name, Action<string> cb)
     {
-        callback = cb;
     }
 
     public void LoadURL(string url)
