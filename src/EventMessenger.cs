@@ -2,18 +2,24 @@ using System;
 using System.Collections.Generic;
 
 /// <summary>
-/// Named events between screens that do not hold each other: listeners are added and removed by
-/// event name, and Broadcast calls every listener of that name, with no argument or with one.
+/// Named events between popups and the screens that opened them (e.g. "dateRefreshed" from the date
+/// picker to the settings popup). An event exists while it has a listener; a broadcast with no
+/// listener does nothing. Listeners of one event share its argument type.
 /// </summary>
 public class EventMessenger
 {
-    private static EventMessenger _instance;
+    private static EventMessenger instance;
 
-    private readonly Dictionary<string, Delegate> listeners = new Dictionary<string, Delegate>();
+    private readonly Dictionary<string, Delegate> events = new Dictionary<string, Delegate>();
 
     public static EventMessenger Instance
     {
-        get { return _instance ?? (_instance = new EventMessenger()); }
+        get { return instance ?? (instance = new EventMessenger()); }
+    }
+
+    public bool IsEventExist(string eventName)
+    {
+        return events.ContainsKey(eventName);
     }
 
     public void AddListener(string eventName, Action listener)
@@ -36,52 +42,44 @@ public class EventMessenger
         Remove(eventName, listener);
     }
 
-    /// <summary>
-    /// Whether the event has a listener now.
-    /// </summary>
-    public bool IsEventExist(string eventName)
-    {
-        return listeners.ContainsKey(eventName);
-    }
-
     public void Broadcast(string eventName)
     {
-        Delegate listener;
-        if (listeners.TryGetValue(eventName, out listener))
+        Delegate listeners;
+        if (events.TryGetValue(eventName, out listeners))
         {
-            ((Action)listener)();
+            ((Action)listeners)();
         }
     }
 
     public void Broadcast<T>(string eventName, T arg)
     {
-        Delegate listener;
-        if (listeners.TryGetValue(eventName, out listener))
+        Delegate listeners;
+        if (events.TryGetValue(eventName, out listeners))
         {
-            ((Action<T>)listener)(arg);
+            ((Action<T>)listeners)(arg);
         }
     }
 
     private void Add(string eventName, Delegate listener)
     {
-        Delegate current;
-        listeners.TryGetValue(eventName, out current);
-        listeners[eventName] = Delegate.Combine(current, listener);
+        Delegate listeners;
+        events.TryGetValue(eventName, out listeners);
+        events[eventName] = Delegate.Combine(listeners, listener);
     }
 
     private void Remove(string eventName, Delegate listener)
     {
-        Delegate current;
-        if (listeners.TryGetValue(eventName, out current))
+        Delegate listeners;
+        if (events.TryGetValue(eventName, out listeners))
         {
-            current = Delegate.Remove(current, listener);
-            if (current == null)
+            listeners = Delegate.Remove(listeners, listener);
+            if (listeners == null)
             {
-                listeners.Remove(eventName);
+                events.Remove(eventName);
             }
             else
             {
-                listeners[eventName] = current;
+                events[eventName] = listeners;
             }
         }
     }

@@ -101,17 +101,24 @@ public class NotificationCenter
         ScheduleNotification(lastBonuses);
     }
 
+    public void SuppressWPPopup(bool suppress)
+    {
+        IsWPPopupSuppressed = suppress;
+    }
+
     /// <summary>
-    /// Removes the scheduled welcome notification (tag "welcome"); the player has made a payment.
+    /// Cancels the welcome notification that invites a new player to the cashbox.
     /// </summary>
     public void CancelWelcomeNotif()
     {
         Scheduled.RemoveAll(n => n.tag == "welcome");
-        LogUtil.D("[NotificationCenter] Welcome notification cancelled.");
     }
 
-    public void SuppressWPPopup(bool suppress)
+    /// <summary>
+    /// Opens the device's settings page of the game, where the player allows notifications.
+    /// </summary>
+    public void OpenApplicationSetting()
     {
-        IsWPPopupSuppressed = suppress;
+        LogUtil.D("[NotificationCenter] The application's settings are opened.");
     }
 }

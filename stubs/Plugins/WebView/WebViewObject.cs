@@ -11,7 +11,9 @@ public class WebViewObject : MonoBehaviour
 {
     private string target;
 
-    public bool Visible { get; private set; }
+    public string Url { get; private set; }
+
+    public bool IsVisible { get; private set; }
 
     public void Init(string name, Action<string> cb)
     {
@@ -20,6 +22,7 @@ public class WebViewObject : MonoBehaviour
 
     public void LoadURL(string url)
     {
+        Url = url;
         Debug.Log("[WebView] Loading " + url);
         new HTTPRequest(new Uri(url), HTTPMethods.Get, (request, response) =>
         {
@@ -40,6 +43,6 @@ public class WebViewObject : MonoBehaviour
 
     public void SetVisibility(bool visible)
     {
-        Visible = visible;
+        IsVisible = visible;
     }
 }
