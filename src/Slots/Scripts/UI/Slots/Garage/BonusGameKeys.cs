@@ -264,7 +264,7 @@ namespace Slots.Scripts.UI.Slots.Garage
         {
             // Bet per spin; the final lock's server win is replaced by bet * its coefficient
             // during the count-down.
-            int bet = CommonHelper.SlotMenuInfoBar.Lines * CommonHelper.SlotMenuInfoBar.Bet;
+            double bet = CommonHelper.SlotMenuInfoBar.Lines * CommonHelper.SlotMenuInfoBar.Bet;
 
             coeffNumbers[coeffNumbers.Length - 1].gameObject.SetActive(true);
 

@@ -1,7 +1,6 @@
 using System;
 using UnityEngine;
 using UnitySlot;
-using UnityEngine.EventSystems;
 
 namespace Slots.Scripts.UI.Slots.Garage
 {

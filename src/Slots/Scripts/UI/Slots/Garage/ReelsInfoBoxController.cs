@@ -4,7 +4,6 @@ using UnityEngine;
 using UnitySlot;
 using System.Collections;
 using Random = UnityEngine.Random;
-using Message = Core.Server.Message;
 
 namespace Slots.Scripts.UI.Slots.Garage
 {
