@@ -50,6 +50,7 @@ public static class Slots
         ["luckylady"] = new SlotGame(new[] { 13 }, 3, 15, 15, false, new string[0]),
         // exactly 2 ships/islands; rarer, else 2 of 15 would win every 12th spin
         ["sharky"] = new SlotGame(new[] { 10, 11 }, 2, 2, 10, false, new string[0], 2),
+        ["dolphins"] = new SlotGame(new[] { 13 }, 3, 15, 15, false, new string[0]),
     };
 
     private static readonly SlotGame Plain = new SlotGame(new int[0], 0, 0, 0, false, new string[0]);
