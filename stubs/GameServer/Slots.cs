@@ -10,7 +10,8 @@
 //   Pay[symbol][length - 3] x betline. Symbol 9 and scatters pay no line.
 // - Scatters: when their count anywhere is within the game's trigger range, scatter_win = 2 x bet
 //   and the game's free games are won (a new series in "bookofra" also draws a wild symbol 1..8).
-// - 3 or more bonus symbols set the flags that the game's table entry names (none yet).
+// - 3 or more bonus symbols set the flags that the game's table entry names (NewerSlotsBonus.cs plays
+//   the newer slots' bonus games).
 // - cardForDouble: a random card index 2..53 (rank + 13 x suit, rank 2..14, suit 0..3; no joker).
 namespace GameServer;
 
@@ -51,6 +52,12 @@ public static class Slots
         // exactly 2 ships/islands; rarer, else 2 of 15 would win every 12th spin
         ["sharky"] = new SlotGame(new[] { 10, 11 }, 2, 2, 10, false, new string[0], 2),
         ["dolphins"] = new SlotGame(new[] { 13 }, 3, 15, 15, false, new string[0]),
+        // keys, then boxes (both won by the same spin, played in this order)
+        ["garage"] = new SlotGame(new int[0], 0, 0, 0, false, new[] { "selectkey", "selectbox" }),
+        ["haunter"] = new SlotGame(new int[0], 0, 0, 0, false, new[] { "supergame" }),
+        ["keks"] = new SlotGame(new int[0], 0, 0, 0, false, new[] { "supergame" }),
+        ["monkey2"] = new SlotGame(new int[0], 0, 0, 0, false, new[] { "supergame" }),
+        ["resident"] = new SlotGame(new int[0], 0, 0, 0, false, new[] { "supergame" }),
     };
 
     private static readonly SlotGame Plain = new SlotGame(new int[0], 0, 0, 0, false, new string[0]);

@@ -3,6 +3,8 @@
 // from Resources) are not in the scene and get no lifecycle.
 using System;
 using System.Collections.Generic;
+using System.Reflection;
+using System.Runtime.CompilerServices;
 
 namespace UnityEngine
 {
@@ -114,7 +116,7 @@ namespace UnityEngine
                 Debug.LogError("AddComponent: " + componentType.Name + " cannot be added to " + name);
                 return null;
             }
-            var component = (Component)Activator.CreateInstance(componentType, true);
+            var component = Create(componentType);
             component.engineOwner = this;
             components.Add(component);
             if (!isAsset)
@@ -122,6 +124,25 @@ namespace UnityEngine
                 Engine.Added(component);
             }
             return component;
+        }
+
+        // As the engine does, a script without a parameterless constructor is still created: its own
+        // fields keep their defaults, its base classes are constructed.
+        private static Component Create(Type type)
+        {
+            const BindingFlags flags = BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic;
+            if (type.GetConstructor(flags, Type.EmptyTypes) != null)
+            {
+                return (Component)Activator.CreateInstance(type, true);
+            }
+            var component = RuntimeHelpers.GetUninitializedObject(type);
+            var baseType = type.BaseType;
+            while (baseType.GetConstructor(flags, Type.EmptyTypes) == null)
+            {
+                baseType = baseType.BaseType;
+            }
+            baseType.GetConstructor(flags, Type.EmptyTypes).Invoke(component, null);
+            return (Component)component;
         }
 
         public T GetComponent<T>()
