@@ -72,13 +72,17 @@ namespace Host
             return Scenes.Child(parent, name).AddComponent<BoxCollider>();
         }
 
+        private static readonly Dictionary<string, (Collider Spot, Component Game, string Method)[]> TapWords =
+            new Dictionary<string, (Collider, Component, string)[]>();
+
         // The typed word taps the N-th of the spots that are up now ("pick 2"), which sends the
         // method to the game, as the spot's tap would; a spot whose collider is off takes no tap.
         public static void Taps(Dictionary<string, Action<string>> buttons, string word, params (Collider Spot, Component Game, string Method)[] spots)
         {
+            TapWords[word] = spots;
             buttons[word] = arg =>
             {
-                var up = spots.Where(s => s.Spot.gameObject.activeInHierarchy).ToList();
+                var up = Up(word);
                 int n;
                 if (!int.TryParse(arg.Length == 0 ? "1" : arg, out n) || n < 1 || n > up.Count)
                 {
@@ -93,6 +97,50 @@ namespace Host
                     up[n - 1].Game.SendMessage(up[n - 1].Method);
                 }
             };
+        }
+
+        private static List<(Collider Spot, Component Game, string Method)> Up(string word)
+        {
+            return TapWords[word].Where(s => s.Spot != null && s.Spot.gameObject.activeInHierarchy).ToList();
+        }
+
+        // The N (from 1) of the first spot that is up and takes a tap now, 0 when none does.
+        public static int FirstOpen(string word = "pick")
+        {
+            return Up(word).FindIndex(s => s.Spot.enabled) + 1;
+        }
+
+        // The five-card double game of the slot scene, with the slot's own step counter and cards
+        // in place of the common ones.
+        public static FiveCardsRiskController FiveCards<TStep>(SlotController controller, Action<TStep> setStep) where TStep : RiskStepController
+        {
+            var game = controller.riskGame.transform.Find("FiveCards").GetComponent<FiveCardsRiskController>();
+            var stepObject = game.stepController.gameObject;
+            UnityEngine.Object.DestroyImmediate(game.stepController);
+            var step = stepObject.AddComponent<TStep>();
+            step.label = stepObject.GetComponent<UILabel>();
+            setStep(step);
+            game.stepController = step;
+            return game;
+        }
+
+        public static void Cards<TCard>(FiveCardsRiskController game, Action<TCard> setCard) where TCard : CardController
+        {
+            game.Cards = game.Cards.Select(old =>
+            {
+                var go = old.gameObject;
+                UnityEngine.Object.DestroyImmediate(old);
+                var card = go.AddComponent<TCard>();
+                card.CardParts = new[] { "Top", "Center", "Bottom" }.Select(part => Scenes.Child(go, part).AddComponent<SpriteRenderer>()).ToArray();
+                card.Back = go.GetComponent<SpriteRenderer>();
+                setCard(card);
+                return (AbstractCardController)card;
+            }).ToArray();
+        }
+
+        public static Sprite[] Sprites(string name, int count)
+        {
+            return Enumerable.Range(0, count).Select(i => Art(name + i)).ToArray();
         }
 
         // The bonus games' part of the slot scene: MainBonusController with the slot's games.

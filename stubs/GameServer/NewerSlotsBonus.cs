@@ -9,7 +9,7 @@
 //   tool (item 1..8, Coef 1..5). Tools 1..3 fill their red column; the fifth in a column also pays
 //   the column's coefficients, and empties it. The round ends after the fifth box.
 // - haunter, keks, monkey2, resident "safe" then "door": Picks[game] picks; each pays Coef 1..5, or
-//   (one in four) misses: the miss costs the life that a spin of LifeBetUsd or more wins, else ends
+//   (one in six) misses: the miss costs the life that a spin of LifeBetUsd or more wins, else ends
 //   the round. After the last pick startDoor = 1 and one "door" pick wins Coef 2..10 half the time.
 namespace GameServer;
 
@@ -105,7 +105,7 @@ public static class NewerSlotsBonus
     public static BonusPick Safe(User u, string game, BonusRound round)
     {
         var last = ++round.Picks == Picks[game];
-        var miss = Random.Shared.Next(4) == 0;
+        var miss = Random.Shared.Next(6) == 0;
         if (miss && round.Lives == 0)
         {
             End(u, game, round);
