@@ -33,9 +33,10 @@ namespace Game.Tests
         // Taps the first spot of the bonus game that takes one, once the game waits for it.
         public static void Pick(string word = "pick 1")
         {
-            var answered = GameState.CurrentGame.LastResponse;
+            // Two answers can read the same, so the last one is forgotten first.
+            GameState.CurrentGame.LastResponse = null;
             Host.Scenes.Press(word);
-            Assert.True(Loop.Until(() => GameState.CurrentGame.LastResponse != answered));
+            Assert.True(Loop.Until(() => GameState.CurrentGame.LastResponse != null));
         }
 
         // Plays the bonus games that are up to their end, tapping the first spot that takes a tap.
