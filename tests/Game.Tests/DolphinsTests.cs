@@ -41,7 +41,7 @@ namespace Game.Tests
         [Fact]
         public void TheReelsMachineShowsLinesWinsAndPlaysItsFreeGames()
         {
-            OnlineSlotTests.OpenOnlineSlot("dolphins");
+            GarageTests.OpenNewerSlot("dolphins");
             Player.Run(5);
             Assert.Equal(0, Mode.State);
             Assert.Equal(Idle, View.State);

@@ -19,6 +19,23 @@ namespace Game.Tests
             return Slot.transform.Find("Bonus/" + game).gameObject;
         }
 
+        // The slot from the start, as OnlineSlotTests.OpenOnlineSlot opens it, against a game-server
+        // stand-in of the test's own: every test of a run plays as the same device, hence the same
+        // user, so that the many spins of one test do not spend the balance another plays with.
+        public static void OpenNewerSlot(string slot, [System.Runtime.CompilerServices.CallerMemberName] string test = "")
+        {
+            Loop.Reset(test + " " + slot);
+            Host.Scenes.Register();
+            UnityEngine.SceneManagement.SceneManager.LoadScene("SplashScreen");
+            Assert.True(Loop.Until(() => UnityEngine.SceneManagement.SceneManager.GetActiveScene().name == "Gamehall"));
+            var loaded = false;
+            ServerHelper.LoadUserData(() => loaded = true);
+            Assert.True(Loop.Until(() => loaded));
+            GamePrefs.Add("selectedSlot", slot);
+            UnityEngine.SceneManagement.SceneManager.LoadScene("Slotmenu");
+            Player.Run(2);
+        }
+
         // From a spin on one line (the cheapest) until the bonus games are up.
         public static void SpinUntilBonus(int spins = 300)
         {
@@ -39,22 +56,24 @@ namespace Game.Tests
             Assert.True(Loop.Until(() => GameState.CurrentGame.LastResponse != null));
         }
 
-        // Plays the bonus games that are up to their end, tapping the first spot that takes a tap.
+        // Plays the bonus games that are up to their end, tapping the first spot that takes a tap;
+        // a door is the last pick.
         public static void PlayBonus()
         {
+            var door = false;
             while (Slot.slotState == SlotGameState.Bonus)
             {
-                var next = -1;
-                Loop.Until(() =>
-                {
-                    next = System.Array.FindIndex(Slot.transform.Find("Bonus").GetComponentsInChildren<Collider>(), c => c.enabled);
-                    return next >= 0 || Slot.slotState != SlotGameState.Bonus;
-                }, 60);
-                if (next < 0)
+                Loop.Until(() => Host.NewSlots.FirstOpen() > 0 || Slot.slotState != SlotGameState.Bonus, 60);
+                if (Slot.slotState != SlotGameState.Bonus)
                 {
                     break;
                 }
-                Pick("pick " + (next + 1));
+                Pick("pick " + Host.NewSlots.FirstOpen());
+                if (door)
+                {
+                    break;
+                }
+                door = GameState.BonusGame.StartDoorGame;
             }
             Assert.True(Loop.Until(() => Slot.slotState == SlotGameState.Idle, 30));
         }
@@ -62,7 +81,7 @@ namespace Game.Tests
         [Fact]
         public void KeysThenBoxesArePickedThroughTheServerAndTheWinIsHandedBack()
         {
-            OnlineSlotTests.OpenOnlineSlot("garage");
+            OpenNewerSlot("garage");
             SpinUntilBonus();
             var game = GameState.CurrentGame;
             Assert.Equal(new[] { "selectkey", "selectbox" }, game.CurrentSuperGames.Select(g => g.Keyword));
@@ -112,7 +131,7 @@ namespace Game.Tests
         [Fact]
         public void NineDoubleKeysGiveTheSuperKeyThatSurelyOpensALock()
         {
-            OnlineSlotTests.OpenOnlineSlot("garage");
+            OpenNewerSlot("garage");
             SlotTests.Press("LinesMessage", 1);
             var infoBox = Slot.transform.Find("Main/InfoBox/TwoLocks");
             for (int spin = 0; spin < 800 && BonusGameKeys.GetDoubleKeysCounter() < BonusGameKeys.DOUBLE_KEYS_FOR_SUPER_KEY; spin++)

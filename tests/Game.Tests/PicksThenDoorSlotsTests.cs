@@ -26,7 +26,7 @@ namespace Game.Tests
         [InlineData("resident")]
         public void TheBonusGamePlaysFromTheWinningSpinToTheHandBack(string slot)
         {
-            OnlineSlotTests.OpenOnlineSlot(slot);
+            GarageTests.OpenNewerSlot(slot);
             var game = GameState.CurrentGame;
             var stages = Slot.transform.Find("Bonus/" + BonusObjects.First(b => b.StartsWith(slot + ":")).Split(':')[1]);
             var door = false;
@@ -70,13 +70,17 @@ namespace Game.Tests
         [InlineData("resident")]
         public void TheDoubleGameShowsEachStepWithTheSlotsCounterAndCards(string slot)
         {
-            SlotTests.OpenOfflineSlot(500, slot);
+            GarageTests.OpenNewerSlot(slot);
             var game = Slot.transform.Find("Risk/FiveCards").GetComponent<FiveCardsRiskController>();
             for (int round = 0; round < 200; round++)
             {
                 SlotTests.SpinAndWait();
-                // A scatter win starts free games, which take no double.
-                if (GameState.CurrentGame.TotalWinScore == 0 || GameState.FreeGame.ScatterScore > 0)
+                if (Slot.slotState == SlotGameState.Bonus)
+                {
+                    GarageTests.PlayBonus();
+                    continue;
+                }
+                if (GameState.CurrentGame.TotalWinScore == 0)
                 {
                     continue;
                 }
