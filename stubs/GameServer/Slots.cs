@@ -52,7 +52,7 @@ public static class Slots
         // exactly 2 ships/islands; rarer, else 2 of 15 would win every 12th spin
         ["sharky"] = new SlotGame(new[] { 10, 11 }, 2, 2, 10, false, new string[0], 2),
         ["dolphins"] = new SlotGame(new[] { 13 }, 3, 15, 15, false, new string[0]),
-        // keys, then boxes (both won by the same spin, played in this order)
+        // keys and boxes, both won by the same spin (the client plays them in its keywords' order)
         ["garage"] = new SlotGame(new int[0], 0, 0, 0, false, new[] { "selectkey", "selectbox" }),
         ["haunter"] = new SlotGame(new int[0], 0, 0, 0, false, new[] { "supergame" }),
         ["keks"] = new SlotGame(new int[0], 0, 0, 0, false, new[] { "supergame" }),
