@@ -21,7 +21,8 @@
 //   the client's order (freegame_scores).
 // - "secretelixir": reel 5 holds the multipliers 1, 2, 3, 5, 10, 20 (1 weighing most); lines pay on
 //   reels 1..4 (3 or 4 of a kind) times the multiplier on reel 5 of the line.
-// - 3 or more bonus symbols set the flags that the game's table entry names (none yet).
+// - 3 or more bonus symbols set the flags that the game's table entry names (NewerSlotsBonus.cs plays
+//   the newer slots' bonus games).
 // - cardForDouble: a random card index 2..53 (rank + 13 x suit, rank 2..14, suit 0..3; no joker).
 namespace GameServer;
 
@@ -73,6 +74,13 @@ public static class Slots
         // scatter wins without free games
         ["justjewels"] = new SlotGame(new[] { 8 }, 3, 15, 0, false, new string[0], 12),
         ["sizzlinghotdeluxe"] = new SlotGame(new[] { 8 }, 3, 15, 0, false, new string[0], 12),
+        ["dolphins"] = new SlotGame(new[] { 13 }, 3, 15, 15, false, new string[0]),
+        // keys and boxes, both won by the same spin (the client plays them in its keywords' order)
+        ["garage"] = new SlotGame(new int[0], 0, 0, 0, false, new[] { "selectkey", "selectbox" }),
+        ["haunter"] = new SlotGame(new int[0], 0, 0, 0, false, new[] { "supergame" }),
+        ["keks"] = new SlotGame(new int[0], 0, 0, 0, false, new[] { "supergame" }),
+        ["monkey2"] = new SlotGame(new int[0], 0, 0, 0, false, new[] { "supergame" }),
+        ["resident"] = new SlotGame(new int[0], 0, 0, 0, false, new[] { "supergame" }),
     };
 
     private static readonly SlotGame Plain = new SlotGame(new int[0], 0, 0, 0, false, new string[0]);

@@ -1,12 +1,21 @@
-// Stand-in for the iTween animation plugin (not rebuilt here): ScaleTo tweens an object's local
-// scale linearly over "time" seconds of the player clock, then sends "oncomplete" to the object.
+// Stand-in for the iTween animation plugin (the plugin is not rebuilt here): ScaleTo and MoveTo tween an
+// object's local scale or position to the values of their Hash over "time" seconds of the player clock,
+// as a component on that object driven by the player loop; at the end "oncomplete" is sent to the object.
 using System.Collections;
 using UnityEngine;
 
 public class iTween : MonoBehaviour
 {
+    public enum EaseType
+    {
+        linear,
+        easeOutBounce
+    }
+
+    private bool scale;
     private Vector3 from, to;
     private float time, elapsed;
+    private EaseType ease;
     private string oncomplete;
 
     /// <summary>
@@ -24,18 +33,44 @@ public class iTween : MonoBehaviour
 
     public static void ScaleTo(GameObject target, Hashtable args)
     {
-        var tween = target.AddComponent<iTween>();
+        var tween = Begin(target, args);
+        tween.scale = true;
         tween.from = target.transform.localScale;
         tween.to = (Vector3)args["scale"];
+    }
+
+    public static void MoveTo(GameObject target, Hashtable args)
+    {
+        var tween = Begin(target, args);
+        tween.from = target.transform.position;
+        tween.to = tween.from;
+        if (args.ContainsKey("x")) tween.to.x = System.Convert.ToSingle(args["x"]);
+        if (args.ContainsKey("y")) tween.to.y = System.Convert.ToSingle(args["y"]);
+        if (args.ContainsKey("z")) tween.to.z = System.Convert.ToSingle(args["z"]);
+    }
+
+    private static iTween Begin(GameObject target, Hashtable args)
+    {
+        var tween = target.AddComponent<iTween>();
         tween.time = args.ContainsKey("time") ? System.Convert.ToSingle(args["time"]) : 1f;
+        tween.ease = args.ContainsKey("easetype") ? (EaseType)args["easetype"] : EaseType.linear;
         tween.oncomplete = args["oncomplete"] as string;
+        return tween;
     }
 
     private void Update()
     {
         elapsed += Time.deltaTime;
         float t = time > 0f ? Mathf.Clamp01(elapsed / time) : 1f;
-        transform.localScale = Vector3.Lerp(from, to, t);
+        var value = Vector3.Lerp(from, to, ease == EaseType.easeOutBounce ? Bounce(t) : t);
+        if (scale)
+        {
+            transform.localScale = value;
+        }
+        else
+        {
+            transform.position = value;
+        }
         if (t >= 1f)
         {
             Destroy(this);
@@ -44,5 +79,16 @@ public class iTween : MonoBehaviour
                 gameObject.SendMessage(oncomplete);
             }
         }
+    }
+
+    // Falls to the end and bounces three times, each bounce smaller.
+    private static float Bounce(float t)
+    {
+        const float k = 7.5625f;
+        if (t < 1f / 2.75f) return k * t * t;
+        if (t < 2f / 2.75f) { t -= 1.5f / 2.75f; return k * t * t + 0.75f; }
+        if (t < 2.5f / 2.75f) { t -= 2.25f / 2.75f; return k * t * t + 0.9375f; }
+        t -= 2.625f / 2.75f;
+        return k * t * t + 0.984375f;
     }
 }
