@@ -1,4 +1,3 @@
-using Holoville.HOTween.Plugins.Core;
 using UnityEngine;
 
 /// <summary>

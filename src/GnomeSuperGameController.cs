@@ -1,8 +1,6 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
-using HutongGames.PlayMaker.Actions;
-using Holoville.HOTween;
 using UnityEngine;
 using UnitySlot;
 using Object = UnityEngine.Object;

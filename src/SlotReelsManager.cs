@@ -129,6 +129,22 @@ public class SlotReelsManager : MonoBehaviour
         }
     }
 
+    /// <summary>
+    /// Plays (or stops) the named clip on every cell whose symbol has one ("10:freeSpin").
+    /// </summary>
+    public void AnimateBonusCells(bool animate, string clipName)
+    {
+        var symbols = GameState.CurrentGame.ReelSymbols;
+        for (int i = 0; i < cells.Count && symbols != null && i < symbols.Count; i++)
+        {
+            var player = cells[i].GetComponent<SlotAnimationPlayer>();
+            if (!animate || !player.TryPlayClip(symbols[i] + ":" + clipName))
+            {
+                player.Animate = false;
+            }
+        }
+    }
+
     void Update()
     {
         // A spinning reel shows a passing symbol each frame.

@@ -4,7 +4,6 @@ namespace Alcatraz
     using System.Collections.Generic;
 
     using UnitySlot;
-    using UnitySlot.Server;
     using UnityEngine;
     using Core.Server;
 

@@ -1,7 +1,6 @@
 namespace Alcatraz
 {
     using UnitySlot;
-    using UnitySlot.Server;
     using UnityEngine;
 
     public class InfoBoxDouble : MonoBehaviour

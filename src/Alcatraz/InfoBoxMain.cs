@@ -3,7 +3,6 @@ namespace Alcatraz
     using UnityEngine;
 
     using UnitySlot;
-    using UnitySlot.Server;
 
     public class InfoBoxMain : MonoBehaviour
     {

@@ -1,9 +1,6 @@
-using Game.Reel;
 using UnityEngine;
 using UnitySlot;
 using Random = UnityEngine.Random;
-using DG.Tweening;
-using Core.Model;
 
 namespace BigRobbery
 {

@@ -1,11 +1,8 @@
 using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
-using Game.Reel;
 using UnityEngine;
 using UnitySlot;
-using Core.Model;
-using DG.Tweening;
 
 namespace BigRobbery
 {

@@ -1,7 +1,6 @@
 using UnityEngine;
 using UnitySlot;
 using System.Collections.Generic;
-using Core.Bonus;
 using System;
 using Core.Server;
 

@@ -2,7 +2,6 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
-using Core.Communication.Data.Client.Commands;
 using UnityEngine;
 using UnitySlot;
 

@@ -2,6 +2,7 @@ using System;
 using UnityEngine;
 using System.Collections;
 using System.Collections.Generic;
+using UnitySlot;
 using UnSlot = UnitySlot;
 
 namespace SweetLife

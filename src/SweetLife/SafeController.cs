@@ -1,4 +1,3 @@
-using SweetLife.Core.Server;
 using System;
 using System.Collections.Generic;
 using UnityEngine;

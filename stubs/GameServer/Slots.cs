@@ -10,16 +10,20 @@
 //   Pay[symbol][length - 3] x betline. Symbol 9 and scatters pay no line.
 // - Scatters: when their count anywhere is within the game's trigger range, scatter_win = 2 x bet
 //   and the game's free games are won (a new series in "bookofra" also draws a wild symbol 1..8).
-// - 3 or more bonus symbols set the flags that the game's table entry names (none yet).
+// - 3 or more of a flag's bonus symbol (9, or the game's BonusSymbols) set the flags that the game's
+//   table entry names; a bonus symbol other than 9 is drawn with the same weight as 9.
 // - cardForDouble: a random card index 2..53 (rank + 13 x suit, rank 2..14, suit 0..3; no joker).
 namespace GameServer;
 
 // A game's table entry: its scatter symbols, how many of them win (MinScatters..MaxScatters
 // anywhere), the free games they give, whether a free-game series draws a wild symbol, the bonus
 // flags (SpinResponse: supergame, selectbox, selectkey, superbarrel, superchest) that 3 or more
-// bonus symbols set, and the scatters' draw weight.
+// bonus symbols set, the scatters' draw weight, and each flag's bonus symbol when not 9.
 public sealed record SlotGame(int[] Scatters, int MinScatters, int MaxScatters, int FreeGames, bool Wild, string[] Bonuses,
-    int ScatterWeight = 6);
+    int ScatterWeight = 6, int[] BonusSymbols = null)
+{
+    public int BonusSymbolOf(int flag) => BonusSymbols?[flag] ?? Slots.BonusSymbol;
+}
 
 public sealed class SpinResult
 {
@@ -50,7 +54,13 @@ public static class Slots
         ["luckylady"] = new SlotGame(new[] { 13 }, 3, 15, 15, false, new string[0]),
         // exactly 2 ships/islands; rarer, else 2 of 15 would win every 12th spin
         ["sharky"] = new SlotGame(new[] { 10, 11 }, 2, 2, 10, false, new string[0], 2),
+        // The classic slots' bonus games (ClassicBonuses.cs); pirate's chests are symbol 10.
+        ["pirate"] = new SlotGame(new int[0], 0, 0, 0, false, new[] { "superbarrel", "superchest" }, BonusSymbols: new[] { 9, 10 }),
+        ["sweetlife"] = Classic, ["monkey"] = Classic, ["alcatraz"] = Classic, ["fairyland2"] = Classic,
+        ["bigrobbery"] = Classic, ["island"] = Classic, ["gnome"] = Classic,
     };
+
+    private static SlotGame Classic => new SlotGame(new int[0], 0, 0, 0, false, new[] { "supergame" });
 
     private static readonly SlotGame Plain = new SlotGame(new int[0], 0, 0, 0, false, new string[0]);
 
@@ -106,16 +116,17 @@ public static class Slots
             r.FreeGames = game.FreeGames;
         }
 
-        if (s.Count(c => c == BonusSymbol) >= 3)
-            foreach (var flag in game.Bonuses)
-                r.Bonuses[flag] = 1;
+        for (var i = 0; i < game.Bonuses.Length; i++)
+            if (s.Count(c => c == game.BonusSymbolOf(i)) >= 3)
+                r.Bonuses[game.Bonuses[i]] = 1;
         return r;
     }
 
     private static List<int> Draw(SlotGame game)
     {
         var weights = Enumerable.Range(1, 8).Select(sym => (sym, w: 20)).Append((sym: BonusSymbol, w: 8))
-            .Concat(game.Scatters.Select(sym => (sym, w: game.ScatterWeight / game.Scatters.Length))).ToList();
+            .Concat(game.Scatters.Select(sym => (sym, w: game.ScatterWeight / game.Scatters.Length)))
+            .Concat((game.BonusSymbols ?? new int[0]).Where(sym => sym != BonusSymbol).Distinct().Select(sym => (sym, w: 8))).ToList();
         var total = weights.Sum(x => x.w);
         var symbols = new List<int>();
         for (var i = 0; i < Reels * Rows; i++)
