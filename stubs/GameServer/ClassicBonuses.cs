@@ -44,7 +44,7 @@ public static class ClassicBonuses
     {
         ["pirate"] = new Dictionary<string, BonusRule>
         {
-            ["superbarrel"] = new BonusRule(false, Safe(3, 0, 0.5)),
+            ["superbarrel"] = new BonusRule(false, Safe(1, 0, 0.75)),
             ["superchest"] = new BonusRule(false, Safe(1, -1, 0.7)),
         },
         ["sweetlife"] = new Dictionary<string, BonusRule> { ["supergame"] = new BonusRule(false, Safe(2, 3), Door()) },

@@ -1,0 +1,174 @@
+using System;
+using System.Collections.Generic;
+using System.Threading;
+using Core.Server;
+using UnitySlot;
+using UnityEngine;
+using Xunit;
+
+namespace Game.Tests
+{
+    /// <summary>
+    /// The classic slots' bonus games, from the spin that wins one to the hand-back to the reels,
+    /// against the game-server stand-in.
+    /// </summary>
+    public class ClassicSlotTests
+    {
+        private static SlotController Slot
+        {
+            get { return CommonHelper.SlotController; }
+        }
+
+        private static SessionData Session
+        {
+            get { return SessionData.Instance; }
+        }
+
+        // The online slot, with the life bet that the slot's state answer gives.
+        public static void Open(string slot)
+        {
+            OnlineSlotTests.OpenOnlineSlot(slot);
+            Session.LifeBet = (double)GameServer.ClassicBonuses.LifeBetUsd;
+        }
+
+        /// <summary>
+        /// Spins until a spin wins a bonus game and its part opens; the keyword of that game.
+        /// </summary>
+        public static string WinBonus()
+        {
+            for (int spin = 0; spin < 400 && Slot.slotState != SlotGameState.Bonus; spin++)
+            {
+                SlotTests.SpinAndWait();
+                Assert.False(GameState.CurrentGame.IsError);
+            }
+            Assert.Equal(SlotGameState.Bonus, Slot.slotState);
+            Assert.True(Loop.Until(() => Slot.bonusGame.activeSelf));
+            Assert.False(Slot.mainGame.activeSelf);
+            return GameState.CurrentGame.CurrentSuperGames[0].Keyword;
+        }
+
+        /// <summary>
+        /// One answer of a bonus step, as the client took it.
+        /// </summary>
+        public class Answer
+        {
+            public double Score;
+            public int Coef;
+            public int Lives;
+            public bool Door;
+        }
+
+        /// <summary>
+        /// Types the bonus's words, one every 20 frames (the game ignores those it does not take),
+        /// until the bonus hands back to the reels; each answer is passed to seen as it arrives.
+        /// Checks that the win and the balance took every score.
+        /// </summary>
+        public static List<Answer> Play(Func<int, string> word, Action<Answer> seen = null, int seconds = 90)
+        {
+            var game = GameState.CurrentGame;
+            var answers = new List<Answer>();
+            var last = game.LastResponse;
+            var spinWin = game.TotalWinScore;
+            var balance = Session.TempUserBalance;
+            var end = DateTime.UtcNow.AddSeconds(seconds);
+            for (int frame = 0; Slot.slotState == SlotGameState.Bonus && DateTime.UtcNow < end; frame++)
+            {
+                if (frame % 20 == 0)
+                {
+                    Host.Scenes.Press(word(frame / 20));
+                }
+                Player.Frame();
+                Thread.Sleep(1);
+                if (game.LastResponse != last)
+                {
+                    last = game.LastResponse;
+                    Assert.False(game.IsError, last);
+                    var bonus = GameState.BonusGame;
+                    var answer = new Answer { Score = bonus.Score, Coef = bonus.Coef, Lives = bonus.Lives, Door = bonus.StartDoorGame };
+                    answers.Add(answer);
+                    if (seen != null)
+                    {
+                        seen(answer);
+                    }
+                }
+            }
+            Assert.Equal(SlotGameState.Idle, Slot.slotState);
+            Assert.True(Slot.mainGame.activeSelf);
+            Assert.False(Slot.bonusGame.activeSelf);
+            Assert.NotEmpty(answers);
+            var won = 0d;
+            answers.ForEach(a => won += a.Score);
+            Assert.Equal(spinWin + won, game.TotalWinScore, 6);
+            Assert.Equal(balance + won, Session.Balance, 6);
+            // The last answer ends the bonus: nothing won and no life or next game left, or the
+            // last stage's last win.
+            var final = answers[answers.Count - 1];
+            Assert.Equal(0, final.Lives);
+            Assert.False(final.Door);
+            return answers;
+        }
+
+        // Waits a while in game time.
+        public static void Wait(float seconds)
+        {
+            var until = Time.time + seconds;
+            Loop.Until(() => Time.time >= until);
+        }
+
+        [Fact]
+        public void PirateBarrelsAndChestsArePlayedFromTheSpinThatWinsThem()
+        {
+            Open("pirate");
+            var seen = new HashSet<string>();
+            for (int round = 0; round < 6 && seen.Count < 2; round++)
+            {
+                var keyword = WinBonus();
+                seen.Add(keyword);
+                var bonus = Slot.bonusGame.transform;
+                var barrels = bonus.Find("Barrels").gameObject;
+                var chests = bonus.Find("Chests").gameObject;
+                Assert.Equal(keyword == "superbarrel", barrels.activeSelf);
+                Assert.Equal(keyword == "superchest", chests.activeSelf);
+                // The reels' info box announced which bonus was won.
+                var info = Slot.mainGame.transform.Find("InfoBox/infoCommon").GetComponent<SpriteRenderer>();
+                Assert.Equal(keyword == "superbarrel" ? "barrelBonusInfoSprite" : "chestBonusInfoSprite", info.sprite.name);
+                if (keyword == "superchest")
+                {
+                    // As many chests as the spin showed, at most five.
+                    var count = Math.Min(5, GameState.CurrentGame.ReelSymbols.FindAll(s => s == 10).Count);
+                    for (int i = 0; i < 5; i++)
+                    {
+                        Assert.Equal(i < count, chests.transform.Find("Chest" + i).gameObject.activeSelf);
+                    }
+                }
+                var answers = Play(i => "pick " + (i % 5 + 1), answer =>
+                {
+                    if (keyword == "superchest" && answer.Score > 0)
+                    {
+                        // The opened chest shows the answer's coefficient.
+                        Wait(1f);
+                        Assert.Contains(answer.Coef.ToString(), AllLabels(chests));
+                    }
+                });
+                // The score animations counted every score into the win bar.
+                Assert.Equal(GameState.CurrentGame.TotalWinScore, CommonHelper.SlotMenuInfoBar.Win, 6);
+                if (keyword == "superbarrel")
+                {
+                    // Every throw finds a gem until the first empty barrel ends the game.
+                    Assert.Equal(answers.Count - 1, answers.FindAll(a => a.Score > 0).Count);
+                }
+            }
+            Assert.Equal(2, seen.Count);
+        }
+
+        private static List<string> AllLabels(GameObject root)
+        {
+            var texts = new List<string>();
+            foreach (var label in root.GetComponentsInChildren<UILabel>(true))
+            {
+                texts.Add(label.text);
+            }
+            return texts;
+        }
+    }
+}
