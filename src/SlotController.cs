@@ -9,7 +9,8 @@ using UnityEngine;
 /// their messages to this object (SpinMessage, BetMessage(+1), LinesMessage(+1), MaxBetMessage,
 /// AutoplayMessage, DoubleMessage, ShowInfoMessage); this class acts on them and tells the slot's
 /// scripts what happens: SpinStartMessage, StopReelMessage(reel), SpinCompleteMessage,
-/// WinSymbolsMessage(wins), WinMessage(win) per line and ShowWinLinesCompletedMessage.
+/// WinSymbolsMessage(wins), WinMessage(win) per line and ShowWinLinesCompletedMessage, and
+/// BonusMessage before the bonus games that a spin won open.
 /// A spin's win stays pending for the risk game until the next spin collects it.
 /// </summary>
 public class SlotController : MonoBehaviour
