@@ -47,7 +47,7 @@ public static class ClassicBonuses
             ["superbarrel"] = new BonusRule(false, Safe(1, 0, 0.75)),
             ["superchest"] = new BonusRule(false, Safe(1, -1, 0.7)),
         },
-        ["sweetlife"] = new Dictionary<string, BonusRule> { ["supergame"] = new BonusRule(false, Safe(2, 3), Door()) },
+        ["sweetlife"] = new Dictionary<string, BonusRule> { ["supergame"] = new BonusRule(false, Safe(2, 3, 0.7), Door()) },
         ["monkey"] = new Dictionary<string, BonusRule> { ["supergame"] = new BonusRule(true, Safe(1, 4, 0.7), Door()) },
         ["alcatraz"] = new Dictionary<string, BonusRule> { ["supergame"] = new BonusRule(true, Safe(1, 4, 0.7), Door(3)) },
         ["fairyland2"] = new Dictionary<string, BonusRule> { ["supergame"] = new BonusRule(false, Safe(1, 5, 0.75), Door(10)) },

@@ -114,7 +114,12 @@ namespace UnityEngine
                 Debug.LogError("AddComponent: " + componentType.Name + " cannot be added to " + name);
                 return null;
             }
-            var component = (Component)Activator.CreateInstance(componentType, true);
+            // Unity makes a component even when its class has only constructors with parameters;
+            // here such a constructor gets default values.
+            var flags = System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.NonPublic;
+            var ctor = componentType.GetConstructor(flags, null, Type.EmptyTypes, null) ?? componentType.GetConstructors(flags)[0];
+            var args = Array.ConvertAll(ctor.GetParameters(), p => p.ParameterType.IsValueType ? Activator.CreateInstance(p.ParameterType) : null);
+            var component = (Component)ctor.Invoke(args);
             component.engineOwner = this;
             components.Add(component);
             if (!isAsset)

@@ -73,9 +73,10 @@ namespace Game.Tests
             var end = DateTime.UtcNow.AddSeconds(seconds);
             for (int frame = 0; Slot.slotState == SlotGameState.Bonus && DateTime.UtcNow < end; frame++)
             {
-                if (frame % 20 == 0)
+                var typed = frame % 20 == 0 ? word(frame / 20) : null;
+                if (typed != null)
                 {
-                    Host.Scenes.Press(word(frame / 20));
+                    Host.Scenes.Press(typed);
                 }
                 Player.Frame();
                 Thread.Sleep(1);
@@ -106,6 +107,25 @@ namespace Game.Tests
             Assert.Equal(0, final.Lives);
             Assert.False(final.Door);
             return answers;
+        }
+
+        /// <summary>
+        /// Wins and plays the slot's bonus until one goes on to its door game (at most ten bonuses);
+        /// the answers of that bonus.
+        /// </summary>
+        public static List<Answer> PlayToTheDoorGame(Func<int, string> word, Action<Answer> seen = null)
+        {
+            for (int round = 0; round < 10; round++)
+            {
+                WinBonus();
+                var answers = Play(word, seen);
+                if (answers.Exists(a => a.Door))
+                {
+                    return answers;
+                }
+            }
+            Assert.Fail("No bonus went on to its door game");
+            return null;
         }
 
         // Waits a while in game time.
@@ -159,6 +179,34 @@ namespace Game.Tests
                 }
             }
             Assert.Equal(2, seen.Count);
+        }
+
+        [Fact]
+        public void SweetLifeBeehivesLeadToTheDoors()
+        {
+            Open("sweetlife");
+            var bonus = Slot.bonusGame.transform;
+            var safe = bonus.Find("Safe").gameObject;
+            var door = bonus.Find("Door").gameObject;
+            var doorPlayed = false;
+            var answers = PlayToTheDoorGame(
+                i => door.activeSelf ? "door " + (i % 2 + 1) : GameState.BonusGame.StartDoorGame ? null : "pick " + (i % 5 + 1),
+                answer =>
+                {
+                    doorPlayed |= door.activeSelf;
+                    if (!door.activeSelf && answer.Score > 0)
+                    {
+                        // The beehive shows the answer's coefficient.
+                        Wait(1.5f);
+                        Assert.Contains(answer.Coef.ToString(), AllLabels(safe));
+                    }
+                });
+            // The door game took the last pick, after the beehives' win that opened it.
+            Assert.True(doorPlayed);
+            Assert.True(answers[answers.Count - 2].Door);
+            Assert.True(safe.activeSelf);
+            Assert.False(door.activeSelf);
+            Assert.Equal(GameState.CurrentGame.TotalWinScore, CommonHelper.SlotMenuInfoBar.Win, 6);
         }
 
         private static List<string> AllLabels(GameObject root)
