@@ -48,11 +48,11 @@ public static class ClassicBonuses
             ["superchest"] = new BonusRule(false, Safe(1, -1, 0.7)),
         },
         ["sweetlife"] = new Dictionary<string, BonusRule> { ["supergame"] = new BonusRule(false, Safe(2, 3, 0.7), Door()) },
-        ["monkey"] = new Dictionary<string, BonusRule> { ["supergame"] = new BonusRule(true, Safe(1, 4, 0.7), Door()) },
-        ["alcatraz"] = new Dictionary<string, BonusRule> { ["supergame"] = new BonusRule(true, Safe(1, 4, 0.7), Door(3)) },
-        ["fairyland2"] = new Dictionary<string, BonusRule> { ["supergame"] = new BonusRule(false, Safe(1, 5, 0.75), Door(10)) },
-        ["bigrobbery"] = new Dictionary<string, BonusRule> { ["supergame"] = new BonusRule(true, Safe(1, 3), Door(), Door(1, "door2")) },
-        ["island"] = new Dictionary<string, BonusRule> { ["supergame"] = new BonusRule(false, Safe(1, 5, 0.75), Door()) },
+        ["monkey"] = new Dictionary<string, BonusRule> { ["supergame"] = new BonusRule(true, Safe(1, 3, 0.8), Door()) },
+        ["alcatraz"] = new Dictionary<string, BonusRule> { ["supergame"] = new BonusRule(true, Safe(1, 4, 0.8), Door(3)) },
+        ["fairyland2"] = new Dictionary<string, BonusRule> { ["supergame"] = new BonusRule(false, Safe(1, 3, 0.8), Door(10)) },
+        ["bigrobbery"] = new Dictionary<string, BonusRule> { ["supergame"] = new BonusRule(true, Safe(1, 3, 0.8), Door(), Door(1, "door2")) },
+        ["island"] = new Dictionary<string, BonusRule> { ["supergame"] = new BonusRule(false, Safe(1, 5, 0.9), Door()) },
         ["gnome"] = new Dictionary<string, BonusRule> { ["supergame"] = new BonusRule(true, Safe(1, 3), Door()) },
     };
 

@@ -209,6 +209,29 @@ namespace Game.Tests
             Assert.Equal(GameState.CurrentGame.TotalWinScore, CommonHelper.SlotMenuInfoBar.Win, 6);
         }
 
+        [Fact]
+        public void MonkeyRopesLeadToTheTables()
+        {
+            Open("monkey");
+            var game = Slot.bonusGame.transform.Find("Ropes");
+            var ropes = game.Find("RopeStage").gameObject;
+            var tables = game.Find("DoorStage").gameObject;
+            var tablePlayed = false;
+            var answers = PlayToTheDoorGame(i => tables.activeSelf ? "door " + (i % 2 + 1) : GameState.BonusGame.StartDoorGame ? null : "pick " + (i % 5 + 1), answer =>
+            {
+                tablePlayed |= tables.activeSelf;
+                if (ropes.activeSelf && answer.Score > 0)
+                {
+                    // The pulled rope shows the answer's coefficient.
+                    Wait(0.5f);
+                    Assert.Contains(answer.Coef.ToString(), AllLabels(ropes));
+                }
+            });
+            Assert.True(tablePlayed);
+            Assert.True(answers[answers.Count - 2].Door);
+            Assert.Equal(GameState.CurrentGame.TotalWinScore, CommonHelper.SlotMenuInfoBar.Win, 6);
+        }
+
         private static List<string> AllLabels(GameObject root)
         {
             var texts = new List<string>();
