@@ -5,8 +5,8 @@
 // - A bonus is a row of stages, each played with its own /game.json action ("safe", then "door",
 //   "door2"). A pick wins with the stage's chance: coef 1..MaxCoef, scores = coef x the spin's bet
 //   (betline x lines), credited at once. A miss scores 0 and costs a life.
-// - Lives: the stage's Lives, one more when the spin's bet reaches LifeBet in a game whose scene gives
-//   a spare life for it (helmet, shovel, pistol, umbrella: Spare below).
+// - Lives: the stage's Lives; the first stage has one more when the spin's bet reaches LifeBet in a
+//   game whose scene gives a spare life for it (helmet, shovel, pistol, umbrella: Spare below).
 // - A stage ends after its Wins-th win (0: only when lives run out; -1: as many wins as the spin showed
 //   bonus symbols, at most 5) or when its lives run out. Ended by wins it goes on to the next stage:
 //   startDoor = 1 on that answer. The last stage ended by wins, or lives run out, end the bonus (lifes 0).
@@ -77,7 +77,7 @@ public static class ClassicBonuses
     private static void Enter(User u, BonusRun run, int stage)
     {
         run.Stage = stage;
-        run.Lives = run.Rule.Stages[stage].Lives + (run.Rule.Spare && run.Bet >= Store.InCurrency(u, LifeBetUsd) ? 1 : 0);
+        run.Lives = run.Rule.Stages[stage].Lives + (stage == 0 && run.Rule.Spare && run.Bet >= Store.InCurrency(u, LifeBetUsd) ? 1 : 0);
         run.Wins = 0;
         run.Picks = 0;
     }

@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using System.Threading;
 using Core.Server;
 using UnitySlot;
@@ -139,8 +140,11 @@ namespace Game.Tests
         public void PirateBarrelsAndChestsArePlayedFromTheSpinThatWinsThem()
         {
             Open("pirate");
+            // One line from nine: cheap spins until both games have been won.
+            SlotTests.Press("LinesMessage", 1);
+            Assert.Equal(1, GameState.CurrentGame.Lines);
             var seen = new HashSet<string>();
-            for (int round = 0; round < 6 && seen.Count < 2; round++)
+            for (int round = 0; round < 16 && seen.Count < 2; round++)
             {
                 var keyword = WinBonus();
                 seen.Add(keyword);
@@ -229,6 +233,26 @@ namespace Game.Tests
             });
             Assert.True(tablePlayed);
             Assert.True(answers[answers.Count - 2].Door);
+            Assert.Equal(GameState.CurrentGame.TotalWinScore, CommonHelper.SlotMenuInfoBar.Win, 6);
+        }
+
+        [Fact]
+        public void AlcatrazRocksLeadToTheRaftAndTheShovelIsASpareLife()
+        {
+            Open("alcatraz");
+            // A bet that reaches the life bet shows the shovel on the reels and gives the spare life.
+            SlotTests.Press("BetMessage", 1);
+            Assert.True(GameState.CurrentGame.TotalBet >= Session.LifeBet);
+            Player.Frame();
+            Assert.True(Slot.mainGame.transform.Find("Shovel").GetComponent<SpriteRenderer>().enabled);
+            var raft = Slot.bonusGame.transform.Find("Raft").gameObject;
+            var raftPlayed = false;
+            var answers = PlayToTheDoorGame(i => raft.activeSelf ? "door " + (i % 2 + 1) : GameState.BonusGame.StartDoorGame ? null : "pick " + (i % 5 + 1),
+                answer => raftPlayed |= raft.activeSelf);
+            Assert.Equal(answers[0].Score > 0 ? 2 : 1, answers[0].Lives);
+            // The fourth win on the rocks opened the raft.
+            Assert.Equal(4, answers.Take(answers.FindIndex(a => a.Door) + 1).Count(a => a.Score > 0));
+            Assert.True(raftPlayed);
             Assert.Equal(GameState.CurrentGame.TotalWinScore, CommonHelper.SlotMenuInfoBar.Win, 6);
         }
 
