@@ -256,6 +256,31 @@ namespace Game.Tests
             Assert.Equal(GameState.CurrentGame.TotalWinScore, CommonHelper.SlotMenuInfoBar.Win, 6);
         }
 
+        [Fact]
+        public void FairyLandRowsLeadToTheEyes()
+        {
+            Open("fairyland2");
+            var bonus = Slot.bonusGame.transform;
+            var leaves = bonus.Find("Leaves").gameObject;
+            var eyes = bonus.Find("Eyes").gameObject;
+            var eyesPlayed = false;
+            var answers = PlayToTheDoorGame(i => eyes.activeSelf ? "door " + (i % 2 + 1) : "pick " + (i % 5 + 1), answer =>
+            {
+                eyesPlayed |= eyes.activeSelf;
+                if (leaves.activeSelf && answer.Score > 0)
+                {
+                    // The row's win label shows the answer's coefficient.
+                    Wait(0.5f);
+                    Assert.Contains(answer.Coef + "xBet", AllLabels(leaves));
+                }
+            });
+            Assert.True(eyesPlayed);
+            // The three rows won, then the eyes until a miss or the tenth win.
+            Assert.Equal(3, answers.FindIndex(a => a.Door) + 1);
+            Assert.True(answers.Count == 13 || answers[answers.Count - 1].Score == 0);
+            Assert.Equal(GameState.CurrentGame.TotalWinScore, CommonHelper.SlotMenuInfoBar.Win, 6);
+        }
+
         private static List<string> AllLabels(GameObject root)
         {
             var texts = new List<string>();
