@@ -54,10 +54,11 @@ public static class Slots
         ["luckylady"] = new SlotGame(new[] { 13 }, 3, 15, 15, false, new string[0]),
         // exactly 2 ships/islands; rarer, else 2 of 15 would win every 12th spin
         ["sharky"] = new SlotGame(new[] { 10, 11 }, 2, 2, 10, false, new string[0], 2),
-        // The classic slots' bonus games (ClassicBonuses.cs); pirate's chests are symbol 10.
+        // The classic slots' bonus games (ClassicBonuses.cs); pirate's chests are symbol 10, bigrobbery's keys 13.
         ["pirate"] = new SlotGame(new int[0], 0, 0, 0, false, new[] { "superbarrel", "superchest" }, BonusSymbols: new[] { 9, 10 }),
         ["sweetlife"] = Classic, ["monkey"] = Classic, ["alcatraz"] = Classic, ["fairyland2"] = Classic,
-        ["bigrobbery"] = Classic, ["island"] = Classic, ["gnome"] = Classic,
+        ["island"] = Classic, ["gnome"] = Classic,
+        ["bigrobbery"] = new SlotGame(new int[0], 0, 0, 0, false, new[] { "supergame" }, BonusSymbols: new[] { 13 }),
     };
 
     private static SlotGame Classic => new SlotGame(new int[0], 0, 0, 0, false, new[] { "supergame" });

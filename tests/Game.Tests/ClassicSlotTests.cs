@@ -25,11 +25,17 @@ namespace Game.Tests
             get { return SessionData.Instance; }
         }
 
-        // The online slot, with the life bet that the slot's state answer gives.
-        public static void Open(string slot)
+        // The online slot, with the life bet that the slot's state answer gives; one line from nine
+        // makes the spins that look for a bonus cheap.
+        public static void Open(string slot, bool oneLine = true)
         {
             OnlineSlotTests.OpenOnlineSlot(slot);
             Session.LifeBet = (double)GameServer.ClassicBonuses.LifeBetUsd;
+            if (oneLine)
+            {
+                SlotTests.Press("LinesMessage", 1);
+                Assert.Equal(1, GameState.CurrentGame.Lines);
+            }
         }
 
         /// <summary>
@@ -140,9 +146,6 @@ namespace Game.Tests
         public void PirateBarrelsAndChestsArePlayedFromTheSpinThatWinsThem()
         {
             Open("pirate");
-            // One line from nine: cheap spins until both games have been won.
-            SlotTests.Press("LinesMessage", 1);
-            Assert.Equal(1, GameState.CurrentGame.Lines);
             var seen = new HashSet<string>();
             for (int round = 0; round < 16 && seen.Count < 2; round++)
             {
@@ -239,7 +242,7 @@ namespace Game.Tests
         [Fact]
         public void AlcatrazRocksLeadToTheRaftAndTheShovelIsASpareLife()
         {
-            Open("alcatraz");
+            Open("alcatraz", false);
             // A bet that reaches the life bet shows the shovel on the reels and gives the spare life.
             SlotTests.Press("BetMessage", 1);
             Assert.True(GameState.CurrentGame.TotalBet >= Session.LifeBet);
@@ -278,6 +281,35 @@ namespace Game.Tests
             // The three rows won, then the eyes until a miss or the tenth win.
             Assert.Equal(3, answers.FindIndex(a => a.Door) + 1);
             Assert.True(answers.Count == 13 || answers[answers.Count - 1].Score == 0);
+            Assert.Equal(GameState.CurrentGame.TotalWinScore, CommonHelper.SlotMenuInfoBar.Win, 6);
+        }
+
+        [Fact]
+        public void BigRobberyVaultsLeadToTheLockAndTheDoors()
+        {
+            Open("bigrobbery");
+            var bonus = Slot.bonusGame.transform;
+            var safe = bonus.Find("Safe").gameObject;
+            var door = bonus.Find("Door").gameObject;
+            var door2 = bonus.Find("Door2").gameObject;
+            var screens = new[] { "Safe/DetectiveEnd", "Safe/PolicemanEnd", "Safe/KeysNotFoundEnd", "Door/WinEnd", "Door/LoseEnd", "Door2/WinEnd", "Door2/LoseEnd" }
+                .Select(path => bonus.Find(path).gameObject).ToArray();
+            var stages = new HashSet<string>();
+            var answers = PlayToTheDoorGame(i =>
+            {
+                if (screens.Any(s => s.activeInHierarchy))
+                {
+                    return "ok";
+                }
+                if (door.activeSelf || door2.activeSelf)
+                {
+                    return "door " + (i % 3 + 1);
+                }
+                return GameState.BonusGame.StartDoorGame ? null : "pick " + (i % 5 + 1);
+            }, answer => stages.Add(door2.activeSelf ? "door2" : door.activeSelf ? "door" : "safe"));
+            Assert.Contains("door", stages);
+            // Three vaults' money, the third with the key, opened the lock.
+            Assert.Equal(3, answers.Take(answers.FindIndex(a => a.Door) + 1).Count(a => a.Score > 0));
             Assert.Equal(GameState.CurrentGame.TotalWinScore, CommonHelper.SlotMenuInfoBar.Win, 6);
         }
 
