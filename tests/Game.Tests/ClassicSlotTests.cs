@@ -313,6 +313,30 @@ namespace Game.Tests
             Assert.Equal(GameState.CurrentGame.TotalWinScore, CommonHelper.SlotMenuInfoBar.Win, 6);
         }
 
+        [Fact]
+        public void IslandFiveLevelsLeadToTheLanes()
+        {
+            Open("island");
+            var bonus = Slot.bonusGame.transform;
+            var safe = bonus.Find("Safe").gameObject;
+            var door = bonus.Find("Door").gameObject;
+            var lanesPlayed = false;
+            var answers = PlayToTheDoorGame(i => door.activeSelf ? "door " + (i % 2 + 1) : "pick " + (i % 5 + 1), answer =>
+            {
+                lanesPlayed |= door.activeSelf;
+                if (door.activeSelf && answer.Score > 0)
+                {
+                    // The lane shows the answer's coefficient.
+                    Wait(1.2f);
+                    Assert.Contains(answer.Coef.ToString(), AllLabels(door));
+                }
+            });
+            Assert.True(lanesPlayed);
+            Assert.Equal(5, answers.FindIndex(a => a.Door) + 1);
+            Assert.Equal(6, answers.Count);
+            Assert.Equal(GameState.CurrentGame.TotalWinScore, CommonHelper.SlotMenuInfoBar.Win, 6);
+        }
+
         private static List<string> AllLabels(GameObject root)
         {
             var texts = new List<string>();
