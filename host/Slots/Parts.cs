@@ -2,6 +2,8 @@
 // missing art as blank sprites, taps that reach only a shown and enabled collider, and the host's
 // report of the bonus answers.
 using System;
+using System.Collections;
+using System.Collections.Generic;
 using System.Linq;
 using Core.Server;
 using UnitySlot;
@@ -103,6 +105,47 @@ namespace Host
             controller.bonusKeywords = keywords.Select(k => new BonusGameData { Keyword = k.Split(':')[0], Symbol = k.Contains(':') ? int.Parse(k.Split(':')[1]) : 9 }).ToArray();
             controller.gameObject.AddComponent<BonusReport>();
             return bonus;
+        }
+    }
+
+    /// <summary>
+    /// The events in the clips of an object's animator (the engine stand-in plays no clips): when the
+    /// animator's trigger is set, the clip it starts calls the named methods of the object's scripts
+    /// after the clip's length, as its animation events would; the trigger is used up.
+    /// </summary>
+    public class ClipEvents : MonoBehaviour
+    {
+        private readonly List<KeyValuePair<string, string[]>> clips = new List<KeyValuePair<string, string[]>>();
+        private Animator animator;
+
+        public float length = 1f;
+
+        public ClipEvents On(string trigger, params string[] methods)
+        {
+            clips.Add(new KeyValuePair<string, string[]>(trigger, methods));
+            return this;
+        }
+
+        void Update()
+        {
+            animator = animator ?? GetComponent<Animator>();
+            foreach (var clip in clips)
+            {
+                if (animator.GetBool(clip.Key))
+                {
+                    animator.ResetTrigger(clip.Key);
+                    StartCoroutine(Play(clip.Value));
+                }
+            }
+        }
+
+        private IEnumerator Play(string[] methods)
+        {
+            yield return new WaitForSeconds(length);
+            foreach (var method in methods)
+            {
+                SendMessage(method, SendMessageOptions.DontRequireReceiver);
+            }
         }
     }
 

@@ -53,7 +53,7 @@ public static class ClassicBonuses
         ["fairyland2"] = new Dictionary<string, BonusRule> { ["supergame"] = new BonusRule(false, Safe(1, 3, 0.8), Door(10)) },
         ["bigrobbery"] = new Dictionary<string, BonusRule> { ["supergame"] = new BonusRule(true, Safe(1, 3, 0.8), Door(), Door(1, "door2")) },
         ["island"] = new Dictionary<string, BonusRule> { ["supergame"] = new BonusRule(false, Safe(1, 5, 0.9), Door()) },
-        ["gnome"] = new Dictionary<string, BonusRule> { ["supergame"] = new BonusRule(true, Safe(1, 3), Door()) },
+        ["gnome"] = new Dictionary<string, BonusRule> { ["supergame"] = new BonusRule(true, Safe(1, 3, 0.8), Door()) },
     };
 
     // Started bonuses by user id and game, first to play first.

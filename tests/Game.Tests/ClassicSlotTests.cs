@@ -80,7 +80,7 @@ namespace Game.Tests
             var end = DateTime.UtcNow.AddSeconds(seconds);
             for (int frame = 0; Slot.slotState == SlotGameState.Bonus && DateTime.UtcNow < end; frame++)
             {
-                var typed = frame % 20 == 0 ? word(frame / 20) : null;
+                var typed = frame % 20 == 10 ? word(frame / 20) : null;
                 if (typed != null)
                 {
                     Host.Scenes.Press(typed);
@@ -334,6 +334,29 @@ namespace Game.Tests
             Assert.True(lanesPlayed);
             Assert.Equal(5, answers.FindIndex(a => a.Door) + 1);
             Assert.Equal(6, answers.Count);
+            Assert.Equal(GameState.CurrentGame.TotalWinScore, CommonHelper.SlotMenuInfoBar.Win, 6);
+        }
+
+        [Fact]
+        public void GnomeWagonsLeadToTheChests()
+        {
+            Open("gnome");
+            var bonus = Slot.bonusGame.transform;
+            var mine = bonus.Find("WagonGame/Mine").gameObject;
+            var chests = bonus.Find("ChestGame/Chests").gameObject;
+            var chestsPlayed = false;
+            var answers = PlayToTheDoorGame(i => chests.activeSelf ? "door " + (i % 3 + 1) : GameState.BonusGame.StartDoorGame ? null : "pick " + (i % 5 + 1), answer =>
+            {
+                chestsPlayed |= chests.activeSelf;
+                if (mine.activeSelf && answer.Score > 0)
+                {
+                    // The wagon shows the answer's coefficient once its gem has dropped.
+                    Wait(2.5f);
+                    Assert.Contains(answer.Coef.ToString(), mine.GetComponentsInChildren<SpriteFont>().Select(f => f.text));
+                }
+            });
+            Assert.True(chestsPlayed);
+            Assert.Equal(3, answers.FindIndex(a => a.Door) + 1);
             Assert.Equal(GameState.CurrentGame.TotalWinScore, CommonHelper.SlotMenuInfoBar.Win, 6);
         }
 
