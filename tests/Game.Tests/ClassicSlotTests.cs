@@ -208,6 +208,14 @@ namespace Game.Tests
                         Assert.Contains(answer.Coef.ToString(), AllLabels(safe));
                     }
                 });
+            // Two lives: each empty beehive takes one, and the bonus goes on while one is left.
+            var lives = 2;
+            foreach (var answer in answers.TakeWhile(a => !a.Door))
+            {
+                lives -= answer.Score > 0 ? 0 : 1;
+                Assert.Equal(lives, answer.Lives);
+                Assert.True(lives > 0);
+            }
             // The door game took the last pick, after the beehives' win that opened it.
             Assert.True(doorPlayed);
             Assert.True(answers[answers.Count - 2].Door);
@@ -358,6 +366,53 @@ namespace Game.Tests
             Assert.True(chestsPlayed);
             Assert.Equal(3, answers.FindIndex(a => a.Door) + 1);
             Assert.Equal(GameState.CurrentGame.TotalWinScore, CommonHelper.SlotMenuInfoBar.Win, 6);
+        }
+
+        [Fact]
+        public void AFailedStepEndsEachBonusThroughItsErrorHandler()
+        {
+            // Not island: its SafeGame and DoorGame send their steps without an error callback.
+            foreach (var slot in new[] { "pirate", "sweetlife", "monkey", "alcatraz", "fairyland2", "bigrobbery", "gnome" })
+            {
+                Open(slot);
+                WinBonus();
+                Wait(1f);
+                var server = GameServerProxy.Target;
+                // The server cannot be reached: the step's request fails.
+                GameServerProxy.Target = new Uri("http://127.0.0.1:1");
+                Host.Scenes.Press("pick 1");
+                Assert.True(Loop.Until(() => Slot.slotState == SlotGameState.Idle), slot);
+                GameServerProxy.Target = server;
+                Assert.True(GameState.CurrentGame.IsError, slot);
+                Assert.True(Slot.mainGame.activeSelf, slot);
+                Assert.False(Slot.bonusGame.activeSelf, slot);
+                Assert.Equal(Session.TempUserBalance, Session.Balance);
+            }
+        }
+
+        private class Stage : BonusGameBase
+        {
+            public bool Over(bool secondStage)
+            {
+                return BonusIsOver(secondStage);
+            }
+        }
+
+        [Fact]
+        public void ABonusStageIsOverOnlyWithNothingWonNoLivesAndNoDoorGame()
+        {
+            Loop.Reset();
+            var stage = new GameObject("Stage").AddComponent<Stage>();
+            var bonus = GameState.BonusGame;
+            foreach (var (score, lives, door, over) in new[] { (0d, 0, false, true), (0d, 1, false, false), (0d, 0, true, false), (9d, 0, false, false) })
+            {
+                bonus.Score = score;
+                bonus.Lives = lives;
+                bonus.StartDoorGame = door;
+                Assert.Equal(over, stage.Over(false));
+                // The door game is over on its first empty pick, whatever lives or door say.
+                Assert.Equal(score == 0, stage.Over(true));
+            }
         }
 
         private static List<string> AllLabels(GameObject root)
