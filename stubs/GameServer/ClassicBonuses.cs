@@ -32,8 +32,9 @@ public sealed class BonusRun
 
 public static class ClassicBonuses
 {
-    // The total bet from which a spare life is given (in USD; RUB x 30), as the slots' state gives it.
-    public const decimal LifeBetUsd = 10;
+    // The total bet from which a spare life is given (in USD; RUB x 30), as the slots' state gives it:
+    // a bet of one line at the lowest bet has none.
+    public const decimal LifeBetUsd = 2;
 
     private static BonusStage Safe(int lives, int wins, double chance = 0.6) => new BonusStage("safe", lives, wins, chance);
 

@@ -25,17 +25,14 @@ namespace Game.Tests
             get { return SessionData.Instance; }
         }
 
-        // The online slot, with the life bet that the slot's state answer gives; one line from nine
-        // makes the spins that look for a bonus cheap.
-        public static void Open(string slot, bool oneLine = true)
+        // The online slot, with the life bet that the slot's state answer gives, at one line from nine
+        // (the online tests play one user's balance, so the spins that look for a bonus stay cheap).
+        public static void Open(string slot)
         {
             OnlineSlotTests.OpenOnlineSlot(slot);
             Session.LifeBet = (double)GameServer.ClassicBonuses.LifeBetUsd;
-            if (oneLine)
-            {
-                SlotTests.Press("LinesMessage", 1);
-                Assert.Equal(1, GameState.CurrentGame.Lines);
-            }
+            SlotTests.Press("LinesMessage", 1);
+            Assert.Equal(1, GameState.CurrentGame.Lines);
         }
 
         /// <summary>
@@ -65,26 +62,32 @@ namespace Game.Tests
             public bool Door;
         }
 
+        private static Answer lastAnswer;
+
+        /// <summary>
+        /// Whether the last answer ended the stage (a player waits for the next stage or the end to
+        /// show before picking again).
+        /// </summary>
+        private static bool Waiting
+        {
+            get { return lastAnswer != null && (lastAnswer.Door || lastAnswer.Lives == 0); }
+        }
+
         /// <summary>
         /// Types the bonus's words, one every 20 frames (the game ignores those it does not take),
         /// until the bonus hands back to the reels; each answer is passed to seen as it arrives.
         /// Checks that the win and the balance took every score.
         /// </summary>
-        public static List<Answer> Play(Func<int, string> word, Action<Answer> seen = null, int seconds = 90)
+        public static List<Answer> Play(Func<int, string> word, Action<Answer> seen = null, float seconds = 600)
         {
             var game = GameState.CurrentGame;
             var answers = new List<Answer>();
+            lastAnswer = null;
             var last = game.LastResponse;
             var spinWin = game.TotalWinScore;
             var balance = Session.TempUserBalance;
-            var end = DateTime.UtcNow.AddSeconds(seconds);
-            for (int frame = 0; Slot.slotState == SlotGameState.Bonus && DateTime.UtcNow < end; frame++)
+            Action frame = () =>
             {
-                var typed = frame % 20 == 10 ? word(frame / 20) : null;
-                if (typed != null)
-                {
-                    Host.Scenes.Press(typed);
-                }
                 Player.Frame();
                 Thread.Sleep(1);
                 if (game.LastResponse != last)
@@ -94,11 +97,29 @@ namespace Game.Tests
                     var bonus = GameState.BonusGame;
                     var answer = new Answer { Score = bonus.Score, Coef = bonus.Coef, Lives = bonus.Lives, Door = bonus.StartDoorGame };
                     answers.Add(answer);
+                    lastAnswer = answer;
                     if (seen != null)
                     {
                         seen(answer);
                     }
                 }
+            };
+            // Bounded in game time, which the answers' waits do not use up.
+            var end = Time.time + seconds;
+            for (int i = 0; Slot.slotState == SlotGameState.Bonus && Time.time < end; i++)
+            {
+                // A touch comes in a frame's updates, after the scripts just shown have started:
+                // the word is typed only when the same word still fits one frame later.
+                var typed = i % 20 == 10 ? word(i / 20) : null;
+                if (typed != null)
+                {
+                    frame();
+                    if (typed == word(i / 20))
+                    {
+                        Host.Scenes.Press(typed);
+                    }
+                }
+                frame();
             }
             Assert.Equal(SlotGameState.Idle, Slot.slotState);
             Assert.True(Slot.mainGame.activeSelf);
@@ -150,7 +171,8 @@ namespace Game.Tests
             for (int round = 0; round < 16 && seen.Count < 2; round++)
             {
                 var keyword = WinBonus();
-                seen.Add(keyword);
+                var games = GameState.CurrentGame.CurrentSuperGames.Count;
+                GameState.CurrentGame.CurrentSuperGames.ForEach(g => seen.Add(g.Keyword));
                 var bonus = Slot.bonusGame.transform;
                 var barrels = bonus.Find("Barrels").gameObject;
                 var chests = bonus.Find("Chests").gameObject;
@@ -168,7 +190,7 @@ namespace Game.Tests
                         Assert.Equal(i < count, chests.transform.Find("Chest" + i).gameObject.activeSelf);
                     }
                 }
-                var answers = Play(i => "pick " + (i % 5 + 1), answer =>
+                var answers = Play(i => Waiting ? null : "pick " + (i % 5 + 1), answer =>
                 {
                     if (keyword == "superchest" && answer.Score > 0)
                     {
@@ -179,7 +201,7 @@ namespace Game.Tests
                 });
                 // The score animations counted every score into the win bar.
                 Assert.Equal(GameState.CurrentGame.TotalWinScore, CommonHelper.SlotMenuInfoBar.Win, 6);
-                if (keyword == "superbarrel")
+                if (keyword == "superbarrel" && games == 1)
                 {
                     // Every throw finds a gem until the first empty barrel ends the game.
                     Assert.Equal(answers.Count - 1, answers.FindAll(a => a.Score > 0).Count);
@@ -197,7 +219,7 @@ namespace Game.Tests
             var door = bonus.Find("Door").gameObject;
             var doorPlayed = false;
             var answers = PlayToTheDoorGame(
-                i => door.activeSelf ? "door " + (i % 2 + 1) : GameState.BonusGame.StartDoorGame ? null : "pick " + (i % 5 + 1),
+                i => door.activeSelf ? "door " + (i % 2 + 1) : Waiting ? null : "pick " + (i % 5 + 1),
                 answer =>
                 {
                     doorPlayed |= door.activeSelf;
@@ -232,7 +254,7 @@ namespace Game.Tests
             var ropes = game.Find("RopeStage").gameObject;
             var tables = game.Find("DoorStage").gameObject;
             var tablePlayed = false;
-            var answers = PlayToTheDoorGame(i => tables.activeSelf ? "door " + (i % 2 + 1) : GameState.BonusGame.StartDoorGame ? null : "pick " + (i % 5 + 1), answer =>
+            var answers = PlayToTheDoorGame(i => tables.activeSelf ? "door " + (i % 2 + 1) : Waiting ? null : "pick " + (i % 5 + 1), answer =>
             {
                 tablePlayed |= tables.activeSelf;
                 if (ropes.activeSelf && answer.Score > 0)
@@ -250,15 +272,18 @@ namespace Game.Tests
         [Fact]
         public void AlcatrazRocksLeadToTheRaftAndTheShovelIsASpareLife()
         {
-            Open("alcatraz", false);
+            Open("alcatraz");
             // A bet that reaches the life bet shows the shovel on the reels and gives the spare life.
+            var shovel = Slot.mainGame.transform.Find("Shovel").GetComponent<SpriteRenderer>();
+            Player.Frame();
+            Assert.False(shovel.enabled);
             SlotTests.Press("BetMessage", 1);
             Assert.True(GameState.CurrentGame.TotalBet >= Session.LifeBet);
             Player.Frame();
-            Assert.True(Slot.mainGame.transform.Find("Shovel").GetComponent<SpriteRenderer>().enabled);
+            Assert.True(shovel.enabled);
             var raft = Slot.bonusGame.transform.Find("Raft").gameObject;
             var raftPlayed = false;
-            var answers = PlayToTheDoorGame(i => raft.activeSelf ? "door " + (i % 2 + 1) : GameState.BonusGame.StartDoorGame ? null : "pick " + (i % 5 + 1),
+            var answers = PlayToTheDoorGame(i => raft.activeSelf ? "door " + (i % 2 + 1) : Waiting ? null : "pick " + (i % 5 + 1),
                 answer => raftPlayed |= raft.activeSelf);
             Assert.Equal(answers[0].Score > 0 ? 2 : 1, answers[0].Lives);
             // The fourth win on the rocks opened the raft.
@@ -275,7 +300,7 @@ namespace Game.Tests
             var leaves = bonus.Find("Leaves").gameObject;
             var eyes = bonus.Find("Eyes").gameObject;
             var eyesPlayed = false;
-            var answers = PlayToTheDoorGame(i => eyes.activeSelf ? "door " + (i % 2 + 1) : "pick " + (i % 5 + 1), answer =>
+            var answers = PlayToTheDoorGame(i => eyes.activeSelf ? "door " + (i % 2 + 1) : Waiting ? null : "pick " + (i % 5 + 1), answer =>
             {
                 eyesPlayed |= eyes.activeSelf;
                 if (leaves.activeSelf && answer.Score > 0)
@@ -313,7 +338,7 @@ namespace Game.Tests
                 {
                     return "door " + (i % 3 + 1);
                 }
-                return GameState.BonusGame.StartDoorGame ? null : "pick " + (i % 5 + 1);
+                return Waiting ? null : "pick " + (i % 5 + 1);
             }, answer => stages.Add(door2.activeSelf ? "door2" : door.activeSelf ? "door" : "safe"));
             Assert.Contains("door", stages);
             // Three vaults' money, the third with the key, opened the lock.
@@ -329,7 +354,7 @@ namespace Game.Tests
             var safe = bonus.Find("Safe").gameObject;
             var door = bonus.Find("Door").gameObject;
             var lanesPlayed = false;
-            var answers = PlayToTheDoorGame(i => door.activeSelf ? "door " + (i % 2 + 1) : "pick " + (i % 5 + 1), answer =>
+            var answers = PlayToTheDoorGame(i => door.activeSelf ? "door " + (i % 2 + 1) : Waiting ? null : "pick " + (i % 5 + 1), answer =>
             {
                 lanesPlayed |= door.activeSelf;
                 if (door.activeSelf && answer.Score > 0)
@@ -353,7 +378,7 @@ namespace Game.Tests
             var mine = bonus.Find("WagonGame/Mine").gameObject;
             var chests = bonus.Find("ChestGame/Chests").gameObject;
             var chestsPlayed = false;
-            var answers = PlayToTheDoorGame(i => chests.activeSelf ? "door " + (i % 3 + 1) : GameState.BonusGame.StartDoorGame ? null : "pick " + (i % 5 + 1), answer =>
+            var answers = PlayToTheDoorGame(i => chests.activeSelf ? "door " + (i % 3 + 1) : Waiting ? null : "pick " + (i % 5 + 1), answer =>
             {
                 chestsPlayed |= chests.activeSelf;
                 if (mine.activeSelf && answer.Score > 0)
@@ -378,10 +403,15 @@ namespace Game.Tests
                 WinBonus();
                 Wait(1f);
                 var server = GameServerProxy.Target;
-                // The server cannot be reached: the step's request fails.
+                // The server cannot be reached: the step's request fails, in each bonus the spin won.
                 GameServerProxy.Target = new Uri("http://127.0.0.1:1");
-                Host.Scenes.Press("pick 1");
-                Assert.True(Loop.Until(() => Slot.slotState == SlotGameState.Idle), slot);
+                while (Slot.slotState == SlotGameState.Bonus)
+                {
+                    var queued = GameState.CurrentGame.CurrentSuperGames.Count;
+                    Wait(1f);
+                    Host.Scenes.Press("pick 1");
+                    Assert.True(Loop.Until(() => GameState.CurrentGame.CurrentSuperGames.Count < queued), slot);
+                }
                 GameServerProxy.Target = server;
                 Assert.True(GameState.CurrentGame.IsError, slot);
                 Assert.True(Slot.mainGame.activeSelf, slot);
