@@ -7,8 +7,9 @@ using UnityEngine;
 /// </summary>
 public class SpriteFont : MonoBehaviour
 {
+    // One of the character sets that SFConstants names; digits unless the scene sets another.
     [SerializeField]
-    private string characters = "0123456789";
+    private string characters = SFConstants.fsArray[3];
 
     [SerializeField]
     private Sprite[] glyphs = new Sprite[0];
