@@ -62,16 +62,17 @@ public static class ClassicBonuses
 
     public static void Start(User u, string game, SpinResult spin, decimal bet)
     {
+        if (!Rules.TryGetValue(game, out var byFlag))
+            return;
         var runs = new List<BonusRun>();
         var rules = Slots.Of(game);
-        if (Rules.TryGetValue(game, out var byFlag))
-            for (var i = 0; i < rules.Bonuses.Length; i++)
-                if (spin.Bonuses[rules.Bonuses[i]] == 1 && byFlag.TryGetValue(rules.Bonuses[i], out var rule))
-                {
-                    var run = new BonusRun { Rule = rule, Bet = bet, Symbols = spin.Symbols.Count(s => s == rules.BonusSymbolOf(i)) };
-                    Enter(u, run, 0);
-                    runs.Add(run);
-                }
+        for (var i = 0; i < rules.Bonuses.Length; i++)
+            if (spin.Bonuses[rules.Bonuses[i]] == 1 && byFlag.TryGetValue(rules.Bonuses[i], out var rule))
+            {
+                var run = new BonusRun { Rule = rule, Bet = bet, Symbols = spin.Symbols.Count(s => s == rules.BonusSymbolOf(i)) };
+                Enter(u, run, 0);
+                runs.Add(run);
+            }
         Runs[(u.Id, game)] = runs;
     }
 
