@@ -9,7 +9,8 @@ using UnityEngine;
 /// their messages to this object (SpinMessage, BetMessage(+1), LinesMessage(+1), MaxBetMessage,
 /// AutoplayMessage, DoubleMessage, ShowInfoMessage); this class acts on them and tells the slot's
 /// scripts what happens: SpinStartMessage, StopReelMessage(reel), SpinCompleteMessage,
-/// WinSymbolsMessage(wins), WinMessage(win) per line and ShowWinLinesCompletedMessage.
+/// WinSymbolsMessage(wins), WinMessage(win) per line and ShowWinLinesCompletedMessage, and
+/// BonusMessage before the bonus games that a spin won open.
 /// A spin's win stays pending for the risk game until the next spin collects it.
 /// </summary>
 public class SlotController : BaseController
@@ -17,6 +18,7 @@ public class SlotController : BaseController
     private const float MinSpinTime = 1f;
     private const float ReelStopInterval = 0.3f;
     private const float NextSpinDelay = 0.5f;
+    private const float BonusStartDelay = 2f;
 
     [SerializeField]
     private SlotReelsManager reelsManager;
@@ -348,6 +350,9 @@ public class SlotController : BaseController
         {
             IsAutoplay = false;
             slotState = SlotGameState.Bonus;
+            // The slot's scripts announce the bonus on the reels before its part opens.
+            gameObject.BroadcastMessage("BonusMessage", SendMessageOptions.DontRequireReceiver);
+            yield return new WaitForSeconds(BonusStartDelay);
             SetActive(mainGame, false);
             SetActive(bonusGame, true);
             yield break;

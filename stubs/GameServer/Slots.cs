@@ -21,8 +21,9 @@
 //   the client's order (freegame_scores).
 // - "secretelixir": reel 5 holds the multipliers 1, 2, 3, 5, 10, 20 (1 weighing most); lines pay on
 //   reels 1..4 (3 or 4 of a kind) times the multiplier on reel 5 of the line.
-// - 3 or more bonus symbols set the flags that the game's table entry names (NewerSlotsBonus.cs plays
-//   the newer slots' bonus games).
+// - 3 or more of a flag's bonus symbol (9, or the game's BonusSymbols) set the flags that the game's
+//   table entry names (NewerSlotsBonus.cs and ClassicBonuses.cs play the bonus games); a bonus symbol
+//   other than 9 is drawn with the same weight as 9.
 // - cardForDouble: a random card index 2..53 (rank + 13 x suit, rank 2..14, suit 0..3; no joker).
 namespace GameServer;
 
@@ -30,9 +31,13 @@ namespace GameServer;
 // anywhere), the free games they give, whether a free-game series draws a wild symbol, the bonus
 // flags (SpinResponse: supergame, selectbox, selectkey, superbarrel, superchest) that 3 or more
 // bonus symbols set, the scatters' draw weight and pay (x bet), the extra symbols drawn, whether
-// its free games keep boats and whether reel 5 holds multipliers.
+// its free games keep boats, whether reel 5 holds multipliers, and each flag's bonus symbol when not 9.
 public sealed record SlotGame(int[] Scatters, int MinScatters, int MaxScatters, int FreeGames, bool Wild, string[] Bonuses,
-    int ScatterWeight = 6, decimal ScatterPay = 2, int[] Extra = null, bool Boats = false, bool MultiplierReel = false);
+    int ScatterWeight = 6, decimal ScatterPay = 2, int[] Extra = null, bool Boats = false, bool MultiplierReel = false,
+    int[] BonusSymbols = null)
+{
+    public int BonusSymbolOf(int flag) => BonusSymbols?[flag] ?? Slots.BonusSymbol;
+}
 
 public sealed class SpinResult
 {
@@ -81,7 +86,14 @@ public static class Slots
         ["keks"] = new SlotGame(new int[0], 0, 0, 0, false, new[] { "supergame" }),
         ["monkey2"] = new SlotGame(new int[0], 0, 0, 0, false, new[] { "supergame" }),
         ["resident"] = new SlotGame(new int[0], 0, 0, 0, false, new[] { "supergame" }),
+        // The classic slots' bonus games (ClassicBonuses.cs); pirate's chests are symbol 10, bigrobbery's keys 13.
+        ["pirate"] = new SlotGame(new int[0], 0, 0, 0, false, new[] { "superbarrel", "superchest" }, BonusSymbols: new[] { 9, 10 }),
+        ["sweetlife"] = Classic, ["monkey"] = Classic, ["alcatraz"] = Classic, ["fairyland2"] = Classic,
+        ["island"] = Classic, ["gnome"] = Classic,
+        ["bigrobbery"] = new SlotGame(new int[0], 0, 0, 0, false, new[] { "supergame" }, BonusSymbols: new[] { 13 }),
     };
+
+    private static SlotGame Classic => new SlotGame(new int[0], 0, 0, 0, false, new[] { "supergame" });
 
     private static readonly SlotGame Plain = new SlotGame(new int[0], 0, 0, 0, false, new string[0]);
 
@@ -151,9 +163,9 @@ public static class Slots
             r.FreeGames = game.FreeGames;
         }
 
-        if (s.Count(c => c == BonusSymbol) >= 3)
-            foreach (var flag in game.Bonuses)
-                r.Bonuses[flag] = 1;
+        for (var i = 0; i < game.Bonuses.Length; i++)
+            if (s.Count(c => c == game.BonusSymbolOf(i)) >= 3)
+                r.Bonuses[game.Bonuses[i]] = 1;
         return r;
     }
 
@@ -208,7 +220,8 @@ public static class Slots
     {
         var weights = Enumerable.Range(1, 8).Except(game.Scatters).Concat(game.Extra ?? new int[0]).Select(sym => (sym, w: 20))
             .Append((sym: BonusSymbol, w: 8))
-            .Concat(game.Scatters.Select(sym => (sym, w: Math.Max(1, scatterWeight / game.Scatters.Length)))).ToList();
+            .Concat(game.Scatters.Select(sym => (sym, w: Math.Max(1, scatterWeight / game.Scatters.Length))))
+            .Concat((game.BonusSymbols ?? new int[0]).Where(sym => sym != BonusSymbol).Distinct().Select(sym => (sym, w: 8))).ToList();
         var symbols = new List<int>();
         for (var i = 0; i < Reels * Rows; i++)
         {

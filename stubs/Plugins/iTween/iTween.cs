@@ -1,6 +1,9 @@
 // Stand-in for the iTween animation plugin (the plugin is not rebuilt here): ScaleTo and MoveTo tween an
 // object's local scale or position to the values of their Hash over "time" seconds of the player clock,
 // as a component on that object driven by the player loop; at the end "oncomplete" is sent to the object.
+// ValueTo moves a number from "from" to "to" and sends it each frame, as the type of "from", to the
+// "onupdate" method of "onupdatetarget" (the target object when absent).
+using System;
 using System.Collections;
 using UnityEngine;
 
@@ -13,6 +16,9 @@ public class iTween : MonoBehaviour
     }
 
     private bool scale;
+    private Type valueType;
+    private GameObject updateTarget;
+    private string onUpdate;
     private Vector3 from, to;
     private float time, elapsed;
     private EaseType ease;
@@ -44,15 +50,25 @@ public class iTween : MonoBehaviour
         var tween = Begin(target, args);
         tween.from = target.transform.position;
         tween.to = tween.from;
-        if (args.ContainsKey("x")) tween.to.x = System.Convert.ToSingle(args["x"]);
-        if (args.ContainsKey("y")) tween.to.y = System.Convert.ToSingle(args["y"]);
-        if (args.ContainsKey("z")) tween.to.z = System.Convert.ToSingle(args["z"]);
+        if (args.ContainsKey("x")) tween.to.x = Convert.ToSingle(args["x"]);
+        if (args.ContainsKey("y")) tween.to.y = Convert.ToSingle(args["y"]);
+        if (args.ContainsKey("z")) tween.to.z = Convert.ToSingle(args["z"]);
+    }
+
+    public static void ValueTo(GameObject target, Hashtable args)
+    {
+        var tween = Begin(target, args);
+        tween.valueType = args["from"].GetType();
+        tween.from.x = Convert.ToSingle(args["from"]);
+        tween.to.x = Convert.ToSingle(args["to"]);
+        tween.updateTarget = args["onupdatetarget"] as GameObject ?? target;
+        tween.onUpdate = args["onupdate"] as string;
     }
 
     private static iTween Begin(GameObject target, Hashtable args)
     {
         var tween = target.AddComponent<iTween>();
-        tween.time = args.ContainsKey("time") ? System.Convert.ToSingle(args["time"]) : 1f;
+        tween.time = args.ContainsKey("time") ? Convert.ToSingle(args["time"]) : 1f;
         tween.ease = args.ContainsKey("easetype") ? (EaseType)args["easetype"] : EaseType.linear;
         tween.oncomplete = args["oncomplete"] as string;
         return tween;
@@ -63,7 +79,14 @@ public class iTween : MonoBehaviour
         elapsed += Time.deltaTime;
         float t = time > 0f ? Mathf.Clamp01(elapsed / time) : 1f;
         var value = Vector3.Lerp(from, to, ease == EaseType.easeOutBounce ? Bounce(t) : t);
-        if (scale)
+        if (valueType != null)
+        {
+            if (onUpdate != null)
+            {
+                updateTarget.SendMessage(onUpdate, valueType == typeof(int) ? (object)Mathf.RoundToInt(value.x) : value.x, SendMessageOptions.DontRequireReceiver);
+            }
+        }
+        else if (scale)
         {
             transform.localScale = value;
         }
