@@ -18,7 +18,6 @@ public class SlotController : BaseController
     private const float MinSpinTime = 1f;
     private const float ReelStopInterval = 0.3f;
     private const float NextSpinDelay = 0.5f;
-    private const float BonusStartDelay = 2f;
 
     [SerializeField]
     private SlotReelsManager reelsManager;
@@ -350,9 +349,8 @@ public class SlotController : BaseController
         {
             IsAutoplay = false;
             slotState = SlotGameState.Bonus;
-            // The slot's scripts announce the bonus on the reels before its part opens.
+            // The slot's scripts announce the bonus as its part opens.
             gameObject.BroadcastMessage("BonusMessage", SendMessageOptions.DontRequireReceiver);
-            yield return new WaitForSeconds(BonusStartDelay);
             SetActive(mainGame, false);
             SetActive(bonusGame, true);
             yield break;
