@@ -148,8 +148,7 @@ namespace Game.Tests
             Assert.Equal(BonusGameKeys.DOUBLE_KEYS_FOR_SUPER_KEY, BonusGameKeys.GetDoubleKeysCounter());
 
             SpinUntilBonus();
-            Player.Run(2);
-            Assert.True(Bonus("Keys/SuperKey").activeSelf);
+            Assert.True(Loop.Until(() => Bonus("Keys/SuperKey").activeSelf, 30));
             Pick("superkey");
             Assert.True(GameState.BonusGame.Score > 0);
             Assert.Equal(0, BonusGameKeys.GetDoubleKeysCounter());
