@@ -33,11 +33,9 @@ namespace Host
 
         private static void BuildInfoBox(GameObject main)
         {
-            var go = NewSlots.Off(main, "InfoBox");
-            var infoBox = go.AddComponent<ReelsInfoBoxController>();
-            var states = new[] { "Idle", "Spin", "WinLine", "Double", "BonusLock", "TwoLocks", "SpinAfterBoxes" }
-                .Select(name => Scenes.Child(go, name)).ToArray();
-            SlotScene.Set(infoBox, "stateObjects", states);
+            var infoBox = NewSlots.InfoBox<ReelsInfoBoxController>(main, out var states,
+                "Idle", "Spin", "WinLine", "Double", "BonusLock", "TwoLocks", "SpinAfterBoxes");
+            var go = infoBox.gameObject;
             infoBox.LineNumberLabel = Scenes.Child(states[2], "Line").AddComponent<UILabel>();
             infoBox.LineScoreLabel = Scenes.Child(states[2], "Score").AddComponent<UILabel>();
 

@@ -20,13 +20,10 @@ namespace Host
         {
             NewSlots.BonusGames(controller, "supergame");
             var main = controller.mainGame;
-            var infoObject = NewSlots.Off(main, "InfoBox");
-            var infoBox = infoObject.AddComponent<HaunterInfoBox>();
-            var states = new[] { Scenes.Child(infoObject, "Idle"), Scenes.Child(infoObject, "WinLine") };
-            SlotScene.Set(infoBox, "stateObjects", states);
+            var infoBox = NewSlots.InfoBox<HaunterInfoBox>(main, out var states, "Idle", "WinLine");
             infoBox.LineNumberLabel = Scenes.Child(states[1], "Line").AddComponent<UILabel>();
             infoBox.LineScoreLabel = Scenes.Child(states[1], "Score").AddComponent<UILabel>();
-            infoObject.SetActive(true);
+            infoBox.gameObject.SetActive(true);
             var manObject = NewSlots.Off(main, "Man");
             SlotScene.Set(manObject.AddComponent<HaunterMan>(), "manAnimator", manObject.AddComponent<Animator>());
             manObject.SetActive(true);

@@ -20,17 +20,14 @@ namespace Host
         {
             NewSlots.BonusGames(controller, "supergame");
             var main = controller.mainGame;
-            var infoObject = NewSlots.Off(main, "InfoBox");
-            var infoBox = infoObject.AddComponent<KeksInfoBox>();
-            var states = new[] { Scenes.Child(infoObject, "Idle"), Scenes.Child(infoObject, "WinLine") };
-            SlotScene.Set(infoBox, "stateObjects", states);
+            var infoBox = NewSlots.InfoBox<KeksInfoBox>(main, out var states, "Idle", "WinLine");
             SlotScene.Set(infoBox, "lineNumber", Scenes.Child(states[1], "Line").AddComponent<UILabel>());
             SlotScene.Set(infoBox, "winPrize", Scenes.Child(states[1], "Prize").AddComponent<UILabel>());
             var icons = Scenes.Child(states[1], "Icons");
             SlotScene.Set(infoBox, "iconsRoot", icons.transform);
             SlotScene.Set(infoBox, "icons", Enumerable.Range(0, 5).Select(i => Scenes.Child(icons, "Icon" + i).AddComponent<SpriteRenderer>()).ToArray());
             SlotScene.Set(infoBox, "reelIcons", Enumerable.Range(1, 11).Select(i => NewSlots.Art("Slots/symbol" + i)).ToArray());
-            infoObject.SetActive(true);
+            infoBox.gameObject.SetActive(true);
             Characters(main);
 
             BuildDouble(controller);

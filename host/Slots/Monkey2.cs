@@ -20,10 +20,7 @@ namespace Host
         {
             NewSlots.BonusGames(controller, "supergame");
             var main = controller.mainGame;
-            var infoObject = NewSlots.Off(main, "InfoBox");
-            var infoBox = infoObject.AddComponent<Monkey2InfoBox>();
-            var states = new[] { "Idle", "WinLine", "TakeOrWin", "Rotate1", "Rotate2" }.Select(name => Scenes.Child(infoObject, name)).ToArray();
-            SlotScene.Set(infoBox, "stateObjects", states);
+            var infoBox = NewSlots.InfoBox<Monkey2InfoBox>(main, out var states, "Idle", "WinLine", "TakeOrWin", "Rotate1", "Rotate2");
             SlotScene.Set(infoBox, "lineNumber", NewSlots.Number(states[1], "Line"));
             SlotScene.Set(infoBox, "winPrize", NewSlots.Number(states[1], "Prize"));
             var icons = Scenes.Child(states[1], "Icons");
@@ -36,7 +33,7 @@ namespace Host
                 return icon.AddComponent<SpriteRenderer>();
             }).ToArray());
             SlotScene.Set(infoBox, "reelIcons", Enumerable.Range(1, 11).Select(i => NewSlots.Art("Slots/symbol" + i)).ToArray());
-            infoObject.SetActive(true);
+            infoBox.gameObject.SetActive(true);
 
             var mushroomObject = NewSlots.Off(main, "Mushroom");
             var mushroom = mushroomObject.AddComponent<MushroomController>();

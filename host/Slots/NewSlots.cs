@@ -23,6 +23,15 @@ namespace Host
             return go;
         }
 
+        // The reels' info box of type T, off, with its state objects (stateObjects) by name.
+        public static T InfoBox<T>(GameObject main, out GameObject[] states, params string[] stateNames) where T : MonoBehaviour
+        {
+            var box = Off(main, "InfoBox").AddComponent<T>();
+            states = stateNames.Select(name => Scenes.Child(box.gameObject, name)).ToArray();
+            SlotScene.Set(box, "stateObjects", states);
+            return box;
+        }
+
         public static GameObject[] Children(GameObject parent, string name, int count, bool active = true)
         {
             return Enumerable.Range(0, count).Select(i =>

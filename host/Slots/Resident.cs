@@ -21,13 +21,10 @@ namespace Host
         {
             NewSlots.BonusGames(controller, "supergame");
             var main = controller.mainGame;
-            var infoObject = NewSlots.Off(main, "InfoBox");
-            var infoBox = infoObject.AddComponent<ResidentInfoBox>();
-            var states = new[] { Scenes.Child(infoObject, "Idle"), Scenes.Child(infoObject, "WinLine") };
-            SlotScene.Set(infoBox, "stateObjects", states);
+            var infoBox = NewSlots.InfoBox<ResidentInfoBox>(main, out var states, "Idle", "WinLine");
             infoBox.LineNumberLabel = Scenes.Child(states[1], "Line").AddComponent<UILabel>();
             infoBox.LineScoreLabel = Scenes.Child(states[1], "Score").AddComponent<UILabel>();
-            infoObject.SetActive(true);
+            infoBox.gameObject.SetActive(true);
             var manObject = NewSlots.Off(main, "Man");
             var man = manObject.AddComponent<ResidentMan>();
             SlotScene.Set(man, "manAnimator", manObject.AddComponent<Animator>());
