@@ -46,7 +46,7 @@ public class DemoCashierController : BaseController
 
 	private void RefreshBalance()
 	{
-		TopBarDemo.Instance.Refresh();
+		if (TopBar.Instance != null) TopBar.Instance.Refresh(false); else TopBarDemo.Instance.Refresh();
 		if (session.IsOpenedSlotMenu())
 		{
 			session.TempUserBalance = session.Balance;

@@ -108,6 +108,7 @@ public class GameHallControllerDemo : BaseController {
                     BonusTimerInitialized = false;
                     // 7200 seconds makes the next free bonus two hours after this one.
                     session.NextDemoCumulativeBonusTime = DateUtil.currentTimeSeconds() + 7200;
+                    UpdateBonusTimer();
                     NotificationCenter.Instance.ScheduleDemoCumulativeBonusNotification();
                     TopBarDemo.Instance.Refresh();
                 }
@@ -115,6 +116,7 @@ public class GameHallControllerDemo : BaseController {
         } else {
             BonusTimerInitialized = false;
             session.NextDemoCumulativeBonusTime = DateUtil.currentTimeSeconds() + 7200;
+            UpdateBonusTimer();
             session.Balance += 100;
             // Inside a slot scene the temporary balance is synced too, so the slot shows the new
             // coins.

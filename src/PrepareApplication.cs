@@ -305,6 +305,10 @@ public class PrepareApplication : BaseController
             session.SlotList = session.SlotVariables.Slots;
             SuccessLoadedList = true;
         }
+        else if (session.SlotList.Count == 0)
+        {
+            session.SlotList = session.SlotVariables.Slots;
+        }
         GamePrefs.Add("SplashProgressValue", 0.0f);
 
         if(session.IsOfflineMode || !session.IsRealMode)

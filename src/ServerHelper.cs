@@ -620,8 +620,9 @@ public static class ServerHelper {
 		if (session.IsOfflineMode)
 		{
 			// Offline there is no server balance, so the temporary balance is the previous one
-			// minus the bet plus every line score. Scatter score is not included here.
+			// minus the bet plus every line score and the scatter score.
 			session.TempUserBalance -= GameState.CurrentGame.TotalBet;
+			session.TempUserBalance += response.ScatterScore;
 			foreach (var score in response.Scores)
 				session.TempUserBalance += score;
 		}

@@ -437,8 +437,7 @@ public class SettingsController : BaseController {
 		UISprite background = CountryLabel.transform.FindChild("Background").gameObject.GetComponent<UISprite>();
 		if (String.IsNullOrEmpty(CountryLabel.GetComponent<UILabel>().text)){
 			UISprite warningIco = CountryLabel.transform.FindChild("WarningIcon").gameObject.GetComponent<UISprite>();
-			// Relies on activeControl having been set by an earlier text-field prompt.
-			string labelKey = activeControl.transform.FindChild("HiddenInputLabel").gameObject.GetComponent<UILocalize>().key;
+			string labelKey = CountryLabel.transform.FindChild("HiddenInputLabel").gameObject.GetComponent<UILocalize>().key;
 			string labelName = Localization.Get(labelKey);
 			warningIco.enabled = false;
 			PhoneUtils.ShowToast (string.Format(Constants.FieldError, labelName), true);
@@ -484,7 +483,7 @@ public class SettingsController : BaseController {
 	private void OnAddPhoneAction(string value, string button){
 		UISprite warningIco = PhoneLabel.transform.FindChild("WarningIcon").gameObject.GetComponent<UISprite>();
 		UISprite background = PhoneLabel.transform.FindChild("Background").gameObject.GetComponent<UISprite>();
-		string labelKey = activeControl.transform.FindChild("HiddenInputLabel").gameObject.GetComponent<UILocalize>().key;
+		string labelKey = PhoneLabel.transform.FindChild("HiddenInputLabel").gameObject.GetComponent<UILocalize>().key;
 		string labelName = Localization.Get(labelKey);
 		// Only the OK button validates; any other button resets the field's look.
 		if (button.Equals(Constants.DialogOkayButton)) {

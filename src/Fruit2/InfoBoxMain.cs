@@ -68,6 +68,8 @@ namespace Fruit2
 		
 		public void WinMessage(UnitySlot.WMWinInfo info)
 		{
+			// The scatter win comes as line 0, which has no cells to show.
+			if (info.line == 0) return;
 			List<int> winSymbolsIndexs = new List<int>();
 			// linesIndex holds a bit mask over the 15 cells of the 5x3 grid; set bits give the
 			// line's cell indices in ascending order.

@@ -149,8 +149,6 @@ public class InfoBoxMain : MonoBehaviour
     {
         ResetState();
 
-        // The keyword compared here is "superbarrel", while MainController compares
-        // "superBarrels".
         if(GameState.CurrentGame.CurrentSuperGames[0].Keyword == "superbarrel")
         {
             infoCommonRenderer.sprite = barrelBonusInfoSprite;

@@ -23,7 +23,7 @@ public class MainController : MonoBehaviour
 
     private void BonusMessage()
     {
-        if(GameState.CurrentGame.CurrentSuperGames[0].Keyword == "superBarrels")
+        if(GameState.CurrentGame.CurrentSuperGames[0].Keyword == "superbarrel")
         {
             SoundManager.Instance.Play("main:barrel:start");
             Invoke("StopBarrelStartSound", 3);

@@ -9,9 +9,9 @@ namespace UnitySlot {
 
 		public void Select ()
 		{		
-			// Sends the "door" action with no error callback. RequestHandler reads the outcome
-			// from GameState.
-			ServerHelper.DoorBonusGame (RequestHandler, null, "door");	
+			// Sends the "door" action; RequestHandler takes the answer and the error alike and reads
+			// the outcome from GameState.
+			ServerHelper.DoorBonusGame (RequestHandler, RequestHandler, "door");	
 		}
 
 		// request handlers

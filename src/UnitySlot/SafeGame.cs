@@ -18,7 +18,7 @@ namespace UnitySlot
 
         public void Select()
         {
-            ServerHelper.SafeBonusGame(RequestHandler, null, "safe");
+            ServerHelper.SafeBonusGame(RequestHandler, RequestHandler, "safe");
         }
 
         private void RequestHandler()

@@ -1001,7 +1001,7 @@ namespace Core.Server
 
         public bool IsOpenedSlotMenu()
         {
-            TopBarDemo.Instance.Refresh();
+            if (TopBar.Instance != null) TopBar.Instance.Refresh(false); else TopBarDemo.Instance.Refresh();
             var sceneName = SceneManager.GetActiveScene().name;
             if (sceneName.StartsWith("Slotmenu", StringComparison.OrdinalIgnoreCase) ||
                 !(string.Equals(sceneName, "SplashScreen", StringComparison.OrdinalIgnoreCase) ||

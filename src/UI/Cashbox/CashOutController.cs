@@ -393,6 +393,8 @@ namespace UI.Cashbox
 					Core.Server.SessionData.Instance.AddMobile(text);
 					tmpPhoneNumber = text;
 					requisitesLabel.text = StringUtil.FormatMobile(text);
+					isPhoneNumberEntered = true;
+					CheckSteps();
 				}
 			}
 		}

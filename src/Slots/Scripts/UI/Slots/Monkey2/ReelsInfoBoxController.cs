@@ -132,7 +132,8 @@ namespace Slots.Scripts.UI.Slots.Monkey2
 			iconsRoot.localScale = iconsScale;
 			
 			Vector3 step = icons [1].transform.position - icons [0].transform.position;
-			this.afterIconsTr.position = this.icons [count-1].transform.position + step;
+			if (count > 0)
+				this.afterIconsTr.position = this.icons [count-1].transform.position + step;
 			for (int i = 0; i < info.symbols.Length; i++) {				
 				this.icons[i].gameObject.SetActive(i<count);
 				if (i >= count) {
