@@ -219,6 +219,16 @@ namespace Game.Tests
                 new[] { Session.FirstName, Session.LastName, Session.Country, Session.City, Session.Mobile, Session.Address });
             Assert.Equal(new DateTime(1990, 5, 17), Session.BirthDate);
             Assert.Equal(0, Session.Sex);
+
+            // The saved profile reopened: the phone is the first field typed in.
+            PopupManager.Close("Setting");
+            Player.Frame();
+            var settings = Open("Setting").GetComponent<SettingsController>();
+            Tap("Form");
+            Tap("Next");
+            Tap("Phone");
+            Answer("79001112233");
+            Assert.Equal("+7 (900) 111-22-33", settings.PhoneInput.value);
         }
 
         [Fact]

@@ -231,7 +231,7 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void CashOutToAMobileTakesANumberPickedFromTheList()
+        public void CashOutToAMobileTakesANumberTypedAtThePromptOrPickedFromTheList()
         {
             var box = OpenCashbox();
             var cashOut = CashOut(box);
@@ -246,8 +246,7 @@ namespace Game.Tests
             }
             Answer(Constants.DialogOkayButton, "8 912 000-11-22");
             Assert.Equal("+7 (912) 000-11-22", cashOut.requisitesLabel.text);
-            // A number added by hand is not taken yet: it is picked from the list.
-            Assert.False(cashOut.applyButton.isEnabled);
+            Assert.True(cashOut.applyButton.isEnabled);
             cashOut.OnSelectNumber();
             NativePicker.Instance.Pick(Array.IndexOf(NativePicker.Instance.Items, "+7 (912) 000-11-22"));
             Assert.True(cashOut.applyButton.isEnabled);

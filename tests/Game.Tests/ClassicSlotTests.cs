@@ -167,6 +167,8 @@ namespace Game.Tests
         public void PirateBarrelsAndChestsArePlayedFromTheSpinThatWinsThem()
         {
             Open("pirate");
+            Host.LineSlots.Sounds(Slot, "main:barrel:start");
+            var sounds = Slot.GetComponentInChildren<SoundPlayer>();
             var seen = new HashSet<string>();
             for (int round = 0; round < 16 && seen.Count < 2; round++)
             {
@@ -178,6 +180,7 @@ namespace Game.Tests
                 var chests = bonus.Find("Chests").gameObject;
                 Assert.Equal(keyword == "superbarrel", barrels.activeSelf);
                 Assert.Equal(keyword == "superchest", chests.activeSelf);
+                Assert.Equal(keyword == "superbarrel", sounds.GetClip("main:barrel:start").IsPlaying);
                 // The reels' info box announced which bonus was won.
                 var info = Slot.mainGame.transform.Find("InfoBox/infoCommon").GetComponent<SpriteRenderer>();
                 Assert.Equal(keyword == "superbarrel" ? "barrelBonusInfoSprite" : "chestBonusInfoSprite", info.sprite.name);
@@ -396,8 +399,7 @@ namespace Game.Tests
         [Fact]
         public void AFailedStepEndsEachBonusThroughItsErrorHandler()
         {
-            // Not island: its SafeGame and DoorGame send their steps without an error callback.
-            foreach (var slot in new[] { "pirate", "sweetlife", "monkey", "alcatraz", "fairyland2", "bigrobbery", "gnome" })
+            foreach (var slot in new[] { "pirate", "sweetlife", "monkey", "alcatraz", "fairyland2", "bigrobbery", "gnome", "island" })
             {
                 Open(slot);
                 WinBonus();

@@ -55,6 +55,7 @@ namespace Game.Tests
                 Prime31.IAP.PayNextPurchaseForTest();
                 OpenDemoCashier().PerformPurchase("5000");
                 Assert.True(Loop.Until(() => Session.Balance == 15000 && !PopupManager.IsOpenedPopupExist()));
+                Assert.Equal("15,000.00", TopBar.Instance.BalanceLabel.text);
             }
             finally
             {

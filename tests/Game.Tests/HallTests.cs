@@ -297,6 +297,11 @@ namespace Game.Tests
             Host.Scenes.Press("bonus");
             Assert.Equal(balance + 100, Session.Balance);
             Assert.InRange(Session.NextDemoCumulativeBonusTime - DateUtil.currentTimeSeconds(), 7199, 7200);
+            // The countdown runs again: no more coins until it ends.
+            Player.Frame();
+            Assert.False(hall.BonusButton.activeSelf);
+            hall.GetBonus();
+            Assert.Equal(balance + 100, Session.Balance);
             Assert.Contains(NotificationCenter.Instance.Scheduled, n => n.sysName == "demoCoinsBonus");
         }
 

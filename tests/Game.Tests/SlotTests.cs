@@ -144,6 +144,36 @@ namespace Game.Tests
             Assert.Equal(5, Session.Balance);
         }
 
+        // A scatter win with no won line (line 0) is shown by the info boxes and credited offline.
+        [Fact]
+        public void OfflineAScatterWinIsShownAndCredited()
+        {
+            foreach (var slot in new[] { "fruit", "monkey2" })
+            {
+                OpenOfflineSlot(100000, slot);
+                Press("LinesMessage", -4);
+                var log = new StringWriter();
+                var console = Console.Out;
+                Console.SetOut(log);
+                try
+                {
+                    for (int spin = 0; spin < 1500 && GameState.FreeGame.ScatterScore == 0; spin++)
+                    {
+                        SpinAndWait();
+                    }
+                }
+                finally
+                {
+                    Console.SetOut(console);
+                }
+                Assert.Equal(8, GameState.FreeGame.ScatterScore);
+                Assert.DoesNotContain("Exception", log.ToString());
+                var before = Session.Balance;
+                SpinAndWait();
+                Assert.Equal(before + 8 - GameState.CurrentGame.TotalBet, Session.Balance);
+            }
+        }
+
         [Fact]
         public void TheSlotScriptsGetTheSpinMessagesInOrder()
         {

@@ -44,6 +44,8 @@ namespace Game.Tests
             Assert.True(bar.SceneLoadProgress >= 1f);
             Assert.Equal("100%", bar.ProgressLabel.text);
             Assert.Equal(Session.SlotVariables.OfflineSlotId, GamePrefs.GetString("selectedSlot"));
+            // The demo hall's list: the settings' slots.
+            Assert.Equal(Session.SlotVariables.Slots.Count, Session.SlotList.Count);
         }
 
         [Fact]
