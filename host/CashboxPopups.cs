@@ -239,7 +239,8 @@ namespace Host
             var popup = root.AddComponent<GetBonusPopupController>();
             popup.textLabel = Label(root, "Text");
             popup.sumLabel = Label(root, "Sum");
-            PopupWords.Add(root, new Dictionary<string, Action<string>> { ["close"] = word => popup.Close() });
+            root.AddComponent<PopupText>();
+            PopupWords.Add(root, new Dictionary<string, Action<string>> { ["close"] = word => popup.Close(), ["getbonus"] = word => popup.Close() });
             return root;
         }
 

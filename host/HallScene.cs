@@ -157,6 +157,26 @@ namespace Host
             return popup;
         }
 
+        // The real level's popup; its close button also carries SetAutoplayButton, which resumes an
+        // autoplay that the new level stopped.
+        [Prefab("Prefabs/Popup/NewLevel")]
+        private static GameObject NewLevel()
+        {
+            var popup = new GameObject("NewLevel");
+            popup.AddComponent<UIWidget>();
+            var controller = popup.AddComponent<UI.Gamehall.NewLevelPopupController>();
+            controller.LevelsIcons = Enumerable.Range(1, 5).Select(i => (Sprite)Resources.Load("Gamehall/level" + i, typeof(Sprite))).ToList();
+            controller.NewLevelIcon = Scenes.Child(popup, "Icon").AddComponent<UI2DSprite>();
+            controller.LevelName = Scenes.Child(popup, "LevelName").AddComponent<UILabel>();
+            controller.BonusSum = Scenes.Child(popup, "BonusSum").AddComponent<UILabel>();
+            var close = Scenes.Child(popup, "Close");
+            EventDelegate.Add(close.AddComponent<UIButton>().onClick, controller.Close);
+            close.AddComponent<SetAutoplayButton>();
+            popup.AddComponent<PopupText>();
+            PopupWords.Add(popup, new Dictionary<string, Action<string>> { ["close"] = word => close.SendMessage("OnClick") });
+            return popup;
+        }
+
         // An arrow of the carousel; SlotsList turns it off at the ends of the list.
         private static GameObject Arrow(string name)
         {

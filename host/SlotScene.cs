@@ -84,6 +84,7 @@ namespace Host
             }
             container.AddComponent<DebugBroadcasts>();
             container.AddComponent<SpinReport>();
+            new GameObject("SlotmenuLoaded").AddComponent<OnSlotmenuLoaded>();
 
             Scenes.Ready = () => controller.slotState != SlotGameState.Spin && !controller.IsAutoplay && !controller.IsRiskWaiting;
             buttons["spin"] = word => container.BroadcastMessage("SpinMessage");

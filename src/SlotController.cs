@@ -11,7 +11,7 @@ using UnityEngine;
 /// scripts what happens: SpinStartMessage, StopReelMessage(reel), SpinCompleteMessage,
 /// WinSymbolsMessage(wins), WinMessage(win) per line and ShowWinLinesCompletedMessage, and
 /// BonusMessage before the bonus games that a spin won open.
-/// A spin's win stays pending for the risk game until the next spin collects it.
+/// A spin's win stays pending for the risk game until the next spin, or leaving the slot, collects it.
 /// </summary>
 public class SlotController : BaseController
 {
@@ -79,14 +79,29 @@ public class SlotController : BaseController
         bets = session.Bets;
         betIndex = System.Math.Max(0, bets.IndexOf(session.DefaultBet));
         game.Lines = MaxLines;
+        game.Bet = bets[betIndex];
+    }
+
+    // Sent by OnSlotmenuLoaded once the slot menu has loaded: the saved bet, lines and symbols.
+    private void RestoreSlotState()
+    {
+        var game = GameState.CurrentGame;
         var saved = session.GetSlotState(game.Game);
         if (saved != null)
         {
             betIndex = Mathf.Clamp(saved.betIndex, 0, bets.Count - 1);
             game.Lines = Mathf.Clamp(saved.lines, 1, MaxLines);
             game.ReelSymbols = new List<int>(saved.symbols);
+            game.Bet = bets[betIndex];
+            reelsManager.RedrawReels();
+            ShowBet();
         }
-        game.Bet = bets[betIndex];
+    }
+
+    // Leaving the slot collects a win left pending for the risk game.
+    void OnDestroy()
+    {
+        Collect();
     }
 
     void Start()
@@ -257,11 +272,21 @@ public class SlotController : BaseController
                 RefuseSpin();
                 yield break;
             }
+            if (!session.IsRealMode || session.IsOfflineMode)
+            {
+                session.CurrentLevel = (int)game.TotalBet;
+            }
         }
         slotState = SlotGameState.Spin;
         isRoundOpen = true;
         session.TempUserBalance = session.Balance;
+        // A free-games series keeps the total from the spin that won it; the free spins add to it.
+        var total = game.TotalWinScore;
         game.Clear();
+        if (isFreeGame)
+        {
+            game.TotalWinScore = total;
+        }
         CommonHelper.SlotMenuInfoBar.Win = 0;
         gameObject.BroadcastMessage("SpinStartMessage", SendMessageOptions.DontRequireReceiver);
         reelsManager.StartSpin();
@@ -303,6 +328,10 @@ public class SlotController : BaseController
         if (game.IsError)
         {
             LogUtil.W(this, "Spin failed: " + game.LastResponse);
+            if (isFreeGame)
+            {
+                gameObject.BroadcastMessage("CloseFreeSpinMessage", SendMessageOptions.DontRequireReceiver);
+            }
             isFreeGame = false;
             IsAutoplay = false;
             slotState = SlotGameState.Idle;
@@ -345,6 +374,16 @@ public class SlotController : BaseController
             isWinPending = false;
         }
         session.SetSlotState(game.Game, new SlotStateInfo { betIndex = betIndex, lines = game.Lines, symbols = game.ReelSymbols });
+        if (session.IsLevelChanged)
+        {
+            // Autoplay stops for the popup; its close button resumes it.
+            session.IsAutoplayWasStopped = IsAutoplay;
+            PopupManager.Open("NewLevel");
+        }
+        if (session.ReceivedBonus != null)
+        {
+            PopupManager.Open("GetBonusPopup");
+        }
         if (game.CurrentSuperGames.Count > 0)
         {
             IsAutoplay = false;

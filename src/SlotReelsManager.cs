@@ -6,7 +6,7 @@ using UnityEngine;
 /// <summary>
 /// The reels: a column of cells per reel under this object (cell = reel * rows + row). Spinning
 /// shows passing symbols on every reel until the reel is stopped on its symbols from
-/// GameState.CurrentGame.ReelSymbols.
+/// GameState.CurrentGame.ReelSymbols; each cell set is told to the slot's scripts (SetIconMessage).
 /// </summary>
 public class SlotReelsManager : MonoBehaviour
 {
@@ -170,6 +170,7 @@ public class SlotReelsManager : MonoBehaviour
             {
                 cells[index].sprite = icons[symbols[index] - 1];
                 cells[index].GetComponent<SlotAnimationPlayer>().DefaultPlaceHolder = cells[index].sprite;
+                CommonHelper.SlotController.gameObject.BroadcastMessage("SetIconMessage", index, SendMessageOptions.DontRequireReceiver);
             }
         }
     }

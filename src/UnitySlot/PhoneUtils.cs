@@ -54,12 +54,11 @@ namespace UnitySlot
         }
 
         /// <summary>
-        /// What the device reports. A desktop always has a network interface, so this is true
-        /// here; a request that fails is what shows that the server cannot be reached.
+        /// What the device reports: whether it can reach a network at all.
         /// </summary>
         public static bool IsNetworkAvailable()
         {
-            return true;
+            return Application.internetReachability != NetworkReachability.NotReachable;
         }
 
         public static void OpenAppMarket(string appId)

@@ -16,7 +16,8 @@ public sealed class User
     public string Mode = "main";        // account mode: "main" (real money) or "fun"
     public decimal Balance;             // real money (balance_main)
     public decimal FunBalance;          // play money (balance_fun)
-    public long Exp;
+    public long Exp;                    // real-money bets, for the level
+    public decimal Wagered;             // real-money bets towards the next wager bonus
     public long RegDate;                // unix seconds
     public string Referral;
     public string TransactionId;
@@ -61,8 +62,8 @@ public sealed class Store
 
     public static readonly Level[] Levels =
     {
-        new Level(1, "bronze", "Bronze", 0, 1000, 10, 0),
-        new Level(2, "silver", "Silver", 1000, 5000, 20, 5),
+        new Level(1, "bronze", "Bronze", 0, 100, 10, 0),
+        new Level(2, "silver", "Silver", 100, 5000, 20, 5),
         new Level(3, "gold", "Gold", 5000, 20000, 50, 20),
         new Level(4, "platinum", "Platinum", 20000, 100000, 50, 50),
         new Level(5, "diamond", "Diamond", 100000, 100000, 50, 100),

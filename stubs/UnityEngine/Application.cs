@@ -1,6 +1,8 @@
 // Stand-in for UnityEngine's Application (the engine is not rebuilt here): fixed answers for an
-// Android phone in English; Quit asks the player loop to stop, OpenURL logs and records the address.
+// Android phone in English; Quit asks the player loop to stop, OpenURL logs and records the address;
+// the reachability is the machine's: reachable while a network interface other than loopback is up.
 using System.IO;
+using System.Net.NetworkInformation;
 
 namespace UnityEngine
 {
@@ -20,6 +22,12 @@ namespace UnityEngine
         English = 10,
         Russian = 30,
         Unknown = 42
+    }
+
+    public enum NetworkReachability
+    {
+        NotReachable = 0,
+        ReachableViaLocalAreaNetwork = 2
     }
 
     public static class Application
@@ -50,6 +58,11 @@ namespace UnityEngine
         public static bool isEditor
         {
             get { return false; }
+        }
+
+        public static NetworkReachability internetReachability
+        {
+            get { return NetworkInterface.GetIsNetworkAvailable() ? NetworkReachability.ReachableViaLocalAreaNetwork : NetworkReachability.NotReachable; }
         }
 
         public static bool runInBackground { get; set; }
