@@ -239,6 +239,8 @@ namespace Host
             var popup = root.AddComponent<GetBonusPopupController>();
             popup.textLabel = Label(root, "Text");
             popup.sumLabel = Label(root, "Sum");
+            // The popup's text names the bonus through a localized text that the stand-in does not hold.
+            Debug.Log("[Popup] GetBonusPopup: " + SessionData.Instance.ReceivedBonus);
             root.AddComponent<PopupText>();
             PopupWords.Add(root, new Dictionary<string, Action<string>> { ["close"] = word => popup.Close(), ["getbonus"] = word => popup.Close() });
             return root;

@@ -157,8 +157,8 @@ namespace Host
             return popup;
         }
 
-        // The real level's popup; its close button also carries SetAutoplayButton, which resumes an
-        // autoplay that the new level stopped.
+        // The real level's popup; its close button (`tap Close`) also carries SetAutoplayButton, which
+        // resumes an autoplay that the new level stopped.
         [Prefab("Prefabs/Popup/NewLevel")]
         private static GameObject NewLevel()
         {
@@ -173,7 +173,6 @@ namespace Host
             EventDelegate.Add(close.AddComponent<UIButton>().onClick, controller.Close);
             close.AddComponent<SetAutoplayButton>();
             popup.AddComponent<PopupText>();
-            PopupWords.Add(popup, new Dictionary<string, Action<string>> { ["close"] = word => close.SendMessage("OnClick") });
             return popup;
         }
 

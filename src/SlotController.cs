@@ -374,7 +374,7 @@ public class SlotController : BaseController
             isWinPending = false;
         }
         session.SetSlotState(game.Game, new SlotStateInfo { betIndex = betIndex, lines = game.Lines, symbols = game.ReelSymbols });
-        if (session.IsLevelChanged)
+        if (session.IsLevelChanged && session.IsRealMode)
         {
             // Autoplay stops for the popup; its close button resumes it.
             session.IsAutoplayWasStopped = IsAutoplay;

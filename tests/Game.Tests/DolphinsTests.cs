@@ -74,6 +74,8 @@ namespace Game.Tests
             }
             // Three dolphins: the free games' screen, then fifteen free spins counted in the info box.
             Assert.True(GameState.FreeGame.ScatterScore > 0);
+            // The series' total: the win that started it and what the free spins add to the balance.
+            var won = game.TotalWinScore - Core.Server.SessionData.Instance.TempUserBalance;
             Assert.Equal(1, Mode.State);
             Assert.Equal(FreeStart, View.State);
             Assert.True(Loop.Until(() => Info.StartsWith("Free spin")));
@@ -82,6 +84,7 @@ namespace Game.Tests
             Assert.True(Loop.Until(() => View.State == FreeEnd, 90));
             var prize = Slot.transform.Find("Main/ReelsView/FreeGamesEnd/Prize").GetComponent<UILabel>().text;
             Assert.Equal("You win " + prize + " in free games", Info);
+            Assert.Equal(StringUtil.FormatMoney(won + Core.Server.SessionData.Instance.TempUserBalance), prize);
             Assert.True(Loop.Until(() => Mode.State == 0 && Slot.slotState == SlotGameState.Idle));
             Assert.Equal(Idle, View.State);
         }

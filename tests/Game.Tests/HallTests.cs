@@ -303,14 +303,30 @@ namespace Game.Tests
         [Fact]
         public void ARisenDemoLevelOpensTheNewLevelPopupAfterTheSpin()
         {
-            SlotTests.OpenOfflineSlot();
-            Session.CurrentLevel = 600;
+            // Each spin's bet (20 x 9 lines) adds its points; level 2 starts at 500.
+            SlotTests.OpenOfflineSlot(5000);
+            SlotTests.Press("BetMessage", 4);
             for (int spin = 0; spin < 10 && !PopupManager.IsPopupOpened("NewLevelDemo"); spin++)
             {
                 SlotTests.SpinAndWait();
             }
             Assert.True(PopupManager.IsPopupOpened("NewLevelDemo"));
             Assert.Equal(2, Session.CurrentLevel);
+        }
+
+        [Fact]
+        public void AWinLeftInTheDemoSlotIsInTheHallsBalance()
+        {
+            SlotTests.OpenOfflineSlot();
+            for (int spin = 0; spin < 50 && GameState.CurrentGame.TotalWinScore == 0; spin++)
+            {
+                SlotTests.SpinAndWait();
+            }
+            var withWin = Session.TempUserBalance;
+            Assert.True(withWin > Session.Balance);
+            Host.Scenes.Press("hall");
+            Assert.True(Loop.Until(() => Scene == "GamehallDemo"));
+            Assert.Equal(withWin, Session.Balance);
         }
     }
 }

@@ -101,7 +101,7 @@ namespace Game.Tests
             {
                 if (Run != null)
                 {
-                    Run.Won += GameState.CurrentGame.TotalWinScore;
+                    Run.Won = GameState.CurrentGame.TotalWinScore;
                     if (IsFreeAnswer)
                     {
                         Run.FreeSpins++;
@@ -227,6 +227,23 @@ namespace Game.Tests
             Assert.All(Enumerable.Range(0, 15), i => Assert.Equal("symbol" + game.ReelSymbols[i], cells[i].sprite.name));
         }
 
+        [Fact]
+        public void AFailedFreeSpinEndsTheFreeGamesLook()
+        {
+            OnlineSlotTests.OpenOnlineSlot("bookofra");
+            SlotTests.Press("LinesMessage", 1);
+            for (int spin = 0; spin < 600 && GameState.FreeGame.ScatterScore == 0; spin++)
+            {
+                SlotTests.SpinAndWait();
+            }
+            // The server stops answering before the first free spin.
+            var server = GameServerProxy.Target;
+            GameServerProxy.Target = new Uri("http://127.0.0.1:9");
+            Assert.True(Loop.Until(() => GameState.CurrentGame.IsError && Slot.slotState == SlotGameState.Idle));
+            GameServerProxy.Target = server;
+            Assert.Equal("Good luck!", Text("Infobox"));
+        }
+
         // The symbols' art on the reels: the free games' art for those that wild gives (null: none).
         private static void AssertReelArt(Func<int, string> wild)
         {
@@ -258,7 +275,13 @@ namespace Game.Tests
         public void LuckyLadyFreeGamesKeepTheTopTableWithTheirTotal()
         {
             OnlineSlotTests.OpenOnlineSlot("luckylady");
-            PlayFreeGames("BigWin", () => Assert.True(Decor.Find("Top").gameObject.activeSelf));
+            // Each cell's stars, shown as the free spin starts, are hidden as its icon is set.
+            var clip = typeof(SlotAnimationPlayer).GetField("clip", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic);
+            PlayFreeGames("BigWin", () =>
+            {
+                Assert.True(Decor.Find("Top").gameObject.activeSelf);
+                Assert.All(Enumerable.Range(0, 15), i => Assert.Equal("stars:hide", ((SlotAnimation)clip.GetValue(Decor.Find("Overlay/Cell" + i + "/Stars").GetComponent<SlotAnimationPlayer>())).ClipName));
+            });
             Assert.False(Decor.Find("Top").gameObject.activeSelf);
         }
         [Fact]

@@ -67,6 +67,36 @@ namespace Game.Tests
             Assert.Equal(Session.TempUserBalance, Session.Balance);
         }
 
+        [Fact]
+        public void ARisenLevelStopsAutoplayForTheNewLevelPopupAndItsCloseResumesIt()
+        {
+            OpenOnlineSlot("fruit");
+            // A bet of 50 x 9 lines: the stand-in's level 2 starts at 100 bet.
+            SlotTests.Press("BetMessage", 5);
+            SlotTests.Press("AutoplayMessage");
+            Assert.True(Loop.Until(() => PopupManager.IsPopupOpened("NewLevel")));
+            Assert.True(Loop.Until(() => Slot.slotState == SlotGameState.Idle && !Session.IsLevelChanged));
+            Assert.False(Slot.IsAutoplay);
+            Assert.Equal(2, Session.UserData.Level.LevelNumber);
+            UnityEngine.Object.FindObjectOfType<SetAutoplayButton>().SendMessage("OnClick");
+            Assert.True(Slot.IsAutoplay);
+            SlotTests.Press("AutoplayMessage");
+        }
+
+        [Fact]
+        public void ASpinThatCompletesABonusOpensTheGetBonusPopup()
+        {
+            OpenOnlineSlot("fruit");
+            // The stand-in gives a bonus for each 500 bet: the second spin of 50 x 9 lines.
+            SlotTests.Press("BetMessage", 5);
+            SlotTests.SpinAndWait();
+            Assert.False(PopupManager.IsPopupOpened("GetBonusPopup"));
+            SlotTests.SpinAndWait();
+            Assert.True(PopupManager.IsPopupOpened("GetBonusPopup"));
+            Player.Run(2);
+            Assert.Null(Session.ReceivedBonus);
+        }
+
         private class FreeGameCounter : MonoBehaviour
         {
             public System.Action<bool> Counted;

@@ -98,6 +98,18 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void AReopenedSlotKeepsItsBetAndLines()
+        {
+            OpenOfflineSlot();
+            Press("BetMessage", 1);
+            Press("LinesMessage", 1);
+            SceneManager.LoadScene("SlotmenuDemo");
+            Player.Run(2);
+            Assert.Equal(2, GameState.CurrentGame.TotalBet);
+            Assert.Equal("2.00", GameObject.Find("InfoBar/BetSum").GetComponent<UILabel>().text);
+        }
+
+        [Fact]
         public void AutoplaySpinsUntilItIsStopped()
         {
             OpenOfflineSlot();

@@ -154,6 +154,8 @@ namespace Game.Tests
             ((System.Collections.IList)typeof(PopupManager).GetField("OpenedPopupNames", statics).GetValue(null)).Clear();
             ((System.Collections.IDictionary)typeof(PopupManager).GetField("OpenedPopupsObjects", statics).GetValue(null)).Clear();
             NotificationCenter.Instance.RemoveAllNotification();
+            SessionData.Instance.IsLevelChanged = false;
+            SessionData.Instance.ReceivedBonus = null;
             // A new device, so that each test is a new player of the game-server stand-in.
             typeof(SessionData).GetProperty("_DeviceIdentifier", BindingFlags.Instance | BindingFlags.NonPublic).SetValue(SessionData.Instance, null);
             GameServerProxy.Target = server == null ? null : GameServerProxy.Start(server);
