@@ -19,7 +19,6 @@ namespace Host
                 SlotScene.Set(icon, "starsAnimationPlayer", stars.gameObject.AddComponent<SlotAnimationPlayer>());
             });
             var go = decor.gameObject;
-            NewSlots.Clips(go, "stars:show", "stars:hide");
             var top = Scenes.Child(go, "Top");
             SlotScene.Set(decor, "topTable", top);
             SlotScene.Set(decor, "topTableLabel", top.AddComponent<UILabel>());

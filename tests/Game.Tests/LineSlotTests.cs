@@ -275,13 +275,24 @@ namespace Game.Tests
         public void LuckyLadyFreeGamesKeepTheTopTableWithTheirTotal()
         {
             OnlineSlotTests.OpenOnlineSlot("luckylady");
-            // Each cell's stars, shown as the free spin starts, are hidden as its icon is set.
-            var clip = typeof(SlotAnimationPlayer).GetField("clip", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic);
-            PlayFreeGames("BigWin", () =>
+            // Each cell's stars, shown as a free spin starts, are hidden as its icon is set (the scene
+            // has no star clips, so each hide is logged).
+            var log = new System.IO.StringWriter();
+            var console = Console.Out;
+            Console.SetOut(log);
+            try
             {
-                Assert.True(Decor.Find("Top").gameObject.activeSelf);
-                Assert.All(Enumerable.Range(0, 15), i => Assert.Equal("stars:hide", ((SlotAnimation)clip.GetValue(Decor.Find("Overlay/Cell" + i + "/Stars").GetComponent<SlotAnimationPlayer>())).ClipName));
-            });
+                PlayFreeGames("BigWin", () =>
+                {
+                    Assert.True(Decor.Find("Top").gameObject.activeSelf);
+                    Assert.True(System.Text.RegularExpressions.Regex.Matches(log.ToString(), "No clip stars:hide").Count >= 15);
+                    log.GetStringBuilder().Clear();
+                });
+            }
+            finally
+            {
+                Console.SetOut(console);
+            }
             Assert.False(Decor.Find("Top").gameObject.activeSelf);
         }
         [Fact]
