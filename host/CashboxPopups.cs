@@ -239,7 +239,10 @@ namespace Host
             var popup = root.AddComponent<GetBonusPopupController>();
             popup.textLabel = Label(root, "Text");
             popup.sumLabel = Label(root, "Sum");
-            PopupWords.Add(root, new Dictionary<string, Action<string>> { ["close"] = word => popup.Close() });
+            // The popup's text names the bonus through a localized text that the stand-in does not hold.
+            Debug.Log("[Popup] GetBonusPopup: " + SessionData.Instance.ReceivedBonus);
+            root.AddComponent<PopupText>();
+            PopupWords.Add(root, new Dictionary<string, Action<string>> { ["close"] = word => popup.Close(), ["getbonus"] = word => popup.Close() });
             return root;
         }
 
