@@ -256,11 +256,6 @@ namespace Host
         [Words]
         private static void Words(Dictionary<string, Action<string>> buttons)
         {
-            // Scenes that take no words (the splash, the loader) are left so.
-            if (buttons.Count == 0)
-            {
-                return;
-            }
             // A native dialog or picker over a busy scene still takes its answer.
             var ready = Scenes.Ready;
             Scenes.Ready = () => ready() || NativeDialogs.Instance.IsOpen || NativePicker.Instance.IsOpen;

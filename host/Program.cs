@@ -24,7 +24,11 @@ namespace Host
                 string line;
                 while ((line = Console.ReadLine()) != null)
                 {
-                    typed.Enqueue(line.Trim());
+                    // Blank lines are skipped.
+                    if (line.Trim().Length > 0)
+                    {
+                        typed.Enqueue(line.Trim());
+                    }
                 }
                 inputEnded = true;
             }) { IsBackground = true }.Start();
@@ -37,7 +41,12 @@ namespace Host
             {
                 Player.Frame();
                 Thread.Sleep(1);
-                quiet++;
+                // Only the frames in which the scene takes words count, so that a word waits for
+                // what a spin opened to be up.
+                if (Scenes.HasButtons)
+                {
+                    quiet++;
+                }
                 string word;
                 if (quiet >= SettleFrames && Scenes.FramesUp >= SettleFrames && (Scenes.HasButtons || typed.TryPeek(out word) && word == "quit") && typed.TryDequeue(out word))
                 {
@@ -46,11 +55,8 @@ namespace Host
                     {
                         break;
                     }
-                    if (word.Length > 0)
-                    {
-                        Console.WriteLine("> " + word);
-                        Scenes.Press(word);
-                    }
+                    Console.WriteLine("> " + word);
+                    Scenes.Press(word);
                 }
                 // Without a person at the keyboard the run ends once the words are used up and the
                 // game has had time to finish what they started.

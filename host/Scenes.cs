@@ -184,6 +184,13 @@ namespace Host
             var prepare = new GameObject("UI Root (2D)").AddComponent<PrepareApplication>();
             prepare.iOS = ProgressContainer("iOS");
             prepare.appsFlyerController = appsFlyer;
+            Ready = PopupShown;
+        }
+
+        // The splash and the loader take only the words of the popups they show.
+        private static bool PopupShown()
+        {
+            return PopupManager.Instance != null && PopupManager.Instance.transform.Cast<Transform>().Any(popup => !popup.name.StartsWith("SystemPreloader"));
         }
 
         [Scene("SlotMenuLoader")]
@@ -193,6 +200,7 @@ namespace Host
             var loader = new GameObject("SceneLoader").AddComponent<SceneLoader>();
             loader.iOS = ProgressContainer("iOS");
             loader.android = ProgressContainer("android");
+            Ready = PopupShown;
         }
     }
 }
