@@ -266,6 +266,10 @@ namespace Host
             buttons.TryAdd("dialog", Dialog);
             buttons.TryAdd("pick", Pick);
             buttons.TryAdd("roll", Roll);
+            // The device's back key, held down for one frame; the Continue and Quit buttons of the popups.
+            buttons.TryAdd("back", word => Input.Press(KeyCode.Escape));
+            buttons.TryAdd("continue", word => Tap("Continue"));
+            buttons.TryAdd("exit", word => Tap("Quit"));
             // The phone's e-mail chooser answers the registration popup with the chosen address.
             buttons.TryAdd("email", address =>
             {

@@ -267,11 +267,20 @@ namespace Host
             popup.RealContainer = Scenes.Child(root, "Real");
             PopupWords.Add(root, new Dictionary<string, Action<string>>
             {
-                ["cashier"] = word => popup.OpenCashier(),
-                ["democashier"] = word => popup.OpenDemoCashier(),
+                ["cashier"] = word => HallScene.Click(popup.RealContainer, popup.OpenCashier),
+                ["democashier"] = word => HallScene.Click(popup.FunContainer, popup.OpenDemoCashier),
                 ["hall"] = word => popup.OpenGamehall(),
                 ["close"] = word => PopupManager.Close("Bankrupt"),
             });
+            return root;
+        }
+
+        [Prefab("Prefabs/Popup/NotEnoughMoney")]
+        private static GameObject NotEnoughMoney()
+        {
+            var root = new GameObject("NotEnoughMoney");
+            EventDelegate.Add(Add<UIButton>(root, "Continue").onClick, root.AddComponent<NotEnoughMoneyController>().ContinueSpin);
+            Add<UIButton>(root, "Close").gameObject.AddComponent<ClosePopup>();
             return root;
         }
 

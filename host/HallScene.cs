@@ -157,6 +157,16 @@ namespace Host
             return popup;
         }
 
+        // The back key's popup: its quit button ends the program, its cancel closes it.
+        [Prefab("Prefabs/Popup/Logout"), Prefab("Prefabs/Popup/LogoutDemo")]
+        private static GameObject Logout()
+        {
+            var popup = new GameObject("Logout");
+            Scenes.Child(popup, "Quit").AddComponent<UIButton>().gameObject.AddComponent<AppQuitButton>();
+            Scenes.Child(popup, "Cancel").AddComponent<UIButton>().gameObject.AddComponent<ClosePopup>();
+            return popup;
+        }
+
         // An arrow of the carousel; SlotsList turns it off at the ends of the list.
         private static GameObject Arrow(string name)
         {
@@ -179,13 +189,13 @@ namespace Host
         }
 
         // A tap on a button: it reaches the button only while it is shown and its collider is on.
-        private static void Click(GameObject button, Action onClick)
+        public static void Click(GameObject button, Action onClick)
         {
             var collider = button == null ? null : button.GetComponent<BoxCollider>();
             var uiButton = button == null ? null : button.GetComponent<UIButton>();
             if (button == null || !button.activeInHierarchy || (collider != null && !collider.enabled) || (uiButton != null && !uiButton.isEnabled))
             {
-                Debug.Log("[Hall] That button is not shown here now.");
+                Debug.Log("[Host] That button is not shown here now.");
                 return;
             }
             onClick();

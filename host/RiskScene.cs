@@ -36,14 +36,14 @@ namespace Host
             if (controller.doubleType == DoubleType.RedBlack)
             {
                 var game = BuildRedBlack(risk, step);
-                buttons["red"] = word => game.RedChoice();
-                buttons["black"] = word => game.BlackChoice();
+                buttons["red"] = word => HallScene.Click(game.gameObject, game.RedChoice);
+                buttons["black"] = word => HallScene.Click(game.gameObject, game.BlackChoice);
             }
             else
             {
                 var game = BuildFiveCards(risk, step);
                 Action<int> pick = card => new Action[] { game.FirstCardTapped, game.SecondCardTapped, game.ThirdCardTapped, game.FouthCardTapped }[card - 1]();
-                buttons["card"] = word => pick(int.Parse(word));
+                buttons["card"] = word => HallScene.Click(game.gameObject, () => pick(int.Parse(word)));
             }
             risk.SetActive(false);
         }

@@ -1,5 +1,6 @@
 // Stand-in for UnityEngine's Screen and Input (the engine is not rebuilt here): a 1280x720 screen
-// with settable orientation and sleep timeout; no keys or mouse are ever pressed.
+// with settable orientation and sleep timeout; no mouse is ever pressed, and a key only when the host
+// or a test presses it for one frame (Press, not Unity: the device's back key is Escape).
 namespace UnityEngine
 {
     public enum ScreenOrientation
@@ -47,9 +48,19 @@ namespace UnityEngine
             get { return Vector3.zero; }
         }
 
+        private static KeyCode pressed;
+        private static int pressedFrame = -1;
+
+        // Not Unity: holds key down for the coming frame only.
+        public static void Press(KeyCode key)
+        {
+            pressed = key;
+            pressedFrame = Time.frameCount;
+        }
+
         public static bool GetKey(KeyCode key)
         {
-            return false;
+            return key == pressed && Time.frameCount == pressedFrame;
         }
 
         public static bool GetKeyDown(KeyCode key)
