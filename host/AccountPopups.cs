@@ -1,6 +1,7 @@
 // The account popups as their prefabs would hold them: each controller with the inputs, labels, buttons
 // and checkboxes its code uses, a button being a child whose click calls the controller's method. And
-// the words that a person uses on popups in every scene: popup / close, tap, dialog, pick, roll, email.
+// the words that a person uses on popups in every scene: popup / close, tap, dialog, pick, roll, email,
+// back (the device's back key), continue, exit.
 using System;
 using System.Collections.Generic;
 using System.Globalization;
@@ -260,7 +261,12 @@ namespace Host
             var ready = Scenes.Ready;
             Scenes.Ready = () => ready() || NativeDialogs.Instance.IsOpen || NativePicker.Instance.IsOpen;
             buttons.TryAdd("popup", PopupManager.Open);
-            buttons.TryAdd("close", PopupManager.Close);
+            // A bare `close` closes the last opened popup.
+            buttons.TryAdd("close", name =>
+            {
+                var root = PopupManager.Instance.transform;
+                PopupManager.Close(name.Length > 0 || root.childCount == 0 ? name : root.GetChild(root.childCount - 1).name.Replace("(Clone)", string.Empty));
+            });
             buttons.TryAdd("tap", Tap);
             buttons.TryAdd("show", word => Show());
             buttons.TryAdd("dialog", Dialog);

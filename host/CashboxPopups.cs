@@ -1,4 +1,4 @@
-// The cashbox, the bonus popups, the demo cashier and the bankrupt popup as their prefabs would hold
+// The cashbox, the bonus popups, the demo cashier, the bankrupt and not-enough-money popups as their prefabs would hold
 // them: the controllers with their serialized fields, and the children the code finds by name. While a
 // popup is open, its buttons are typed words of the scene (PopupWords); `show` prints what the open
 // ones display, and `ok [text]`, `cancel` and `pick N` answer the device's dialogs and pickers.
@@ -364,6 +364,9 @@ namespace Host
 
         private Dictionary<string, Action<string>> words;
 
+        // The scene's words that this popup's words took over.
+        private readonly Dictionary<string, Action<string>> shadowed = new Dictionary<string, Action<string>>();
+
         public static void Add(GameObject popup, Dictionary<string, Action<string>> words)
         {
             var added = popup.AddComponent<PopupWords>();
@@ -371,6 +374,11 @@ namespace Host
             open.Add(added);
             foreach (var word in words)
             {
+                Action<string> press;
+                if (Scenes.Buttons.TryGetValue(word.Key, out press) && !open.Any(other => other.words.ContainsValue(press)))
+                {
+                    added.shadowed[word.Key] = press;
+                }
                 Scenes.Buttons[word.Key] = word.Value;
             }
             Scenes.Buttons["show"] = word => CashboxPopups.Show();
@@ -389,7 +397,8 @@ namespace Host
             Scenes.Buttons["pick"] = word => NativePicker.Instance.Pick(long.Parse(word));
         }
 
-        // The popup's words go; a word it had taken over from a popup still open is that one's again.
+        // The popup's words go; a word it had taken over from a popup still open is that one's again, and
+        // one it had taken over from the scene comes back (or waits for the open popup that holds it now).
         private void OnDestroy()
         {
             open.Remove(this);
@@ -404,6 +413,18 @@ namespace Host
             foreach (var word in open.SelectMany(popup => popup.words).Where(word => !Scenes.Buttons.ContainsKey(word.Key)))
             {
                 Scenes.Buttons[word.Key] = word.Value;
+            }
+            foreach (var word in shadowed)
+            {
+                var holder = open.LastOrDefault(popup => popup.words.ContainsKey(word.Key));
+                if (holder != null)
+                {
+                    holder.shadowed.TryAdd(word.Key, word.Value);
+                }
+                else
+                {
+                    Scenes.Buttons.TryAdd(word.Key, word.Value);
+                }
             }
         }
     }

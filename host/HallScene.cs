@@ -1,7 +1,8 @@
 // The game halls as their scene files would hold them: the hall controller on "UI Root (2D)", the top
 // bar added by AddTopBar, and the slots. Gamehall: the SlotsList carousel (its grid, arrows and
 // position label) that fills itself from the slot item prefab. GamehallDemo: one item per slot with its
-// slot id, and the free-coins timer and button. The download dialogs are popup prefabs.
+// slot id, and the free-coins timer and button. The download dialogs and the back key's Logout are
+// popup prefabs.
 // Typed words: slots, next, prev, play, demo, download, yes; in the demo hall play N and bonus.
 using System;
 using System.Collections.Generic;

@@ -46,6 +46,16 @@ namespace Host
             var go = new GameObject(name);
             go.AddComponent<UIWidget>();
             setLabel(go.AddComponent<T>(), Scenes.Child(go, "Balance").AddComponent<UILabel>());
+            // The volume button (`volume`), which turns sound and music off and on together.
+            var volume = Scenes.Child(go, "Volume");
+            volume.tag = "VolumeButton";
+            volume.AddComponent<UIButton>();
+            volume.AddComponent<DisableButton>();
+            Scenes.Buttons["volume"] = word =>
+            {
+                volume.SendMessage("OnClick");
+                Debug.Log(string.Format("[TopBar] Sound {0}, music {1}", SessionData.Instance.IsPlaySound ? "on" : "off", SessionData.Instance.IsPlayMusic ? "on" : "off"));
+            };
             return go;
         }
 
@@ -85,7 +95,7 @@ namespace Host
             container.AddComponent<DebugBroadcasts>();
             container.AddComponent<SpinReport>();
 
-            Scenes.Ready = () => controller.slotState != SlotGameState.Spin && !controller.IsAutoplay && !controller.IsRiskWaiting;
+            Scenes.Ready = () => controller.slotState != SlotGameState.Spin && !controller.IsRiskWaiting;
             buttons["spin"] = word => container.BroadcastMessage("SpinMessage");
             buttons["bet"] = word => container.BroadcastMessage("BetMessage", 1);
             buttons["lines"] = word => container.BroadcastMessage("LinesMessage", 1);

@@ -301,6 +301,22 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void TheBackKeyAsksToQuitAndTheQuitButtonEndsTheProgram()
+        {
+            Loop.Reset();
+            Session.IsOfflineMode = true;
+            Session.IsRealMode = false;
+            Host.Scenes.Register();
+            SceneManager.LoadScene("GamehallDemo");
+            Player.Run(2);
+            Input.Press(KeyCode.Escape);
+            Player.Frame();
+            Assert.True(PopupManager.IsPopupOpened("LogoutDemo"));
+            GameObject.Find("Quit").SendMessage("OnClick");
+            Assert.True(Player.QuitRequested);
+        }
+
+        [Fact]
         public void ARisenDemoLevelOpensTheNewLevelPopupAfterTheSpin()
         {
             SlotTests.OpenOfflineSlot();

@@ -142,6 +142,16 @@ namespace Game.Tests
             Press("SpinMessage");
             Assert.True(PopupManager.IsPopupOpened("Bankrupt"));
             Assert.Equal(5, Session.Balance);
+
+            // The not-enough-money popup's continue button spins at the lowered bet and closes it.
+            GamePrefs.Add("OfflineBalance", 20);
+            PopupManager.CloseAllPopups();
+            Press("MaxBetMessage");
+            Press("SpinMessage");
+            UnityEngine.Object.FindObjectOfType<NotEnoughMoneyController>().ContinueSpin();
+            Assert.True(Loop.Until(() => Slot.slotState == SlotGameState.Idle && Session.Balance == 2));
+            Assert.False(PopupManager.IsPopupOpened("NotEnoughMoney"));
+            Assert.Equal(18, GameState.CurrentGame.TotalBet);
         }
 
         [Fact]
