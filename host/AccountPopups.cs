@@ -257,6 +257,11 @@ namespace Host
         [Words]
         private static void Words(Dictionary<string, Action<string>> buttons)
         {
+            // A scene without the popups' parent (the sample scene) is left without words.
+            if (UnityEngine.Object.FindObjectOfType<PopupManager>() == null)
+            {
+                return;
+            }
             // A native dialog or picker over a busy scene still takes its answer.
             var ready = Scenes.Ready;
             Scenes.Ready = () => ready() || NativeDialogs.Instance.IsOpen || NativePicker.Instance.IsOpen;

@@ -41,14 +41,15 @@ namespace Host
             {
                 Player.Frame();
                 Thread.Sleep(1);
-                // Only the frames in which the scene takes words count, so that a word waits for
-                // what a spin opened to be up.
-                if (Scenes.HasButtons)
+                // Only the frames in which the scene takes words count (a scene without words answers
+                // any), so that a word waits for what a spin opened to be up.
+                var takes = Scenes.HasButtons || Scenes.Buttons.Count == 0;
+                if (takes)
                 {
                     quiet++;
                 }
                 string word;
-                if (quiet >= SettleFrames && Scenes.FramesUp >= SettleFrames && (Scenes.HasButtons || typed.TryPeek(out word) && word == "quit") && typed.TryDequeue(out word))
+                if (quiet >= SettleFrames && Scenes.FramesUp >= SettleFrames && (takes || typed.TryPeek(out word) && word == "quit") && typed.TryDequeue(out word))
                 {
                     quiet = 0;
                     if (word == "quit")
