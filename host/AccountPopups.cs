@@ -1,6 +1,7 @@
 // The account popups as their prefabs would hold them: each controller with the inputs, labels, buttons
 // and checkboxes its code uses, a button being a child whose click calls the controller's method. And
-// the words that a person uses on popups in every scene: popup / close, tap, dialog, pick, roll, email.
+// the words that a person uses on popups in every scene: popup / close, tap, dialog, pick, roll, email,
+// back (the device's back key), continue, exit.
 using System;
 using System.Collections.Generic;
 using System.Globalization;
@@ -256,8 +257,8 @@ namespace Host
         [Words]
         private static void Words(Dictionary<string, Action<string>> buttons)
         {
-            // Scenes that take no words (the splash, the loader) are left so.
-            if (buttons.Count == 0)
+            // A scene without the popups' parent (the sample scene) is left without words.
+            if (UnityEngine.Object.FindObjectOfType<PopupManager>() == null)
             {
                 return;
             }
@@ -265,12 +266,21 @@ namespace Host
             var ready = Scenes.Ready;
             Scenes.Ready = () => ready() || NativeDialogs.Instance.IsOpen || NativePicker.Instance.IsOpen;
             buttons.TryAdd("popup", PopupManager.Open);
-            buttons.TryAdd("close", PopupManager.Close);
+            // A bare `close` closes the last opened popup.
+            buttons.TryAdd("close", name =>
+            {
+                var root = PopupManager.Instance.transform;
+                PopupManager.Close(name.Length > 0 || root.childCount == 0 ? name : root.GetChild(root.childCount - 1).name.Replace("(Clone)", string.Empty));
+            });
             buttons.TryAdd("tap", Tap);
             buttons.TryAdd("show", word => Show());
             buttons.TryAdd("dialog", Dialog);
             buttons.TryAdd("pick", Pick);
             buttons.TryAdd("roll", Roll);
+            // The device's back key, held down for one frame; the Continue and Quit buttons of the popups.
+            buttons.TryAdd("back", word => Input.Press(KeyCode.Escape));
+            buttons.TryAdd("continue", word => Tap("Continue"));
+            buttons.TryAdd("exit", word => Tap("Quit"));
             // The phone's e-mail chooser answers the registration popup with the chosen address.
             buttons.TryAdd("email", address =>
             {

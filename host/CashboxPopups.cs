@@ -1,4 +1,4 @@
-// The cashbox, the bonus popups, the demo cashier and the bankrupt popup as their prefabs would hold
+// The cashbox, the bonus popups, the demo cashier, the bankrupt and not-enough-money popups as their prefabs would hold
 // them: the controllers with their serialized fields, and the children the code finds by name. While a
 // popup is open, its buttons are typed words of the scene (PopupWords); `show` prints what the open
 // ones display, and `ok [text]`, `cancel` and `pick N` answer the device's dialogs and pickers.
@@ -270,11 +270,20 @@ namespace Host
             popup.RealContainer = Scenes.Child(root, "Real");
             PopupWords.Add(root, new Dictionary<string, Action<string>>
             {
-                ["cashier"] = word => popup.OpenCashier(),
-                ["democashier"] = word => popup.OpenDemoCashier(),
+                ["cashier"] = word => HallScene.Click(popup.RealContainer, popup.OpenCashier),
+                ["democashier"] = word => HallScene.Click(popup.FunContainer, popup.OpenDemoCashier),
                 ["hall"] = word => popup.OpenGamehall(),
                 ["close"] = word => PopupManager.Close("Bankrupt"),
             });
+            return root;
+        }
+
+        [Prefab("Prefabs/Popup/NotEnoughMoney")]
+        private static GameObject NotEnoughMoney()
+        {
+            var root = new GameObject("NotEnoughMoney");
+            EventDelegate.Add(Add<UIButton>(root, "Continue").onClick, root.AddComponent<NotEnoughMoneyController>().ContinueSpin);
+            Add<UIButton>(root, "Close").gameObject.AddComponent<ClosePopup>();
             return root;
         }
 
@@ -358,6 +367,9 @@ namespace Host
 
         private Dictionary<string, Action<string>> words;
 
+        // The scene's words that this popup's words took over.
+        private readonly Dictionary<string, Action<string>> shadowed = new Dictionary<string, Action<string>>();
+
         public static void Add(GameObject popup, Dictionary<string, Action<string>> words)
         {
             var added = popup.AddComponent<PopupWords>();
@@ -365,6 +377,11 @@ namespace Host
             open.Add(added);
             foreach (var word in words)
             {
+                Action<string> press;
+                if (Scenes.Buttons.TryGetValue(word.Key, out press) && !open.Any(other => other.words.ContainsValue(press)))
+                {
+                    added.shadowed[word.Key] = press;
+                }
                 Scenes.Buttons[word.Key] = word.Value;
             }
             Scenes.Buttons["show"] = word => CashboxPopups.Show();
@@ -383,7 +400,8 @@ namespace Host
             Scenes.Buttons["pick"] = word => NativePicker.Instance.Pick(long.Parse(word));
         }
 
-        // The popup's words go; a word it had taken over from a popup still open is that one's again.
+        // The popup's words go; a word it had taken over from a popup still open is that one's again, and
+        // one it had taken over from the scene comes back (or waits for the open popup that holds it now).
         private void OnDestroy()
         {
             open.Remove(this);
@@ -398,6 +416,18 @@ namespace Host
             foreach (var word in open.SelectMany(popup => popup.words).Where(word => !Scenes.Buttons.ContainsKey(word.Key)))
             {
                 Scenes.Buttons[word.Key] = word.Value;
+            }
+            foreach (var word in shadowed)
+            {
+                var holder = open.LastOrDefault(popup => popup.words.ContainsKey(word.Key));
+                if (holder != null)
+                {
+                    holder.shadowed.TryAdd(word.Key, word.Value);
+                }
+                else
+                {
+                    Scenes.Buttons.TryAdd(word.Key, word.Value);
+                }
             }
         }
     }

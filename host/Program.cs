@@ -24,7 +24,11 @@ namespace Host
                 string line;
                 while ((line = Console.ReadLine()) != null)
                 {
-                    typed.Enqueue(line.Trim());
+                    // Blank lines are skipped.
+                    if (line.Trim().Length > 0)
+                    {
+                        typed.Enqueue(line.Trim());
+                    }
                 }
                 inputEnded = true;
             }) { IsBackground = true }.Start();
@@ -37,20 +41,23 @@ namespace Host
             {
                 Player.Frame();
                 Thread.Sleep(1);
-                quiet++;
+                // Only the frames in which the scene takes words count (a scene without words answers
+                // any), so that a word waits for what a spin opened to be up.
+                var takes = Scenes.HasButtons || Scenes.Buttons.Count == 0;
+                if (takes)
+                {
+                    quiet++;
+                }
                 string word;
-                if (quiet >= SettleFrames && Scenes.FramesUp >= SettleFrames && (Scenes.HasButtons || typed.TryPeek(out word) && word == "quit") && typed.TryDequeue(out word))
+                if (quiet >= SettleFrames && Scenes.FramesUp >= SettleFrames && (takes || typed.TryPeek(out word) && word == "quit") && typed.TryDequeue(out word))
                 {
                     quiet = 0;
                     if (word == "quit")
                     {
                         break;
                     }
-                    if (word.Length > 0)
-                    {
-                        Console.WriteLine("> " + word);
-                        Scenes.Press(word);
-                    }
+                    Console.WriteLine("> " + word);
+                    Scenes.Press(word);
                 }
                 // Without a person at the keyboard the run ends once the words are used up and the
                 // game has had time to finish what they started.

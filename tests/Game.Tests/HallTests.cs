@@ -306,6 +306,22 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void TheBackKeyAsksToQuitAndTheQuitButtonEndsTheProgram()
+        {
+            Loop.Reset();
+            Session.IsOfflineMode = true;
+            Session.IsRealMode = false;
+            Host.Scenes.Register();
+            SceneManager.LoadScene("GamehallDemo");
+            Player.Run(2);
+            Input.Press(KeyCode.Escape);
+            Player.Frame();
+            Assert.True(PopupManager.IsPopupOpened("LogoutDemo"));
+            GameObject.Find("Quit").SendMessage("OnClick");
+            Assert.True(Player.QuitRequested);
+        }
+
+        [Fact]
         public void ARisenDemoLevelOpensTheNewLevelPopupAfterTheSpin()
         {
             // Each spin's bet (20 x 9 lines) adds its points; level 2 starts at 500.
