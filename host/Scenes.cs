@@ -109,10 +109,20 @@ namespace Host
                     Resources.Register(prefab.Path, () => (GameObject)build.Invoke(null, null));
                 }
             }
+            // Each slot's own scene (its id), which the slot loader loads into the slot menu scene.
+            foreach (var slot in Marked<SlotAttribute>().SelectMany(m => m.GetCustomAttributes<SlotAttribute>()))
+            {
+                Builders[slot.Id] = typeof(SlotScene).GetMethod("BuildSlot");
+            }
             SceneManager.sceneLoaded += (scene, mode) =>
             {
-                loadedAt = Time.frameCount;
-                buttons = new Dictionary<string, Action<string>>();
+                // An additive scene joins the one that is up: its words and readiness add to it.
+                var below = mode == LoadSceneMode.Additive ? Ready : null;
+                if (below == null)
+                {
+                    loadedAt = Time.frameCount;
+                    buttons = new Dictionary<string, Action<string>>();
+                }
                 Ready = () => true;
                 MethodInfo build;
                 if (Builders.TryGetValue(scene.name, out build))
@@ -123,6 +133,8 @@ namespace Host
                     {
                         words.Invoke(null, new object[] { buttons });
                     }
+                    var own = Ready;
+                    Ready = below == null ? own : () => below() && own();
                 }
                 else
                 {
@@ -163,7 +175,7 @@ namespace Host
         }
 
         // A container with its "Progress Bar": the bar and its percentage label.
-        private static GameObject ProgressContainer(string name)
+        public static GameObject ProgressContainer(string name)
         {
             var container = new GameObject(name);
             var bar = Child(container, "Progress Bar").AddComponent<LoadingProgressBar>();

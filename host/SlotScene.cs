@@ -54,7 +54,17 @@ namespace Host
         {
             Scenes.PopupRoot();
             new GameObject("Top").AddComponent<AddTopBar>();
+            // The slot loader: it opens the chosen slot's bundle and loads the slot's own scene (BuildSlot).
+            var loader = new GameObject("LoaderContainer").AddComponent<SlotLoaderChecker>();
+            loader.iOS = Scenes.ProgressContainer("iOS");
+            loader.iOS.transform.SetParent(loader.transform);
+            loader.iOS.AddComponent<BarReport>();
+            Scenes.Ready = () => SessionData.Instance.IsSlotMenuLoaded;
+        }
 
+        // The slot's own scene, named by the slot id, which the loader loads additively.
+        public static void BuildSlot(Dictionary<string, Action<string>> buttons)
+        {
             var slot = new GameObject("SlotContainer") { tag = "SlotContainer" };
             var info = slot.AddComponent<CurrentSlotInfo>();
             info.icons = Enumerable.Range(1, 11).Select(i => (Sprite)Resources.Load("Slots/symbol" + i, typeof(Sprite))).ToArray();
@@ -114,6 +124,24 @@ namespace Host
         }
 
         public string Id { get; private set; }
+    }
+
+    /// <summary>
+    /// The host's window on the slot loader's bar: prints its label at each tenth.
+    /// </summary>
+    public class BarReport : MonoBehaviour
+    {
+        private string shown;
+
+        void LateUpdate()
+        {
+            var label = GetComponentInChildren<UILabel>().text;
+            if (label != shown && label.EndsWith("0%"))
+            {
+                shown = label;
+                Debug.Log("[Loader] " + label);
+            }
+        }
     }
 
     /// <summary>
