@@ -37,9 +37,7 @@ namespace Game.Tests
             var loaded = false;
             ServerHelper.LoadUserData(() => loaded = true);
             Assert.True(Loop.Until(() => loaded));
-            GamePrefs.Add("selectedSlot", "bookofra");
-            SceneManager.LoadScene("Slotmenu");
-            Player.Run(2);
+            Loop.OpenSlot("bookofra");
         }
 
         private static string NewEmail()

@@ -71,7 +71,7 @@ namespace Game.Tests
             Host.Scenes.Register();
             SceneManager.LoadScene("SplashScreen");
             Assert.True(Loop.Until(() => SceneManager.GetActiveScene().name == "SlotmenuDemo"));
-            Player.Run(2);
+            Assert.True(Loop.Until(() => SessionData.Instance.IsSlotMenuLoaded));
 
             SlotTests.Press("SpinMessage");
             Assert.True(Loop.Until(() => PopupManager.IsPopupOpened("Bankrupt")));

@@ -31,9 +31,7 @@ namespace Game.Tests
             var loaded = false;
             ServerHelper.LoadUserData(() => loaded = true);
             Assert.True(Loop.Until(() => loaded));
-            GamePrefs.Add("selectedSlot", slot);
-            UnityEngine.SceneManagement.SceneManager.LoadScene("Slotmenu");
-            Player.Run(2);
+            Loop.OpenSlot(slot);
         }
 
         // From a spin on one line (the cheapest) until the bonus games are up.

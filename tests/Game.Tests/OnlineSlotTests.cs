@@ -28,9 +28,7 @@ namespace Game.Tests
             var loaded = false;
             ServerHelper.LoadUserData(() => loaded = true);
             Assert.True(Loop.Until(() => loaded));
-            GamePrefs.Add("selectedSlot", slot);
-            SceneManager.LoadScene("Slotmenu");
-            Player.Run(2);
+            Loop.OpenSlot(slot);
         }
 
         [Fact]

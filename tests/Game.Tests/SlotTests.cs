@@ -28,11 +28,9 @@ namespace Game.Tests
             Loop.Reset();
             Session.IsOfflineMode = true;
             Session.IsRealMode = false;
-            GamePrefs.Add("selectedSlot", slot);
             GamePrefs.Add("OfflineBalance", balance);
             Host.Scenes.Register();
-            SceneManager.LoadScene("SlotmenuDemo");
-            Player.Run(2);
+            Loop.OpenSlot(slot, "SlotmenuDemo");
         }
 
         public static void Press(string message, object argument = null)
@@ -54,7 +52,7 @@ namespace Game.Tests
             Host.Scenes.Register();
             SceneManager.LoadScene("SplashScreen");
             Assert.True(Loop.Until(() => SceneManager.GetActiveScene().name == "SlotmenuDemo"));
-            Player.Run(2);
+            Assert.True(Loop.Until(() => SessionData.Instance.IsSlotMenuLoaded));
             var cells = GameObject.Find("SlotMenuGameContainer/Main/Reels").GetComponentsInChildren<SpriteRenderer>();
 
             for (int spin = 0; spin < 50 && GameState.CurrentGame.TotalWinScore == 0; spin++)

@@ -142,6 +142,19 @@ namespace Game.Tests
         }
 
         /// <summary>
+        /// Opens a slot as the hall does: its bundle where the download puts it, the slot menu scene,
+        /// and the slot loader there, which loads the slot's own scene, until the loader is done.
+        /// </summary>
+        public static void OpenSlot(string slot, string scene = "Slotmenu")
+        {
+            GamePrefs.Add("selectedSlot", slot);
+            File.WriteAllText(Path.Combine(Application.persistentDataPath, slot + ".bundle"), slot);
+            UnityEngine.SceneManagement.SceneManager.LoadScene(scene);
+            Player.Run(2);
+            Assert.True(Until(() => SessionData.Instance.IsSlotMenuLoaded));
+        }
+
+        /// <summary>
         /// A clean engine and saved settings, as on a first start.
         /// </summary>
         public static void Reset(string server = null)
