@@ -45,7 +45,6 @@ namespace Host
                 Action<int> pick = card => new Action[] { game.FirstCardTapped, game.SecondCardTapped, game.ThirdCardTapped, game.FouthCardTapped }[card - 1]();
                 buttons["card"] = word => pick(int.Parse(word));
             }
-            risk.SetActive(false);
         }
 
         private static RedBlackRiskController BuildRedBlack(GameObject risk, RiskStepController step)
