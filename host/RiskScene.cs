@@ -15,8 +15,11 @@ namespace Host
         private static readonly string[] RedBlackSlots =
         {
             "bookofra", "columbus", "luckylady", "oliversbar", "sharky", "secretelixir", "justjewels",
-            "bananas", "sizzlinghotdeluxe", "dolphins", "sweetlife", "bigrobbery"
+            "bananas", "sizzlinghotdeluxe", "dolphins", "sweetlife", "bigrobbery", "island"
         };
+
+        // The slots whose scenes hold their own red/black views (host/Slots/*.cs); island's game is its own.
+        private static readonly string[] OwnViews = { "sweetlife", "bigrobbery", "island" };
 
         private static Sprite Art(string name)
         {
@@ -50,8 +53,13 @@ namespace Host
         private static RedBlackRiskController BuildRedBlack(GameObject risk, RiskStepController step)
         {
             var go = Scenes.Child(risk, "RedBlack");
-            var game = go.AddComponent<RedBlackRiskController>();
+            var slot = GamePrefs.GetString("selectedSlot");
+            var game = (RedBlackRiskController)go.AddComponent(slot == "island" ? typeof(Island.DoubleGame) : typeof(RedBlackRiskController));
             game.stepController = step;
+            if (OwnViews.Contains(slot))
+            {
+                return game;
+            }
 
             var animatorObject = Scenes.Child(go, "Card");
             animatorObject.AddComponent<Animator>();

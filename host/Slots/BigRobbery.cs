@@ -1,5 +1,5 @@
 // The big robbery slot's own parts, as its scene holds them: the reels' decoration (win frames, line
-// score, the keys: symbol 13), and the bonus part (three or more keys): the five vaults, then the
+// score, the keys: symbol 13), the risk game's two bags, and the bonus part (three or more keys): the five vaults, then the
 // code lock's three keys, then the two doors; two BonusSelectors open the vaults first each time.
 // Typed words in the bonus: `pick 1`..`pick 5` open a vault, `door 1`..`door 3` try a key in the lock,
 // `door 1` / `door 2` run through a door, `ok` presses the button of the end or win screen shown.
@@ -20,6 +20,23 @@ namespace Host
             GameObject.FindGameObjectWithTag("SlotContainer").GetComponent<CurrentSlotInfo>().icons = icons;
             controller.SlotReelsManager.FillIcons(icons);
             Decor(Parts.Hidden(controller.mainGame, "ReelsDecor"));
+            // The risk game's two bags: `black` picks the left one, `red` the right one.
+            var risk = controller.riskGame.transform.Find("RedBlack").GetComponent<RedBlackRiskController>();
+            var bags = Scenes.Child(risk.gameObject, "Bags");
+            var animator = bags.AddComponent<BigRobbery.RedBlackAnimator>();
+            Parts.Set(animator, "animator", bags.AddComponent<Animator>());
+            Parts.Set(animator, "leftBag", Parts.Add<Animator>(bags, "LeftBag"));
+            Parts.Set(animator, "rightBag", Parts.Add<Animator>(bags, "RightBag"));
+            Parts.Set(animator, "arrows", Parts.Add<SpriteRenderer>(bags, "Arrows"));
+            var picker = Parts.Add<BigRobbery.RedBlackPicker>(risk.gameObject, "Picker");
+            var left = Parts.Add<BoxCollider>(picker.gameObject, "Left");
+            var right = Parts.Add<BoxCollider>(picker.gameObject, "Right");
+            Parts.Set(picker, "blackPickerCollider", left);
+            Parts.Set(picker, "redPickerCollider", right);
+            Parts.Set(risk, "animator", animator);
+            Parts.Set(risk, "picker", picker);
+            buttons["red"] = word => Parts.Tap(right, () => { animator.SetRight(); risk.RedChoice(); });
+            buttons["black"] = word => Parts.Tap(left, () => { animator.SetLeft(); risk.BlackChoice(); });
 
             var bonus = Parts.Bonus(controller, "supergame:13");
             var safeObject = Scenes.Child(bonus, "Safe");

@@ -1,5 +1,5 @@
 // The gnome slot's own parts, as its scene holds them: the info box, the mouse (with its umbrella
-// while the bet reaches the life bet), the gear and the sounds on the reels, the risk game's gnome and
+// while the bet reaches the life bet), the gear and the sounds on the reels, the risk game's gnome, step and
 // info box, and the bonus part (three or more bonus symbols, 9), tagged BonusGameContainer: the mine's
 // five levers and wagons with the gnome, then the three chests. Their animators' clips call the
 // scripts back as the clips' events would (ClipEvents).
@@ -61,6 +61,11 @@ namespace Host
             riskInfo.winLineTable = riskInfo.gameObject.AddComponent<UITable>();
             riskInfo.gameObject.SetActive(true);
             controller.riskGame.AddComponent<GnomeSoundsDouble>();
+            // The risk step shows as the gnome's step sprite, in place of the step counter.
+            UnityEngine.Object.DestroyImmediate(controller.riskGame.transform.Find("Step").gameObject);
+            var step = Parts.Add<UI2DSprite>(controller.riskGame, "Step").gameObject.AddComponent<GnomeInfoDoubleStep>();
+            step.sprites = Parts.Arts("Gnome/step", RiskStepController.MAX_DOUBLES_COUNT + 2);
+            controller.riskGame.transform.Find("FiveCards").GetComponent<FiveCardsRiskController>().stepController = step;
 
             var bonus = Parts.Bonus(controller, "supergame");
             bonus.tag = "BonusGameContainer";

@@ -1,4 +1,4 @@
-// The island slot's own parts, as its scene holds them: the bonus part (three or more bonus symbols,
+// The island slot's own parts, as its scene holds them: its red/black risk game, the bonus part (three or more bonus symbols,
 // 9) with BonusGameSwitcher, SafeGame and DoorGame: the fishing game of five levels (five lines with
 // their fish, the man, the level list and the island), then the two lanes of the super bonus.
 // The characters and fish play sprite sequences; their frames are the missing art.
@@ -82,6 +82,28 @@ namespace Host
                 lane.ManAnimator = manAnimator;
                 return lane;
             }).ToArray();
+
+            // The red/black game (RiskScene's DoubleGame): the flickering pick, the hand that shows the
+            // colour, the last four colours; `red` / `black` tap the pick.
+            var game = controller.riskGame.transform.Find("RedBlack").gameObject;
+            game.AddComponent<Island.DGSounds>();
+            var select = Animated(Scenes.Child(game, "Select")).AddComponent<Island.DGRiskSelectAnimator>();
+            select.Red = Parts.Art("Island/risk_red");
+            select.Black = Parts.Art("Island/risk_black");
+            var hand = Animated(Scenes.Child(game, "Hand")).AddComponent<Island.DGHandAnimator>();
+            hand.ShowRed = Sequence("Island/hand_red");
+            hand.ShowBlack = Sequence("Island/hand_black");
+            var history = Scenes.Child(game, "History").AddComponent<Island.DGHistory>();
+            history.DeltaPosition = new Vector3(0.5f, 0, 0);
+            history.List = Enumerable.Range(0, 4).Select(i =>
+            {
+                var item = Scenes.Child(history.gameObject, "Item" + i).AddComponent<Island.DGHistoryitem>();
+                item.Red = Scenes.Child(item.gameObject, "Red");
+                item.Black = Scenes.Child(item.gameObject, "Black");
+                return item;
+            }).ToList();
+            buttons["red"] = word => select.OnRedClick();
+            buttons["black"] = word => select.OnBlackClick();
 
             // A touch on a line or lane is sent to it as NGUI sends OnClick.
             buttons["pick"] = word =>

@@ -1,5 +1,5 @@
 // The sweet life slot's own parts, as its scene holds them: the bear and the info box on the reels,
-// the risk game's offer box, and the bonus part (three or more bonus symbols, 9): the beehives, then
+// the risk game's offer box and bear, and the bonus part (three or more bonus symbols, 9): the beehives, then
 // the two doors when the beehives say so.
 // Typed words in the bonus: `pick 1`..`pick 5` send the bear to a beehive, `door 1` / `door 2` pick
 // the left or right door.
@@ -36,6 +36,23 @@ namespace Host
             var offer = Scenes.Child(controller.riskGame, "Offer").AddComponent<SweetLife.InfoBoxDouble>();
             offer.infoRoot = Scenes.Child(offer.gameObject, "Box");
             offer.DoubleToValue = Parts.Label(offer.infoRoot, "Value");
+            // The risk game's bear: it touches the left hive for red and the right one for black.
+            var risk = controller.riskGame.transform.Find("RedBlack").GetComponent<RedBlackRiskController>();
+            var scene = Scenes.Child(risk.gameObject, "BearAndHives");
+            var animator = scene.AddComponent<SweetLife.RedBlackAnimator>();
+            Parts.Set(animator, "arrows", Scenes.Child(scene, "Arrows"));
+            var tree = Parts.Add<SweetLife.DoubleTreeAnimator>(scene, "Tree");
+            Parts.Set(tree, "treePartRenderers", Parts.Many<SpriteRenderer>(tree.gameObject, "Part", 3));
+            Parts.Set(tree, "treePartSprites", Parts.Arts("SweetLife/tree", 3));
+            Parts.Set(animator, "tree", tree);
+            Parts.Set(animator, "bear", Parts.Add<Animator>(scene, "Bear"));
+            Parts.Set(animator, "leftBeehave", Parts.Add<Animator>(scene, "LeftHive"));
+            Parts.Set(animator, "rightBeehave", Parts.Add<Animator>(scene, "RightHive"));
+            Parts.Set(animator, "Leaves", Parts.Add<Animator>(scene, "Leaves"));
+            Parts.Set(animator, "infoBoxDouble", offer);
+            Parts.Set(risk, "animator", animator);
+            buttons["red"] = word => { risk.RedChoice(); animator.OnMadeChoice(); };
+            buttons["black"] = word => { risk.BlackChoice(); animator.OnMadeChoice(); };
 
             var bonus = Parts.Bonus(controller, "supergame");
             var safeRoot = Scenes.Child(bonus, "Safe");
