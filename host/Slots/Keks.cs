@@ -78,7 +78,7 @@ namespace Host
             var stages = NewSlots.Children(go, "Stage", 2);
             var ovens = Enumerable.Range(1, 5).Select(i => NewSlots.Tap(stages[0], "Oven" + i)).ToArray();
             var bushes = new[] { NewSlots.Tap(stages[1], "Bush1"), NewSlots.Tap(stages[1], "Bush2") };
-            SlotScene.Set(game, "colliders", ovens);
+            SlotScene.Set(game, "colliders", ovens.Concat(bushes).ToArray());
             SlotScene.Set(game, "bonusStages", stages);
             SlotScene.Set(game, "cat", Scenes.Child(stages[0], "Cat").AddComponent<Animator>());
             SlotScene.Set(game, "granny", Scenes.Child(stages[0], "Granny").AddComponent<Animator>());

@@ -83,7 +83,7 @@ namespace Host
             var stages = NewSlots.Children(go, "Stage", 2);
             var ropes = Enumerable.Range(1, 5).Select(i => NewSlots.Tap(stages[0], "Rope" + i)).ToArray();
             var places = new[] { NewSlots.Tap(stages[1], "LeftPlace"), NewSlots.Tap(stages[1], "RightPlace") };
-            SlotScene.Set(game, "colliders", ropes);
+            SlotScene.Set(game, "colliders", ropes.Concat(places).ToArray());
             SlotScene.Set(game, "bonusStages", stages);
             SlotScene.Set(game, "ropes", ropes.Select(rope => Scenes.Child(rope.gameObject, "Rope")).ToArray());
             // Where the monkeys stand: before the ropes, then under each of them.

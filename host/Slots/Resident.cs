@@ -72,7 +72,7 @@ namespace Host
             var stages = NewSlots.Children(go, "Stage", 2);
             var safes = Enumerable.Range(1, 4).Select(i => NewSlots.Tap(stages[0], "Safe" + i)).ToArray();
             var doors = new[] { NewSlots.Tap(stages[1], "LeftDoor"), NewSlots.Tap(stages[1], "RightDoor") };
-            SlotScene.Set(game, "colliders", safes);
+            SlotScene.Set(game, "colliders", safes.Concat(doors).ToArray());
             SlotScene.Set(game, "bonusStages", stages);
             // The idle characters, then the ones at a safe.
             SlotScene.Set(game, "mans", NewSlots.Animators(stages[0], "Man", 4));

@@ -51,6 +51,8 @@ namespace Game.Tests
                     Assert.Equal(GameState.BonusGame.Score, GameState.BonusGame.Coef * game.TotalBet);
                     if (door)
                     {
+                        // The chosen door leaves no door to tap while it opens.
+                        Assert.DoesNotContain(stages.Find("Stage1").GetComponentsInChildren<Collider>(), c => c.enabled);
                         break;
                     }
                     door = GameState.BonusGame.StartDoorGame;

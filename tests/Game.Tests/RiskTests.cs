@@ -59,6 +59,8 @@ namespace Game.Tests
                 var balance = Session.Balance;
                 Double();
                 Assert.Equal(1, Slot.RiskStep);
+                // The card, awake before the risk part was first shown, turned back for the step.
+                Assert.True(Slot.transform.Find("Risk/RedBlack/Card").GetComponent<Animator>().GetCurrentAnimatorStateInfo(0).IsName("Back"));
 
                 game.RedChoice();
                 WaitForStep();
@@ -84,6 +86,20 @@ namespace Game.Tests
                 GameState.CurrentGame.TotalWinScore = 0;
             }
             Assert.True(sawWin && sawLoss);
+        }
+
+        // Island doubles on its own game: `red` taps its pick, and its history shows the colour.
+        [Fact]
+        public void IslandDoublesOnItsOwnRedBlackGame()
+        {
+            SlotTests.OpenOfflineSlot(100000, "island");
+            var items = Slot.transform.Find("Risk/RedBlack/History").GetComponentsInChildren<Island.DGHistoryitem>(true);
+            WinASpin();
+            Double();
+            Host.Scenes.Press("red");
+            WaitForStep();
+            Assert.Equal(GameState.CurrentGame.IsDoubleWin, items[0].Red.activeSelf);
+            Assert.NotEqual(items[0].Red.activeSelf, items[0].Black.activeSelf);
         }
 
         [Fact]
