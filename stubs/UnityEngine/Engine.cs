@@ -51,6 +51,9 @@ namespace UnityEngine
             }
         }
 
+        // While a built scene wakes, a message reaches only the scripts that have woken.
+        internal static bool waking;
+
         // While deferring (building a scene or a prefab instance), objects wake only at the end,
         // once their fields are set, as Unity wakes a loaded scene.
         internal static void BeginDefer()
@@ -64,6 +67,7 @@ namespace UnityEngine
             {
                 return;
             }
+            waking = true;
             while (deferred.Count > 0)
             {
                 var batch = deferred.ToArray();
@@ -74,6 +78,7 @@ namespace UnityEngine
                     RefreshObject(go);
                 }
             }
+            waking = false;
         }
 
         static bool Defer(GameObject go)

@@ -110,13 +110,13 @@ namespace UnityEngine
             return new[] { Convert.ChangeType(value, type) };
         }
 
-        // Calls the method on every awake script of the object; returns how many received it.
+        // Calls the method on every script of the object (awake ones while a scene wakes); returns how many received it.
         static int SendTo(GameObject go, string name, object value, bool hasArgument)
         {
             int received = 0;
             foreach (var c in go.components.ToArray())
             {
-                if (!(c is MonoBehaviour mb) || mb.engineDestroyed || !mb.engineAwoken)
+                if (!(c is MonoBehaviour mb) || mb.engineDestroyed || Engine.waking && !mb.engineAwoken)
                 {
                     continue;
                 }
