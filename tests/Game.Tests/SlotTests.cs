@@ -101,8 +101,7 @@ namespace Game.Tests
             OpenOfflineSlot();
             Press("BetMessage", 1);
             Press("LinesMessage", 1);
-            SceneManager.LoadScene("SlotmenuDemo");
-            Player.Run(2);
+            Loop.OpenSlot("fruit", "SlotmenuDemo");
             Assert.Equal(2, GameState.CurrentGame.TotalBet);
             Assert.Equal("2.00", GameObject.Find("InfoBar/BetSum").GetComponent<UILabel>().text);
         }
