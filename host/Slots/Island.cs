@@ -102,8 +102,8 @@ namespace Host
                 item.Black = Scenes.Child(item.gameObject, "Black");
                 return item;
             }).ToList();
-            buttons["red"] = word => select.OnRedClick();
-            buttons["black"] = word => select.OnBlackClick();
+            buttons["red"] = word => HallScene.Click(game, select.OnRedClick);
+            buttons["black"] = word => HallScene.Click(game, select.OnBlackClick);
 
             // A touch on a line or lane is sent to it as NGUI sends OnClick.
             buttons["pick"] = word =>

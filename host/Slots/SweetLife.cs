@@ -51,8 +51,8 @@ namespace Host
             Parts.Set(animator, "Leaves", Parts.Add<Animator>(scene, "Leaves"));
             Parts.Set(animator, "infoBoxDouble", offer);
             Parts.Set(risk, "animator", animator);
-            buttons["red"] = word => { risk.RedChoice(); animator.OnMadeChoice(); };
-            buttons["black"] = word => { risk.BlackChoice(); animator.OnMadeChoice(); };
+            buttons["red"] = word => HallScene.Click(risk.gameObject, () => { risk.RedChoice(); animator.OnMadeChoice(); });
+            buttons["black"] = word => HallScene.Click(risk.gameObject, () => { risk.BlackChoice(); animator.OnMadeChoice(); });
 
             var bonus = Parts.Bonus(controller, "supergame");
             var safeRoot = Scenes.Child(bonus, "Safe");
