@@ -358,8 +358,8 @@ namespace Host
     }
 
     /// <summary>
-    /// The typed words of an open popup: they join the scene's while the popup is up. The words for the
-    /// device's dialogs and pickers stay once given.
+    /// The typed words of an open popup, with those for the device's dialogs and pickers: they join the
+    /// scene's while the popup is up.
     /// </summary>
     public class PopupWords : MonoBehaviour
     {
@@ -372,6 +372,20 @@ namespace Host
 
         public static void Add(GameObject popup, Dictionary<string, Action<string>> words)
         {
+            words.TryAdd("show", word => CashboxPopups.Show());
+            words.TryAdd("ok", word => NativeDialogs.Instance.Press(Constants.DialogOkayButton, word));
+            words.TryAdd("cancel", word =>
+            {
+                if (NativePicker.Instance.IsOpen)
+                {
+                    NativePicker.Instance.Cancel();
+                }
+                else
+                {
+                    NativeDialogs.Instance.Press(Constants.DialogCancelButton);
+                }
+            });
+            words.TryAdd("pick", word => NativePicker.Instance.Pick(long.Parse(word)));
             var added = popup.AddComponent<PopupWords>();
             added.words = words;
             open.Add(added);
@@ -384,20 +398,6 @@ namespace Host
                 }
                 Scenes.Buttons[word.Key] = word.Value;
             }
-            Scenes.Buttons["show"] = word => CashboxPopups.Show();
-            Scenes.Buttons["ok"] = word => NativeDialogs.Instance.Press(Constants.DialogOkayButton, word);
-            Scenes.Buttons["cancel"] = word =>
-            {
-                if (NativePicker.Instance.IsOpen)
-                {
-                    NativePicker.Instance.Cancel();
-                }
-                else
-                {
-                    NativeDialogs.Instance.Press(Constants.DialogCancelButton);
-                }
-            };
-            Scenes.Buttons["pick"] = word => NativePicker.Instance.Pick(long.Parse(word));
         }
 
         // The popup's words go; a word it had taken over from a popup still open is that one's again, and

@@ -116,6 +116,7 @@ namespace Game.Tests
                     frame();
                     if (typed == word(i / 20))
                     {
+                        Loop.TakeReceivedBonus();
                         Host.Scenes.Press(typed);
                     }
                 }
@@ -411,6 +412,7 @@ namespace Game.Tests
                 {
                     var queued = GameState.CurrentGame.CurrentSuperGames.Count;
                     Wait(1f);
+                    Loop.TakeReceivedBonus();
                     Host.Scenes.Press("pick 1");
                     Assert.True(Loop.Until(() => GameState.CurrentGame.CurrentSuperGames.Count < queued), slot);
                 }

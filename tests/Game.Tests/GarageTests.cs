@@ -50,6 +50,7 @@ namespace Game.Tests
         {
             // Two answers can read the same, so the last one is forgotten first.
             GameState.CurrentGame.LastResponse = null;
+            Loop.TakeReceivedBonus();
             Host.Scenes.Press(word);
             Assert.True(Loop.Until(() => GameState.CurrentGame.LastResponse != null));
         }

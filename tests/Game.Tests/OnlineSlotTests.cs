@@ -93,6 +93,9 @@ namespace Game.Tests
             Assert.True(PopupManager.IsPopupOpened("GetBonusPopup"));
             Player.Run(2);
             Assert.Null(Session.ReceivedBonus);
+            Host.Scenes.Press("getbonus");
+            Player.Run(2);
+            Assert.False(PopupManager.IsPopupOpened("GetBonusPopup"));
         }
 
         private class FreeGameCounter : MonoBehaviour

@@ -155,6 +155,18 @@ namespace Game.Tests
         }
 
         /// <summary>
+        /// A bonus that a spin received opens its popup over the game: the player takes it first.
+        /// </summary>
+        public static void TakeReceivedBonus()
+        {
+            if (PopupManager.IsPopupOpened("GetBonusPopup"))
+            {
+                Host.Scenes.Press("getbonus");
+                Player.Frame();
+            }
+        }
+
+        /// <summary>
         /// A clean engine and saved settings, as on a first start.
         /// </summary>
         public static void Reset(string server = null)
