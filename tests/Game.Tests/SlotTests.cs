@@ -187,9 +187,11 @@ namespace Game.Tests
                 }
                 Assert.Equal(8, GameState.FreeGame.ScatterScore);
                 Assert.DoesNotContain("Exception", log.ToString());
+                // The win shown (the scatter's and any line's) is credited with the next spin.
                 var before = Session.Balance;
+                var win = GameState.CurrentGame.TotalWinScore;
                 SpinAndWait();
-                Assert.Equal(before + 8 - GameState.CurrentGame.TotalBet, Session.Balance);
+                Assert.Equal(before + win - GameState.CurrentGame.TotalBet, Session.Balance);
             }
         }
 
