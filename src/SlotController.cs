@@ -124,7 +124,7 @@ public class SlotController : BaseController
 
     private void BetMessage(int delta)
     {
-        if (slotState == SlotGameState.Idle)
+        if (slotState == SlotGameState.Idle && !isFreeGame)
         {
             betIndex = (betIndex + delta % bets.Count + bets.Count) % bets.Count;
             ApplyBet();
@@ -133,7 +133,7 @@ public class SlotController : BaseController
 
     private void LinesMessage(int delta)
     {
-        if (slotState == SlotGameState.Idle)
+        if (slotState == SlotGameState.Idle && !isFreeGame)
         {
             GameState.CurrentGame.Lines = (GameState.CurrentGame.Lines - 1 + delta % MaxLines + MaxLines) % MaxLines + 1;
             ApplyBet();
@@ -145,7 +145,7 @@ public class SlotController : BaseController
     /// </summary>
     private void MaxBetMessage()
     {
-        if (slotState != SlotGameState.Idle)
+        if (slotState != SlotGameState.Idle || isFreeGame)
         {
             return;
         }
@@ -379,6 +379,11 @@ public class SlotController : BaseController
             // Autoplay stops for the popup; its close button resumes it.
             session.IsAutoplayWasStopped = IsAutoplay;
             PopupManager.Open("NewLevel");
+        }
+        else if ((!session.IsRealMode || session.IsOfflineMode) && TopBarDemo.Instance != null)
+        {
+            // Reading the demo level opens NewLevelDemo when this spin's bet raised it.
+            TopBarDemo.Instance.Refresh();
         }
         if (session.ReceivedBonus != null)
         {

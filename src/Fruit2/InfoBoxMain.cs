@@ -34,6 +34,7 @@ namespace Fruit2
 		private UILabel lineNumberLabel, lineScoreLabel;
 
 		private bool bonus = false;
+		private int winIndex;
 		private const int reelsNum = 5, rowsNum = 3;
 
 		private CurrentSlotInfo slotInfo;
@@ -83,8 +84,9 @@ namespace Fruit2
 			}
 			
 			// WinLinesLength runs parallel to WinLines; a negative length means the match counts
-			// from the other end, so cells and icon places are reversed.
-			int line = GameState.CurrentGame.WinLines.ToList().IndexOf(info.line);
+			// from the other end, so cells and icon places are reversed. The lines come in the
+			// order of WinLines, which may list a line twice.
+			int line = winIndex++;
 			int linesLenght = GameState.CurrentGame.WinLinesLength[line];
 				
 			if (linesLenght < 0)
@@ -115,6 +117,7 @@ namespace Fruit2
 
 		private void SpinCompleteMessage()
 		{
+			winIndex = 0;
 			if (GameState.CurrentGame.WinLines.Count == 0)
 			{
 				if (GameState.CurrentGame.CurrentSuperGames.Count > 0)

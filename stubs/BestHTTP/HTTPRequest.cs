@@ -150,13 +150,15 @@ namespace BestHTTP
                 {
                     Finish(HTTPRequestStates.TimedOut, null, e);
                 }
-                catch (HttpRequestException e)
-                {
-                    Finish(HTTPRequestStates.Error, null, (Exception)(e.InnerException as SocketException) ?? e);
-                }
                 catch (Exception e)
                 {
-                    Finish(HTTPRequestStates.Error, null, e);
+                    // A lost connection, refused or reset on the way, is handed on as its socket error.
+                    var socket = e;
+                    while (socket != null && !(socket is SocketException))
+                    {
+                        socket = socket.InnerException;
+                    }
+                    Finish(HTTPRequestStates.Error, null, socket ?? e);
                 }
             }
         }

@@ -1,7 +1,10 @@
 using System;
 using System.IO;
 using System.Linq;
+using System.Net;
+using System.Net.Sockets;
 using System.Text.RegularExpressions;
+using System.Threading;
 using Core.Server;
 using UnitySlot;
 using UnityEngine;
@@ -392,6 +395,43 @@ namespace Game.Tests
             Assert.Equal("textfields_anketa_bad", support.NameInputTransform.Find("Background").GetComponent<UISprite>().spriteName);
             Assert.Equal("textfields_anketa_bad", support.MessageInputTransform.Find("Background").GetComponent<UISprite>().spriteName);
             Assert.False(NativeDialogs.Instance.IsOpen);
+        }
+
+        [Fact]
+        public void ASpinWhoseConnectionIsResetOnTheWayOpensLostConnection()
+        {
+            Start();
+            var server = GameServerProxy.Target;
+            // A server that reads the request, then resets the connection.
+            var resetter = new TcpListener(IPAddress.Loopback, 0);
+            resetter.Start();
+            new Thread(() =>
+            {
+                try
+                {
+                    while (true)
+                    {
+                        var socket = resetter.AcceptSocket();
+                        socket.Receive(new byte[4096]);
+                        socket.LingerState = new LingerOption(true, 0);
+                        socket.Close();
+                    }
+                }
+                catch (Exception)
+                {
+                }
+            }) { IsBackground = true }.Start();
+            GameServerProxy.Target = new Uri("http://127.0.0.1:" + ((IPEndPoint)resetter.LocalEndpoint).Port);
+            try
+            {
+                SlotTests.Press("SpinMessage");
+                Assert.True(Loop.Until(() => PopupManager.IsPopupOpened("LostConnection")));
+            }
+            finally
+            {
+                GameServerProxy.Target = server;
+                resetter.Stop();
+            }
         }
 
         [Fact]

@@ -324,13 +324,17 @@ namespace Game.Tests
         [Fact]
         public void ARisenDemoLevelOpensTheNewLevelPopupAfterTheSpin()
         {
-            // Each spin's bet (20 x 9 lines) adds its points; level 2 starts at 500.
+            // Each spin's bet (20 x 9 lines) adds its points; level 2 starts at 500, which the third
+            // spin passes. It wins, so its win waits for the risk game: the popup comes all the same.
             SlotTests.OpenOfflineSlot(5000);
+            SlotTests.OfflineAnswers(2, 2, 0);
             SlotTests.Press("BetMessage", 4);
-            for (int spin = 0; spin < 10 && !PopupManager.IsPopupOpened("NewLevelDemo"); spin++)
+            for (int spin = 0; spin < 3; spin++)
             {
+                Assert.False(PopupManager.IsPopupOpened("NewLevelDemo"));
                 SlotTests.SpinAndWait();
             }
+            Assert.True(GameState.CurrentGame.TotalWinScore > 0);
             Assert.True(PopupManager.IsPopupOpened("NewLevelDemo"));
             Assert.Equal(2, Session.CurrentLevel);
         }

@@ -399,24 +399,37 @@ namespace Game.Tests
             PlayFreeGames("BigWin", () => Assert.True(Decor.Find("Top").gameObject.activeSelf));
             Assert.False(Decor.Find("Top").gameObject.activeSelf);
         }
+        private class WinLineCounter : MonoBehaviour
+        {
+            public int Count;
+
+            private void WinMessage(WMWinInfo info)
+            {
+                Count += info.line > 0 ? 1 : 0;
+            }
+        }
+
         [Fact]
         public void FruitInfoBoxShowsEachWonLineThenTheRiskPrompt()
         {
             SlotTests.OpenOfflineSlot();
+            // Stored answers for 9 lines: one that wins nothing, then the one that lists line 8 twice.
+            SlotTests.OfflineAnswers(2, 21);
             var box = Slot.transform.Find("Main/InfoBox");
             Func<string, bool> shown = part => box.Find(part).gameObject.activeSelf;
             var seen = new List<string>();
+            var lines = Slot.gameObject.AddComponent<WinLineCounter>();
             for (int spin = 0; spin < 50 && !(GameState.CurrentGame.WinLines.Count > 0 && GameState.FreeGame.ScatterScore == 0); spin++)
             {
                 seen.Clear();
+                lines.Count = 0;
                 SlotTests.Press("SpinMessage");
                 Assert.True(shown("Common"));
                 Assert.True(Loop.Until(() =>
                 {
-                    var line = box.Find("Win/LineNumber").GetComponent<UILabel>().text + " " + box.Find("Win/LineScore").GetComponent<UILabel>().text;
-                    if (shown("Win") && seen.LastOrDefault() != line)
+                    if (lines.Count > seen.Count)
                     {
-                        seen.Add(line);
+                        seen.Add(box.Find("Win/LineNumber").GetComponent<UILabel>().text + " " + box.Find("Win/LineScore").GetComponent<UILabel>().text);
                     }
                     return Slot.slotState == SlotGameState.Idle;
                 }));

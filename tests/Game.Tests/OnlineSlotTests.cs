@@ -57,6 +57,12 @@ namespace Game.Tests
             }
             Assert.True(GameState.FreeGame.ScatterScore > 0);
             Assert.True(GameState.FreeGame.WildBonus >= 1);
+            // Between the free spins the stake stays the one that won them.
+            var stake = game.TotalBet;
+            SlotTests.Press("BetMessage", 1);
+            SlotTests.Press("LinesMessage", 1);
+            SlotTests.Press("MaxBetMessage");
+            Assert.Equal(stake, game.TotalBet);
 
             Assert.True(Loop.Until(() => Slot.slotState == SlotGameState.Idle && sawLast, 60));
             Assert.True(freeSpins >= 10);

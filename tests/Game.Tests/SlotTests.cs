@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
+using System.Reflection;
 using Core.Server;
 using UnitySlot;
 using UnityEngine;
@@ -31,6 +32,28 @@ namespace Game.Tests
             GamePrefs.Add("OfflineBalance", balance);
             Host.Scenes.Register();
             Loop.OpenSlot(slot, "SlotmenuDemo");
+        }
+
+        // Offline spins draw their stored answer with this: the entries given, in turn, then any.
+        private sealed class StoredAnswers : System.Random
+        {
+            private readonly Queue<int> entries;
+
+            public StoredAnswers(int[] entries)
+            {
+                this.entries = new Queue<int>(entries);
+            }
+
+            public override int Next(int min, int max)
+            {
+                return entries.Count > 0 ? entries.Dequeue() : base.Next(min, max);
+            }
+        }
+
+        // The next offline spins answer with these stored entries for their line count.
+        public static void OfflineAnswers(params int[] entries)
+        {
+            typeof(OfflineModeStorage).GetField("rnd", BindingFlags.Static | BindingFlags.NonPublic).SetValue(null, new StoredAnswers(entries));
         }
 
         public static void Press(string message, object argument = null)
