@@ -1,5 +1,6 @@
 using System.Linq;
 using Core.Server;
+using Newtonsoft.Json.Linq;
 using Slots.Scripts.UI.Slots.Garage;
 using UnitySlot;
 using UnityEngine;
@@ -125,6 +126,34 @@ namespace Game.Tests
             Assert.Equal(SessionData.Instance.TempUserBalance, SessionData.Instance.Balance);
         }
     
+        // A spin started while the last spin's won line is still shown, that lands two locks, saves
+        // one double key.
+        [Fact]
+        public void ASpinStartedWhileAWinIsShownSavesItsDoubleKeyOnce()
+        {
+            OpenNewerSlot("garage");
+            var game = GameState.CurrentGame;
+            for (int spin = 0; spin < 300 && !(game.WinLines.Count > 0 && game.ReelSymbols.Count(s => s == 9) < 2 && Slot.slotState == SlotGameState.Idle); spin++)
+            {
+                SlotTests.SpinAndWait();
+                PlayBonus();
+            }
+            // The next answer: two locks and no win.
+            var answer = JObject.Parse(game.LastResponse);
+            answer["data"]["symbols"] = new JArray(9, 1, 2, 3, 4, 5, 6, 7, 9, 1, 2, 3, 4, 5, 6);
+            answer["data"]["winLines"] = answer["data"]["winLinesLenght"] = answer["data"]["scores"] = new JArray();
+            var domain = SessionData.Instance.ProductionDomain;
+            using (var server = new TestListener((path, body) => answer.ToString()))
+            {
+                SessionData.Instance.ProductionDomain = server.Url;
+                BonusGameKeys.ClearDoubleKeysCounter();
+                SlotTests.Press("SpinMessage");
+                Assert.True(Loop.Until(() => Slot.slotState == SlotGameState.Idle));
+                Assert.Equal(1, BonusGameKeys.GetDoubleKeysCounter());
+            }
+            SessionData.Instance.ProductionDomain = domain;
+        }
+
         // Each spin with two keys saves a double key (an arrow in the info box); with nine of them
         // the keys game offers the super key, which spends them all and surely opens the lock.
         [Fact]

@@ -124,17 +124,17 @@ namespace Slots.Scripts.UI.Slots.Garage
             {
                 GameState.CurrentGame.IsDone = false;
             }
-            StartCoroutine(ShowWinLinesCompletedMessageCoroutine());
+            StartCoroutine(ShowWinLinesCompletedMessageCoroutine(countKeyBonuses));
         }
 
-        IEnumerator ShowWinLinesCompletedMessageCoroutine()
+        // countLockSymbols is of the spin that sent the message: the next may start during the wait.
+        IEnumerator ShowWinLinesCompletedMessageCoroutine(int countLockSymbols)
         {
             // When there are win lines, this wait lets their display finish before the box
             // changes.
             if (GameState.CurrentGame.WinLines.Count > 0)
                 yield return new WaitForSeconds(0.9f);
 
-            int countLockSymbols = GameState.CurrentGame.ReelSymbols.FindAll(delegate(int i) { return i == 9; }).Count;
             if (countLockSymbols == 2)
             {
                 // The pending take-or-risk delay is stopped so it cannot switch the box to Double
