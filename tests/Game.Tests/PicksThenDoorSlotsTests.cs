@@ -73,9 +73,15 @@ namespace Game.Tests
         public void TheDoubleGameShowsEachStepWithTheSlotsCounterAndCards(string slot)
         {
             GarageTests.OpenNewerSlot(slot);
-            var game = Slot.transform.Find("Risk/FiveCards").GetComponent<FiveCardsRiskController>();
             for (int round = 0; round < 200; round++)
             {
+                // A lost double loses the win, so a player's balance may be spent before a double is
+                // won: then a new player goes on.
+                if (SessionData.Instance.Balance < GameState.CurrentGame.TotalBet)
+                {
+                    GarageTests.OpenNewerSlot(slot);
+                }
+                var game = Slot.transform.Find("Risk/FiveCards").GetComponent<FiveCardsRiskController>();
                 SlotTests.SpinAndWait();
                 if (Slot.slotState == SlotGameState.Bonus)
                 {
