@@ -142,7 +142,7 @@ namespace Game.Tests
             var answer = JObject.Parse(game.LastResponse);
             answer["data"]["symbols"] = new JArray(9, 1, 2, 3, 4, 5, 6, 7, 9, 1, 2, 3, 4, 5, 6);
             answer["data"]["winLines"] = answer["data"]["winLinesLenght"] = answer["data"]["scores"] = new JArray();
-            var domain = SessionData.Instance.ProductionDomain;
+            // The next test's Loop.Reset gives the domain back.
             using (var server = new TestListener((path, body) => answer.ToString()))
             {
                 SessionData.Instance.ProductionDomain = server.Url;
@@ -151,7 +151,6 @@ namespace Game.Tests
                 Assert.True(Loop.Until(() => Slot.slotState == SlotGameState.Idle));
                 Assert.Equal(1, BonusGameKeys.GetDoubleKeysCounter());
             }
-            SessionData.Instance.ProductionDomain = domain;
         }
 
         // Each spin with two keys saves a double key (an arrow in the info box); with nine of them
