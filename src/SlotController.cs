@@ -10,7 +10,8 @@ using UnityEngine;
 /// AutoplayMessage, DoubleMessage, ShowInfoMessage); this class acts on them and tells the slot's
 /// scripts what happens: SpinStartMessage, StopReelMessage(reel), SpinCompleteMessage,
 /// WinSymbolsMessage(wins), WinMessage(win) per line and ShowWinLinesCompletedMessage, and
-/// BonusMessage before the bonus games that a spin won open.
+/// BonusMessage before the bonus games that a spin won open. The spins it starts itself (autoplay,
+/// free games) are broadcast as SpinMessage, as a pressed spin is, when the slot is idle.
 /// A spin's win stays pending for the risk game until the next spin, or leaving the slot, collects it.
 /// </summary>
 public class SlotController : BaseController
@@ -161,9 +162,9 @@ public class SlotController : BaseController
     private void AutoplayMessage()
     {
         IsAutoplay = !IsAutoplay;
-        if (IsAutoplay)
+        if (IsAutoplay && slotState == SlotGameState.Idle)
         {
-            SpinMessage();
+            gameObject.BroadcastMessage("SpinMessage", SendMessageOptions.DontRequireReceiver);
         }
     }
 
@@ -439,9 +440,9 @@ public class SlotController : BaseController
     private IEnumerator SpinAfterDelay()
     {
         yield return new WaitForSeconds(NextSpinDelay);
-        if (isFreeGame || IsAutoplay)
+        if ((isFreeGame || IsAutoplay) && slotState == SlotGameState.Idle)
         {
-            SpinMessage();
+            gameObject.BroadcastMessage("SpinMessage", SendMessageOptions.DontRequireReceiver);
         }
     }
 

@@ -443,6 +443,27 @@ namespace Game.Tests
             Assert.Equal(Math.Abs(last.winLinesCount), places.Count(p => p.gameObject.activeSelf));
         }
         [Fact]
+        public void AutoplaySpinsAfterAWonSpinPutTheFruitInfoBoxBackToItsInfo()
+        {
+            SlotTests.OpenOfflineSlot();
+            // Stored answers for 9 lines: the pressed spin and autoplay's first spin win.
+            SlotTests.OfflineAnswers(21, 21);
+            var box = Slot.transform.Find("Main/InfoBox");
+            Func<string, bool> shown = part => box.Find(part).gameObject.activeSelf;
+            SlotTests.SpinAndWait();
+            Assert.True(Loop.Until(() => shown("Risk")));
+            var spins = 0;
+            Slot.gameObject.AddComponent<SlotTests.SpinCounter>().Counted = () => spins++;
+
+            SlotTests.Press("AutoplayMessage");
+            Assert.True(shown("Common"));
+            Assert.True(Loop.Until(() => spins == 2));
+            Assert.True(shown("Common"));
+            SlotTests.Press("AutoplayMessage");
+            Assert.True(Loop.Until(() => Slot.slotState == SlotGameState.Idle));
+        }
+
+        [Fact]
         public void InfoPagesShowTheRewardsForTheLinesPlayed()
         {
             var pages = new Dictionary<string, KeyValuePair<string, Func<int, string>>>

@@ -147,7 +147,7 @@ namespace Game.Tests
             Assert.False(Slot.IsAutoplay);
         }
 
-        private class SpinCounter : MonoBehaviour
+        internal class SpinCounter : MonoBehaviour
         {
             public Action Counted;
 
