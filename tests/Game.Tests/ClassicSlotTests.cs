@@ -86,10 +86,17 @@ namespace Game.Tests
             var last = game.LastResponse;
             var spinWin = game.TotalWinScore;
             var balance = Session.TempUserBalance;
+            var games = game.CurrentSuperGames.Count;
             Action frame = () =>
             {
                 Player.Frame();
                 Thread.Sleep(1);
+                if (game.CurrentSuperGames.Count != games)
+                {
+                    // The spin's next bonus opened: its picks begin.
+                    games = game.CurrentSuperGames.Count;
+                    lastAnswer = null;
+                }
                 if (game.LastResponse != last)
                 {
                     last = game.LastResponse;
