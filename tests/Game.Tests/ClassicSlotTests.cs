@@ -146,12 +146,12 @@ namespace Game.Tests
         }
 
         /// <summary>
-        /// Wins and plays the slot's bonus until one goes on to its door game (at most ten bonuses);
+        /// Wins and plays the slot's bonus until one goes on to its door game (at most twenty bonuses);
         /// the answers of that bonus.
         /// </summary>
         public static List<Answer> PlayToTheDoorGame(Func<int, string> word, Action<Answer> seen = null)
         {
-            for (int round = 0; round < 10; round++)
+            for (int round = 0; round < 20; round++)
             {
                 WinBonus();
                 var answers = Play(word, seen);

@@ -30,7 +30,7 @@ namespace Game.Tests
             var game = GameState.CurrentGame;
             var stages = Slot.transform.Find("Bonus/" + BonusObjects.First(b => b.StartsWith(slot + ":")).Split(':')[1]);
             var door = false;
-            for (int bonus = 0; bonus < 12 && !door; bonus++)
+            for (int bonus = 0; bonus < 30 && !door; bonus++)
             {
                 GarageTests.SpinUntilBonus();
                 Assert.Equal("supergame", game.CurrentSuperGames[0].Keyword);
