@@ -392,9 +392,11 @@ public abstract class BaseController : MonoBehaviour
                 },
                 delegate
                 {
-                    // On failure only a log line is written. The listener is not called, so the
-                    // caller's chain stops here.
+                    // On failure a log line is written and the listener is still called, so the
+                    // caller's chain continues.
                     LogUtil.D("[BaseController] Failed load game skin");
+
+                    listener();
                 }
             );
         }
