@@ -3,6 +3,7 @@ using Core.Server;
 using System.Collections;
 using Core.Server.Response.User;
 using System;
+using System.Globalization;
 using Core.Server.Entity;
 using UnityEngine;
 using UnitySlot;
@@ -42,7 +43,10 @@ public class BonusPopupController : BaseController
 
         if ( !string.IsNullOrEmpty(sysName) && bonusDataHelper.IsBonusNameExist(sysName) && bonusDataHelper.IsUserHasBonus(sysName))
         {
-            ShowBonusPopup(sysName, bonusDataHelper);
+            if (!ShowBonusPopup(sysName, bonusDataHelper))
+            {
+                PopupManager.CloseSystemPopup();
+            }
             session.IsCashierRefresh = true;
             return;
         }
@@ -87,7 +91,10 @@ public class BonusPopupController : BaseController
         if (eightDays != null)
         {
             BonusInfo eightDaysInfo = bonusDataHelper.GetBonusInfo("eightdays1");
-            ShowBonusPopup(eightDaysInfo, "eightdays1");
+            if (!ShowBonusPopup(eightDaysInfo, "eightdays1"))
+            {
+                PopupManager.CloseSystemPopup();
+            }
         } else
         {
             foreach(Bonus bonus in availableBonuses)
@@ -134,8 +141,11 @@ public class BonusPopupController : BaseController
                 Bonus reload = bonusDataHelper.FindBySysName("added");
                 if (reload != null)
                 {
-                    double minDepSum = double.Parse(reload.MinDepSum);
-                    bonusInfo.Sum = (int)Math.Ceiling(minDepSum);
+                    double minDepSum;
+                    if (double.TryParse(reload.MinDepSum, NumberStyles.Float, CultureInfo.InvariantCulture, out minDepSum))
+                    {
+                        bonusInfo.Sum = (int)Math.Ceiling(minDepSum);
+                    }
                 }
                 else
                 {
