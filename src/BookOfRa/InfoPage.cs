@@ -67,7 +67,7 @@ namespace BookOfRa
             oneTwoThree.text = rewardInfo.GetInfoLabel(1, bet, linesCount);
             fourFive.text = rewardInfo.GetInfoLabel(4, bet, linesCount);
             six.text = rewardInfo.GetInfoLabel(6, bet, linesCount);
-            seven.text = rewardInfo.GetInfoLabel(6, bet, linesCount);
+            seven.text = rewardInfo.GetInfoLabel(7, bet, linesCount);
             eight.text = rewardInfo.GetInfoLabel(8, bet, linesCount);
             nine.text = rewardInfo.GetInfoLabel(9, bet, linesCount);
             scatter.text = rewardInfo.GetInfoLabel(10, bet, linesCount);
