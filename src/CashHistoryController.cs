@@ -93,6 +93,8 @@ public class CashHistoryController : MonoBehaviour
 
             long date = item.Date;
 
+            var sum = item.Sum;
+
             string direction;
             // Outplayed and bonus entries without a bonus amount get no direction, so they show no
             // direction icon.
@@ -106,7 +108,7 @@ public class CashHistoryController : MonoBehaviour
 
                 if (item.SysName.Contains("freeze_bonus"))
                 {
-                    item.Sum *= -1;
+                    sum *= -1;
                 }
             }
 
@@ -128,7 +130,7 @@ public class CashHistoryController : MonoBehaviour
                 Id = item.Id,
                 SysName = item.SysName,
                 Name = name,
-                Sum = item.Sum,
+                Sum = sum,
                 Bonus = item.Bonus,
                 Date = date,
                 Direction = direction,
