@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using System.Globalization;
 using Core.Server.http;
 using Core.Server.http.impl;
 
@@ -62,7 +63,7 @@ namespace Core.Server.Request
                 list.Add(new HttpRequestParam("card_id", _card));
             }
 
-            list.Add(new HttpRequestParam("sum", _sum.ToString()));
+            list.Add(new HttpRequestParam("sum", _sum.ToString(CultureInfo.InvariantCulture)));
             list.Add(new HttpRequestParam("currency", _currency));
 
             return list;
