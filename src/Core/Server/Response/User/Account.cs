@@ -27,9 +27,8 @@ namespace Core.Server.Response.User
 
         /// <summary>
         /// Reads FunBalance when fun mode is on and the cashbox popup is closed, or whenever real
-        /// mode is off; otherwise MainBalance. The setter does not check IsRealMode, so with real
-        /// mode off and not in fun mode it writes MainBalance while the getter still reads
-        /// FunBalance.
+        /// mode is off; otherwise MainBalance. The setter writes the same balance the getter
+        /// reads.
         /// </summary>
         public double Balance { 
             get
@@ -38,7 +37,7 @@ namespace Core.Server.Response.User
             }
             set
             {
-                if (SessionData.Instance.IsFun && !PopupManager.IsPopupOpened("CashboxPopup"))
+                if (SessionData.Instance.IsFun && !PopupManager.IsPopupOpened("CashboxPopup") || !SessionData.Instance.IsRealMode)
                 {
                     FunBalance = value;
                 }
