@@ -170,7 +170,7 @@ namespace Core.Server.http.impl
                                             response.GetBodyAsText(),
                                             ServerHelper.jsonSettings);
 
-                                    if (!string.IsNullOrEmpty(res.Data.Email))
+                                    if (res != null && res.Data != null && !string.IsNullOrEmpty(res.Data.Email))
                                     {
                                         SessionData.Instance.TempUserEmail = res.Data.Email;
                                     }
