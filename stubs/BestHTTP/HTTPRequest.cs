@@ -56,6 +56,7 @@ namespace BestHTTP
         public HTTPRequest(Uri uri, HTTPMethods methodType, OnRequestFinishedDelegate callback)
         {
             Uri = uri;
+            CurrentUri = uri;
             MethodType = methodType;
             Callback = callback;
             Cookies = new List<Cookie>();
@@ -64,6 +65,9 @@ namespace BestHTTP
         }
 
         public Uri Uri { get; private set; }
+
+        /// <summary>The URI the answer came from, after any redirect.</summary>
+        public Uri CurrentUri { get; private set; }
 
         public HTTPMethods MethodType { get; private set; }
 
@@ -125,6 +129,7 @@ namespace BestHTTP
 
                     using (var answer = await Client.SendAsync(message, HttpCompletionOption.ResponseHeadersRead, timeout.Token))
                     {
+                        CurrentUri = answer.RequestMessage.RequestUri;
                         var length = answer.Content.Headers.ContentLength ?? -1;
                         var body = new MemoryStream();
                         using (var stream = await answer.Content.ReadAsStreamAsync(timeout.Token))

@@ -89,7 +89,7 @@ namespace Core.Server.http.impl {
                                 // passed on instead of the requested one.
                                 if(sendUrl)
                                 {
-                                    responseHandler.OnRequestUrlFinished(new HttpResponse(requestResponse, request), requestInfo.Uri.AbsoluteUri);
+                                    responseHandler.OnRequestUrlFinished(new HttpResponse(requestResponse, request), requestInfo.CurrentUri.AbsoluteUri);
                                 } else {
                                     responseHandler.OnRequestFinished(new HttpResponse(requestResponse, request));
                                 }
@@ -185,7 +185,7 @@ namespace Core.Server.http.impl {
         }
 
         /// <summary>
-        /// Builds "?a=1&amp;b=2" from the list; names and values are appended unescaped. An empty
+        /// Builds "?a=1&amp;b=2" from the list; names and values are appended escaped. An empty
         /// list gives just "?".
         /// </summary>
         private string NewGetRequestQuery(IList<HttpRequestParam> requestParams) {
@@ -197,7 +197,7 @@ namespace Core.Server.http.impl {
                     result.Append("&");
                 }
 
-                result.Append(requestParams[i].Name).Append("=").Append(requestParams[i].Value);
+                result.Append(Uri.EscapeDataString(requestParams[i].Name ?? string.Empty)).Append("=").Append(Uri.EscapeDataString(requestParams[i].Value ?? string.Empty));
             }
 
             return result.ToString();
