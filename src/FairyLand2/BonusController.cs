@@ -40,6 +40,7 @@ namespace FairyLand2
 
         private Vector3 startFrogPosition;
         private Coroutine idleMove;
+        private Coroutine idleLoop;
 
 		void Awake()
 		{
@@ -73,7 +74,7 @@ namespace FairyLand2
             leafTransform.localPosition = startFrogPosition;
 
             // Starts the frog drifting along the row.
-            StartCoroutine(IdleMove());
+            idleLoop = StartCoroutine(IdleMove());
 
             SoundManager.Instance.Stop("main:bonus:start");                
             SoundManager.Instance.Play("bonus:background");
@@ -115,6 +116,7 @@ namespace FairyLand2
             // call.
             lines[currentLine].Deactivate();
 
+            StopCoroutine(idleLoop);
             StopCoroutine(idleMove);
             moveRightTrail.SetActive(false);
             moveLeftTrail.SetActive(false);
@@ -258,7 +260,7 @@ namespace FairyLand2
 			currentLine++;
 			if (currentLine < lines.Length) {
 				lines[currentLine].Activate();	
-				StartCoroutine(IdleMove());
+				idleLoop = StartCoroutine(IdleMove());
 			}
 			else {
 				// After the last row the pick round takes over.
