@@ -56,7 +56,7 @@ public class GameHallController : BaseController {
             Time.timeScale = 1;
             AudioListener.volume = 1;
         }
-        if (Input.GetKey(KeyCode.Escape)) {
+        if (Input.GetKeyDown(KeyCode.Escape)) {
             // Escape first closes an open web view and stops there; only a second press reaches
             // the logout popup.
             if (session.IsWebViewOpened) {

@@ -61,7 +61,7 @@ public class GameHallControllerDemo : BaseController {
             Time.timeScale = 1;
             AudioListener.volume = 1;
         }
-        if (Input.GetKey(KeyCode.Escape)) {
+        if (Input.GetKeyDown(KeyCode.Escape)) {
             if (session.IsWebViewOpened) {
                 session.IsWebViewOpened = false;
                 return;

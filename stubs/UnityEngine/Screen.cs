@@ -65,7 +65,7 @@ namespace UnityEngine
 
         public static bool GetKeyDown(KeyCode key)
         {
-            return false;
+            return key == pressed && Time.frameCount == pressedFrame;
         }
 
         public static bool GetMouseButton(int button)
