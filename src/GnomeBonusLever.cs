@@ -7,6 +7,7 @@ using UnitySlot;
 public class GnomeBonusLever : MonoBehaviour
 {
     private Animator _anim;
+    private static bool _pickPending;
 
     private void Start()
     {
@@ -18,6 +19,8 @@ public class GnomeBonusLever : MonoBehaviour
     /// </summary>
     public void OnSwitch()
     {
+        if (_pickPending) return;
+        _pickPending = true;
         var gameBase = GameObject.FindGameObjectWithTag("BonusGameContainer");
         gameBase.BroadcastMessage("BonusGameChooseWagonMessage", int.Parse(name), SendMessageOptions.RequireReceiver);
         GetComponent<Collider>().enabled = false;
@@ -58,12 +61,14 @@ public class GnomeBonusLever : MonoBehaviour
     /// </summary>
     public void BonusGameGnomeWagonCompleteMessage()
     {
+        _pickPending = false;
         if (_anim.GetBool("Activated")) return;
         GetComponent<Collider>().enabled = true;
     }
 
     private void ResetState()
     {
+        _pickPending = false;
         GetComponent<Collider>().enabled = true;
         if (_anim != null)
         {
