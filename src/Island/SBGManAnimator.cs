@@ -126,6 +126,7 @@ namespace Island
 			else if (CurrentAnimation == FailPart04Animation)
 			{
 				LogUtil.D (this, "FailPart04Animation");
+				CurrentAnimation = null;
 				// Invoke looks the method up by name, so renaming CompleteGame breaks this call.
 				Invoke ("CompleteGame", 1f);
 			}
@@ -140,6 +141,7 @@ namespace Island
 			else if (CurrentAnimation == WinPart02Animation)
 			{
 				LogUtil.D (this, "WinPart02Animation");
+				CurrentAnimation = null;
 				Invoke ("CompleteGame", 3f);
 			}
 		}
