@@ -25,7 +25,7 @@ namespace Island
 		
 		public void LineSelected (int id)
 		{
-			// Blocks further picks until the server answers. After an error Waiting stays set and
+			// Blocks further picks until the server answers. After an error Waiting is cleared and
 			// the game returns to the main game.
 			if (Waiting)
 				return;
@@ -77,6 +77,7 @@ namespace Island
 
 		private void OnError ()
 		{
+			Waiting = false;
 			BonusGameSwitcher.BackToMainGame ();
 		}
 	}
