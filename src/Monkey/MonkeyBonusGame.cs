@@ -270,6 +270,11 @@ namespace Monkey
                     Invoke("PlayEatSound", 1.6f);
                     Invoke("PlayRaiseScoreSound", 2.2f);
 
+                    while (IsInvoking("PlayRaiseScoreSound"))
+                    {
+                        yield return null;
+                    }
+
                     StartCoroutine(SetupForWaiting());
                 }
                 else
