@@ -150,7 +150,7 @@ public class MultiplierReel : MonoBehaviour
     IEnumerator Spin()
     {
         // Finds the smallest gap between neighbouring icons and the outer bounds, so icons can be
-        // wrapped half a gap beyond them. Icon 0 only seeds prev and is left out of min and max.
+        // wrapped half a gap beyond them. Icon 0 only seeds prev, min and max.
         float delta = float.NaN;
         float min = float.PositiveInfinity;
         float max = float.NegativeInfinity;
@@ -161,6 +161,8 @@ public class MultiplierReel : MonoBehaviour
             if (float.IsNaN(prev))
             {
                 prev = pos;
+                min = pos;
+                max = pos;
                 continue;
             }
             if (float.IsNaN(delta))
@@ -174,6 +176,7 @@ public class MultiplierReel : MonoBehaviour
 
             min = Mathf.Min(min, pos);
             max = Mathf.Max(max, pos);
+            prev = pos;
         }
 
         min -= delta/2;
