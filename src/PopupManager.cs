@@ -20,8 +20,8 @@ public class PopupManager : MonoBehaviour {
 
   private string PopupSource;        // Source of popup
   /// <summary>
-  /// A widget depth above 199 is lowered in steps of 100 until it is below 199, then 100 per
-  /// multiplier is added. Example: depth 250 becomes 150, and with multiplier 2 it ends at 350.
+  /// A widget depth of 100 or more is lowered in steps of 100 until it is below 100, then 100 per
+  /// multiplier is added. Example: depth 250 becomes 50, and with multiplier 2 it ends at 250.
   /// </summary>
   private const int MAX_DEPTH_LEVEL = 199;
   private const int DEPTH_STEP = 100;
@@ -219,8 +219,8 @@ public class PopupManager : MonoBehaviour {
   }
 
   private int GetStartDepth(int startDepth) {
-    if (startDepth > MAX_DEPTH_LEVEL) {
-      for (; startDepth >= MAX_DEPTH_LEVEL; startDepth -= DEPTH_STEP) {};
+    if (startDepth >= DEPTH_STEP) {
+      for (; startDepth >= DEPTH_STEP; startDepth -= DEPTH_STEP) {};
     }
     return startDepth;
   }
