@@ -98,7 +98,7 @@ public class RealBonusPopupController : BaseController
         {
             leftSeconds--;
             TimeSpan remainingTime = TimeSpan.FromSeconds(leftSeconds);
-            HoursLabel.text = string.Format("{0:00}", remainingTime.Hours);
+            HoursLabel.text = string.Format("{0:00}", (int)remainingTime.TotalHours);
             MinutesLabel.text = string.Format("{0:00}", remainingTime.Minutes);
             SecondsLabel.text = string.Format("{0:00}", remainingTime.Seconds);
             yield return new WaitForSeconds(1f);
