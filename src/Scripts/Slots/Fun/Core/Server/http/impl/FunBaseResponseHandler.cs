@@ -132,7 +132,7 @@ namespace Scripts.Slots.Fun.Core.Server.http.impl {
 		// empty-entity call.
 		try {
 		    var error = JsonConvert.DeserializeObject<FunErrorEntity>(response.GetBodyAsText());
-		    _onErrorRequestDelegate(error);
+		    _onErrorRequestDelegate(error ?? new FunErrorEntity());
 		} catch {
 		    _onErrorRequestDelegate(new FunErrorEntity());
 		}
