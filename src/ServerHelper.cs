@@ -271,10 +271,9 @@ public static class ServerHelper {
 			{
 				if (error != null)
 				{
-					// Assumes CommonErrDesc is non-null whenever error is non-null.
-					// CashierFullHistory checks this explicitly.
-					PhoneUtils.ShowToast(error.CommonErrDesc.Message, true);
-					LogUtil.D("===>>>" + error.CommonErrDesc.Message);
+					var message = error.CommonErrDesc != null ? error.CommonErrDesc.Message : Constants.UnknownServerError;
+					PhoneUtils.ShowToast(message, true);
+					LogUtil.D("===>>>" + message);
 				}
 			});
 	}
@@ -301,8 +300,9 @@ public static class ServerHelper {
 				if (error != null)
 				{
 					PopupManager.CloseSystemPopup();
-					PhoneUtils.ShowToast(error.CommonErrDesc.Message, true);
-					LogUtil.D("===>>>" + error.CommonErrDesc.Message);
+					var message = error.CommonErrDesc != null ? error.CommonErrDesc.Message : Constants.UnknownServerError;
+					PhoneUtils.ShowToast(message, true);
+					LogUtil.D("===>>>" + message);
 				}
 			});
 	}
