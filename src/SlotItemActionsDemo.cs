@@ -174,6 +174,9 @@ public class SlotItemActionsDemo : BaseController {
 		} else {
 			PhoneUtils.ShowToast(Constants.ErrorDownloadingSlots, true);
 			LogUtil.D(string.Format("Error load slot by url [{0}]", url));
+
+			ResetProgressBar();
+			RefreshSlotItem();
 		}
 	}
 
