@@ -78,9 +78,9 @@ public class SlotLoaderChecker : BaseController
                 // s. Once loading is done, it steps every frame.
                 while(true)
                 {
-                    if (async.isDone && progressBar.SceneLoadProgress >= .99f)
+                    if (async.isDone && (progressBar == null || progressBar.SceneLoadProgress >= .99f))
                     {
-                        progressBar.SceneLoadProgress = 1f;
+                        if (progressBar != null) progressBar.SceneLoadProgress = 1f;
 
                         session.IsSlotMenuLoaded = true;
                         LogUtil.D(this, "Loading slot scene...ok");
@@ -90,7 +90,7 @@ public class SlotLoaderChecker : BaseController
                         NGUITools.Destroy(gameObject);
                         break;
                     }
-                    else if (progressBar.SceneLoadProgress != .99f)
+                    else if (progressBar != null && progressBar.SceneLoadProgress != .99f)
                     {
                         progressBar.SceneLoadProgress += .01f;
                     }
