@@ -69,12 +69,11 @@ public class SlotsList : MonoBehaviour {
 
 		slotsInfo = SessionData.Instance.SlotList;
 		
-		LogUtil.D(this, string.Format("[SlotList] Load saved list, contain  => [{0}] slots", slotsInfo.Count));
-		// Sort runs before the null check below, so a null list throws here rather than being
-		// skipped.
-		slotsInfo.Sort(SortByOrder);
+		LogUtil.D(this, string.Format("[SlotList] Load saved list, contain  => [{0}] slots", slotsInfo != null ? slotsInfo.Count : 0));
+		// Sort runs inside the null check below, so a null list is skipped.
 		
 		if (slotsInfo != null) {
+			slotsInfo.Sort(SortByOrder);
 			StartCoroutine(FillSlotsGrid());
 		}
 		
@@ -84,7 +83,7 @@ public class SlotsList : MonoBehaviour {
 			
 			// Collider spans one cell more than there are slots; the -400 centre shift and the 20
 			// height offset are fixed layout numbers.
-			float boxWidth = grid.cellWidth * (slotsInfo.Count + 1);
+			float boxWidth = grid.cellWidth * ((slotsInfo != null ? slotsInfo.Count : 0) + 1);
 			float boxHeight = grid.cellHeight + 20 - grid.cellHeight;
 
 			box.center = new Vector3(boxWidth / 2 - 400, boxHeight, 1);
@@ -147,6 +146,8 @@ public class SlotsList : MonoBehaviour {
 		_rootGrid.SetActive(true);
 		
 		var lastSlotIndex = GamePrefs.GetInt("selectedSlotIndex", 0);
+		if (lastSlotIndex < 0 || lastSlotIndex >= slots.Count)
+			lastSlotIndex = 0;
 		var requiredSlotId = GamePrefs.GetString("selectedSlotId", string.Empty);
 
 		if (!string.IsNullOrEmpty(requiredSlotId)) {
