@@ -9,7 +9,7 @@ namespace SweetLife
 
 	    private bool firstStep = true;
 
-	    void Start()
+	    void Awake()
 		{
 			ResetState ();
 		}
