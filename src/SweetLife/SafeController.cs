@@ -178,7 +178,10 @@ namespace SweetLife
                 // life.
                 if (GameState.BonusGame.Score != 0)
                 {
-                    Invoke("PrepareNextChoice", 2.3f);
+                    if (!GameState.BonusGame.StartDoorGame)
+                    {
+                        Invoke("PrepareNextChoice", 2.3f);
+                    }
                     bearCrawls.Play("Win");
                     Invoke("PlayBeehiveWinAnimation", 0.5f);                    
                     Invoke("PlayWinSound", 1.5f);
