@@ -627,8 +627,8 @@ namespace UI.Cashbox
                     else
                     {
                         otherSums[(int) paymentType] = sum > customSum ? customSum : sum;
-                        // All tabs share the same custom toggle label, so after the loop it shows
-                        // the value written for the last tab whose sum was not a preset.
+                        // All tabs share the same custom toggle label, so after the loop it is
+                        // set again from the selected tab's custom sum.
                         var label = sumsToggles[sumIndex].transform.FindChild("Label").GetComponent<UILabel>();
                         label.text = "+" + StringUtil.FormatMoney(otherSums[(int) paymentType], true);
                     }
@@ -638,6 +638,9 @@ namespace UI.Cashbox
             }
 
             currentPaymentType = selectedTab;
+            int selectedOtherSum = otherSums[(int) currentPaymentType];
+            var customLabel = sumsToggles[DefaultSumsCount].transform.FindChild("Label").GetComponent<UILabel>();
+            customLabel.text = selectedOtherSum > 0 ? "+" + StringUtil.FormatMoney(selectedOtherSum, true) : Constants.CashboxAnotherSum;
             sumsToggles[sumIndexes[(int) currentPaymentType]].value = true;
 
         }
