@@ -230,6 +230,9 @@ namespace UI.Cashbox
 		private string GetCashOutSumMessage(out bool isCashOutEnable)
 		{
 			isCashOutEnable = false;
+			CashierSettingData cashierSettings = GetCashierSettings();
+			minOutSum = cashierSettings.CashoutRange.Min;
+			maxOutSum = cashierSettings.CashoutRange.Max;
 			balanceActual = sessionData.UserData.Account.ActualBalance;
 			double num = Math.Min(balanceActual, maxOutSum);
 			string result = string.Format(Constants.CashBoxOutNotEnoughMoney, StringUtil.FormatMoney(minOutSum, true));
