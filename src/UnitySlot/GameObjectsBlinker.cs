@@ -16,9 +16,11 @@ namespace UnitySlot
         [SerializeField] private float blinkTime = 0.5f;
 
         /// <summary>
-        /// A value of 0 doubles as the stopped flag. Play sets it to the current Time.time.
+        /// Play sets it to the current Time.time.
         /// </summary>
         private float timer;
+
+        private bool playing;
         
         private bool nowEnableFlag = true;
 
@@ -30,7 +32,7 @@ namespace UnitySlot
         private void Update()
         {
             // The timer is reset on each toggle, so frame overshoot is not carried over.
-            if (timer != 0 && Time.time - timer >= blinkTime)
+            if (playing && Time.time - timer >= blinkTime)
             {
                 timer = Time.time;
                 
@@ -43,12 +45,14 @@ namespace UnitySlot
             // Stopping restores the default pair state instead of freezing mid-blink.
             Show(defaultEnableFirst);
             timer = 0f;
+            playing = false;
         }
 
         public void Play()
         {
             Show(defaultEnableFirst);
             timer = Time.time;
+            playing = true;
         }
 
         private void Show(bool flag)
