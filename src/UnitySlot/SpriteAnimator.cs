@@ -159,6 +159,7 @@ namespace UnitySlot
             SpritesData.Sort((x, y) => string.Compare(x.name, y.name));
 
             IsPlaying = true;
+            Revert = false;
             CurrentSpriteNumber = 0;
             SpriteRenderer.sprite = SpritesData[CurrentSpriteNumber];
             NextFrameCountdown = 1.0f / FPS;
