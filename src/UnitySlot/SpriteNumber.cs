@@ -91,8 +91,8 @@ namespace UnitySlot
             this.value = val;
             // Whole values print without a point and are drawn digit by digit; only fractional
             // values go through FormatMoney.
-            string text = val.ToString();
-            text = text.Contains(".") ? StringUtil.FormatMoney(val, false) : text;
+            string text = val.ToString(System.Globalization.CultureInfo.InvariantCulture);
+            text = text.Contains(".") ? StringUtil.FormatMoney(val, false).Replace(",", string.Empty) : text;
 
             // Изменение количества разрядов
             this.IncNumberPlaces(text.Length - this.numbers.Length);
@@ -210,8 +210,8 @@ namespace UnitySlot
         {
             float k = 1f;
 
-            // incCount is already in numbers.Length here, so this adds it a second time.
-            int incPos = incCount + this.numbers.Length - this.firstCountNumbers;
+            // incCount is already in numbers.Length here.
+            int incPos = this.numbers.Length - this.firstCountNumbers;
             int curTotalPlaces = this.firstCountNumbers + incPos;
             int lastPlaceNumber = this.numbers.Length - 1;
             if (scaling && curTotalPlaces != 0)
