@@ -14,6 +14,8 @@ public class WinningIcon : MonoBehaviour
     [SerializeField]
     private SpriteRenderer icon;
 
+    private bool clipPlaying;
+
     /// <summary>
     /// Clip names follow the pattern "symbol:win:overlay".
     /// </summary>
@@ -30,6 +32,7 @@ public class WinningIcon : MonoBehaviour
         // and 4.
         blackBack.sortingOrder = 5;
         icon.sortingOrder = 6;
+        clipPlaying = true;
     }
 
     public void Show()
@@ -59,9 +62,9 @@ public class WinningIcon : MonoBehaviour
     public void HideFrame()
     {
         frameRenderer.sprite = null;
-        // Min drops a framed cell back to animation order without raising an idle cell.
-        blackBack.sortingOrder = Mathf.Min(blackBack.sortingOrder, 5);
-        icon.sortingOrder = Mathf.Min(icon.sortingOrder, 6);
+        // Drops a framed cell back to animation order while a clip plays, else to idle order.
+        blackBack.sortingOrder = clipPlaying ? 5 : 2;
+        icon.sortingOrder = clipPlaying ? 6 : 4;
     }
 
     public void Hide()
@@ -69,6 +72,7 @@ public class WinningIcon : MonoBehaviour
         HideFrame();
         blackBack.sortingOrder = 2;
         icon.sortingOrder = 4;
+        clipPlaying = false;
         iconAnimationPlayer.Animate = false;
         iconAnimationPlayer.GetComponent<SpriteRenderer>().sprite = null;
         gameObject.SetActive(false);
