@@ -324,7 +324,7 @@ namespace Monkey
 
             // All colliders are enabled first, and the opened ropes are switched off again below,
             // so this order matters.
-            SetEnableColliders(true);
+            SetEnableColliders(!GameState.BonusGame.StartDoorGame);
 
             foreach (var rope in openRopes) // закрываем все веревочки
             {
