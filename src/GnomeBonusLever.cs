@@ -62,7 +62,7 @@ public class GnomeBonusLever : MonoBehaviour
     public void BonusGameGnomeWagonCompleteMessage()
     {
         _pickPending = false;
-        if (_anim.GetBool("Activated")) return;
+        if (_anim.GetBool("Activated") || GameState.BonusGame.StartDoorGame) return;
         GetComponent<Collider>().enabled = true;
     }
 
