@@ -23,6 +23,7 @@ namespace Island
 		private int MaxLevels = 5;
 		private int Level;
 		private UnitySlot.SafeGame SafeGame;
+		private bool Waiting;
 		private int SelectedLineID;
 		private double Score;
 		private BonusGameSwitcher BonusGameSwitcher;
@@ -34,6 +35,11 @@ namespace Island
 
 		public void LineSelected(int id)
 		{
+			// Blocks further picks until the server answers.
+			if (Waiting)
+				return;
+
+			Waiting = true;
 			SelectedLineID = id;
 			// The ID is stored before Select so that OnWin/OnFail, raised by SafeGame, report the
 			// line that was picked.
@@ -115,6 +121,7 @@ namespace Island
 
 			EventReset();
 
+			Waiting = false;
 			Level = 0;
 			Score = 0;
 			EventLevelChange(Level, Score);
@@ -122,11 +129,13 @@ namespace Island
 
 		private void OnError()
 		{
+			Waiting = false;
 			BonusGameSwitcher.BackToMainGame();
 		}
 
 		private void OnWin(double score)
 		{
+			Waiting = false;
 			// Held until CompleteLevel hands it to EventLevelChange; a fail leaves it unchanged.
 			Score = score;
 			EventLineSelected(SelectedLineID, true);
@@ -134,6 +143,7 @@ namespace Island
 
 		private void OnFail()
 		{
+			Waiting = false;
 			EventLineSelected(SelectedLineID, false);
 		}
 	}
