@@ -12,6 +12,8 @@ namespace Slots.Scripts.UI.Slots.Garage
         [SerializeField] private GameObject blinkHide;       // Texte "DAS GEGNER GEWONNEN"
  
         private float timer;                        // Таймер
+
+        private bool playing;
  
         [SerializeField] private bool defaultEnableFirst = true;         // Блинкер за последнего игрока изначально зажжен, или нет
         [SerializeField] private float blinkTime = 0.5f;
@@ -26,8 +28,8 @@ namespace Slots.Scripts.UI.Slots.Garage
 
         private void Update()
         {
-            // A timer of zero means stopped; Stop sets it to zero and Play sets it to Time.time.
-            if (timer == 0) return;
+            // Stop clears playing and Play sets it, with the timer at Time.time.
+            if (!playing) return;
 
             if (Time.time - timer >= blinkTime)
             {
@@ -46,6 +48,7 @@ namespace Slots.Scripts.UI.Slots.Garage
             Show(defaultEnableFirst);
 
             timer = 0;
+            playing = false;
         }
 
         public void Play()
@@ -53,6 +56,7 @@ namespace Slots.Scripts.UI.Slots.Garage
             Show(defaultEnableFirst);   // первый раз мигает на основе заданного значения по умолчанию
 
             timer = Time.time;
+            playing = true;
         }
 
         private void Show(bool flag)
