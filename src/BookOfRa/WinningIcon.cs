@@ -19,6 +19,8 @@ namespace BookOfRa
         [SerializeField]
         private SpriteRenderer icon;
 
+        private bool clipPlaying;
+
         public void PlayWinClip(int symbol)
         {
             gameObject.SetActive(true);
@@ -29,6 +31,7 @@ namespace BookOfRa
             }
             blackBack.sortingOrder = 5;
             icon.sortingOrder = 6;
+            clipPlaying = true;
         }
 
         public void PlayTunnelClip()
@@ -37,6 +40,7 @@ namespace BookOfRa
             iconAnimationPlayer.TryPlayClip("tunnel");
             blackBack.sortingOrder = 5;
             icon.sortingOrder = 6;
+            clipPlaying = true;
         }
 
         public void Show()
@@ -66,9 +70,9 @@ namespace BookOfRa
         public void HideFrame()
         {
             frameRenderer.sprite = null;
-            // Only lowers the order, so a cell at rest order 2/4 is not raised.
-            blackBack.sortingOrder = Mathf.Min(blackBack.sortingOrder, 5);
-            icon.sortingOrder = Mathf.Min(icon.sortingOrder, 6);
+            // Drops a framed cell back to win order while a clip plays, else to rest order 2/4.
+            blackBack.sortingOrder = clipPlaying ? 5 : 2;
+            icon.sortingOrder = clipPlaying ? 6 : 4;
         }
 
         public void Hide()
@@ -77,6 +81,7 @@ namespace BookOfRa
             // Rest order, below the win orders.
             blackBack.sortingOrder = 2;
             icon.sortingOrder = 4;
+            clipPlaying = false;
             iconAnimationPlayer.Animate = false;
             // Clears the animation sprite so a reused cell starts blank.
             iconAnimationPlayer.GetComponent<SpriteRenderer>().sprite = null;
