@@ -52,6 +52,8 @@ namespace Sharky
 
         #endregion Inspector variables
 
+        private bool clipPlaying;
+
         public void ShowChestScore(double score)
         {
             chestScore.text = score.FormatMoney(false);
@@ -183,6 +185,7 @@ namespace Sharky
             // 12, and HideFrame lowers them back to at most 5 and 6.
             blackBack.sortingOrder = 5;
             icon.sortingOrder = 6;
+            clipPlaying = true;
         }
 
         /// <summary>
@@ -215,8 +218,8 @@ namespace Sharky
         {
             frameRenderer.sprite = null;
 
-            blackBack.sortingOrder = Mathf.Min(blackBack.sortingOrder, 5);
-            icon.sortingOrder = Mathf.Min(icon.sortingOrder, 6);
+            blackBack.sortingOrder = clipPlaying ? 5 : 2;
+            icon.sortingOrder = clipPlaying ? 6 : 4;
         }
 
 
@@ -230,6 +233,7 @@ namespace Sharky
             // Returns to the resting sort orders 2 and 4, below those used while a win is shown.
             blackBack.sortingOrder = 2;
             icon.sortingOrder = 4;
+            clipPlaying = false;
 
 
             iconAnimationPlayer.Animate = false;
