@@ -14,6 +14,7 @@ namespace SecretElixir
         private SpriteRenderer icon;
         [SerializeField]
         private SpriteRenderer multiplierRenderer;
+        private bool clipPlaying;
 
         public void PlayWinClip(int symbol)
         {
@@ -27,6 +28,7 @@ namespace SecretElixir
             // 41 and 42.
             blackBack.sortingOrder = 21;
             icon.sortingOrder = 22;
+            clipPlaying = true;
         }
 
         public void PlayFreeGameClip(int symbol)
@@ -47,6 +49,7 @@ namespace SecretElixir
 
             blackBack.sortingOrder = 21;
             icon.sortingOrder = 22;
+            clipPlaying = true;
         }
 
         public void Show()
@@ -74,10 +77,9 @@ namespace SecretElixir
             multiplierRenderer.sprite = null;
             frameRenderer.sprite = null;
 
-            // Drops frame-level orders back to the win level, but leaves lower orders such as
-            // those set by Hide untouched.
-            blackBack.sortingOrder = Mathf.Min(blackBack.sortingOrder, 21);
-            icon.sortingOrder = Mathf.Min(icon.sortingOrder, 22);
+            // Drops a framed cell back to the win level while a clip plays, else to the idle level.
+            blackBack.sortingOrder = clipPlaying ? 21 : -8;
+            icon.sortingOrder = clipPlaying ? 22 : -6;
         }
 
         public void Hide()
@@ -87,6 +89,7 @@ namespace SecretElixir
             // Negative orders send the background and icon behind the reels.
             blackBack.sortingOrder = -8;
             icon.sortingOrder = -6;
+            clipPlaying = false;
             iconAnimationPlayer.Animate = false;
             iconAnimationPlayer.GetComponent<SpriteRenderer>().sprite = null;
 
