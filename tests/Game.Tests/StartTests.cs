@@ -140,6 +140,28 @@ namespace Game.Tests
             {
                 ParseError(error, callback, codes);
             }
+
+            public void Skin(Action listener)
+            {
+                GetSkin(listener);
+            }
+        }
+
+        [Fact]
+        public void AFailedSkinRequestStillHandsTheStartOn()
+        {
+            Loop.Reset();
+            Session.IsOfflineMode = false;
+            Session.IsRealMode = true;
+            var answer = "{\"ttl\":0,\"state\":500,\"error\":{\"common\":{\"sysname\":\"server_error\",\"message\":\"Try later\"}}}";
+            using (var server = new TestListener((path, body) => answer))
+            {
+                Session.ProductionDomain = server.Url;
+                var goneOn = false;
+                new GameObject("Controller").AddComponent<Controller>().Skin(() => goneOn = true);
+                Assert.True(Loop.Until(() => goneOn));
+                Assert.Equal("/user/v2/skin.json", server.LastPath);
+            }
         }
 
         private static ErrorData Error(params string[] sysnames)
