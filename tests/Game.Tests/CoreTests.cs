@@ -75,6 +75,20 @@ namespace Game.Tests
                 Assert.Null(error.GetErrorByCode("banned"));
                 Assert.Contains("udid=device", server.LastBody);
             }
+
+            // A refused login answered with 200 and no data is still an error.
+            answer = "{\"ttl\":0,\"state\":200,\"error\":{\"common\":{\"sysname\":\"user__login_invalid_login\",\"message\":\"Wrong password\"}}}";
+            using (var server = new TestListener((path, body) => answer))
+            {
+                Online(server.Url);
+                ErrorData error = null;
+                var succeeded = false;
+                ServerHelper.SendRequest<AuthData>(new LoginRequest { Udid = "device", Password = "p" }, d => succeeded = true, e => error = e);
+
+                Assert.True(Loop.Until(() => error != null || succeeded));
+                Assert.False(succeeded);
+                Assert.True(error.ContainCode(ErrorCode.USER_INVALID_LOGIN));
+            }
         }
 
         [Fact]
