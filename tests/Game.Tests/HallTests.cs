@@ -117,6 +117,16 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void APlaceSavedFromALongerListOpensTheHallAtItsFirstSlot()
+        {
+            Loop.Reset("real");
+            GamePrefs.Add("selectedSlotIndex", 30);
+            Start("Gamehall");
+            Assert.Equal(0, List.GetCurrentPosition());
+            Assert.Equal("1/24", GameObject.Find("SlotPosition").GetComponent<UILabel>().text);
+        }
+
+        [Fact]
         public void ChoosingASlotNotDownloadedDownloadsItWithItsProgressAndThenOffersPlay()
         {
             File.Delete(Bundle("pirate"));
