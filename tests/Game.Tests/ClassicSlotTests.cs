@@ -164,6 +164,15 @@ namespace Game.Tests
             return null;
         }
 
+        // Taps each of the five items once.
+        private static void PickEach()
+        {
+            for (int item = 1; item <= 5; item++)
+            {
+                Host.Scenes.Press("pick " + item);
+            }
+        }
+
         // Waits a while in game time.
         public static void Wait(float seconds)
         {
@@ -240,6 +249,12 @@ namespace Game.Tests
                         Wait(1.5f);
                         Assert.Contains(answer.Coef.ToString(), AllLabels(safe));
                     }
+                    if (answer.Door && !door.activeSelf)
+                    {
+                        // The beehives take no pick while the doors load.
+                        Wait(3f);
+                        PickEach();
+                    }
                 });
             // Two lives: each empty beehive takes one, and the bonus goes on while one is left.
             var lives = 2;
@@ -273,6 +288,12 @@ namespace Game.Tests
                     // The pulled rope shows the answer's coefficient.
                     Wait(0.5f);
                     Assert.Contains(answer.Coef.ToString(), AllLabels(ropes));
+                }
+                if (answer.Door && ropes.activeSelf)
+                {
+                    // The ropes take no pull while the tables come up.
+                    Wait(3f);
+                    PickEach();
                 }
             });
             Assert.True(tablePlayed);
