@@ -20,7 +20,7 @@ public class CashHistoryController : MonoBehaviour
     public GameObject operationsHistoryTable;
 
     private List<UnitedHistoryItem> allHistoryList = new List<UnitedHistoryItem>();
-    private IDictionary<string, Core.Server.Response.Сashier.CashierSettingData> cashierSettingsDictionary;
+    private IDictionary<string, Core.Server.Response.Cashier.CashierSettingData> cashierSettingsDictionary;
     private int currentPage = 1;
     private int totalPages;
 
@@ -81,7 +81,7 @@ public class CashHistoryController : MonoBehaviour
             allHistoryList.Clear();
         }
 
-        foreach (Core.Server.Response.Сashier.CashierFullHistoryItem item in session.CashierFullList)
+        foreach (Core.Server.Response.Cashier.CashierFullHistoryItem item in session.CashierFullList)
         {
             string method = item.MethodSysName;
 

@@ -12,7 +12,7 @@ using Core.Server.Response;
 using Core.Server.Response.Game;
 using Core.Server.Response.Game.Fruit;
 using Core.Server.Response.User;
-using Core.Server.Response.Сashier;
+using Core.Server.Response.Cashier;
 using Slots.Server;
 using Newtonsoft.Json;
 using UnitySlot;

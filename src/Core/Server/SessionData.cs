@@ -11,7 +11,7 @@ using Core.Server.Entity;
 using Core.Server.Response;
 using Core.Server.Response.User;
 using System.IO;
-using Core.Server.Response.Сashier;
+using Core.Server.Response.Cashier;
 
 namespace Core.Server
 {

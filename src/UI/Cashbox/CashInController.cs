@@ -3,7 +3,7 @@ using System.Collections.Generic;
 using Core.Server.http.impl;
 using Core.Server.Request;
 using Core.Server.Response;
-using Core.Server.Response.Сashier;
+using Core.Server.Response.Cashier;
 using UnityEngine;
 using UnitySlot;
 

@@ -1,7 +1,7 @@
 using System.Collections.Generic;
 using System.Text.RegularExpressions;
 using Core.Server;
-using Core.Server.Response.Сashier;
+using Core.Server.Response.Cashier;
 using UnitySlot;
 using System;
 using UnityEngine;

@@ -1,5 +1,5 @@
 using Core.Server;
-using Core.Server.Response.Сashier;
+using Core.Server.Response.Cashier;
 using Core.Server.Response.User;
 using UnityEngine;
 

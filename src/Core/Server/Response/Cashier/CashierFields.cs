@@ -1,6 +1,6 @@
 using Newtonsoft.Json;
 
-namespace Core.Server.Response.Сashier
+namespace Core.Server.Response.Cashier
 {
     /// <summary>
     /// Groups the form fields by key. A field that is absent from the reply stays null.

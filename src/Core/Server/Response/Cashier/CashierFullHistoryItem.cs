@@ -1,6 +1,6 @@
 using Newtonsoft.Json;
 
-namespace Core.Server.Response.Сashier
+namespace Core.Server.Response.Cashier
 {
     /// <summary>
     /// Extra processing details nested inside a full history item.

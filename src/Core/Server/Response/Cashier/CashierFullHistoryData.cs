@@ -1,7 +1,7 @@
 using System.Collections.Generic;
 using Newtonsoft.Json;
 
-namespace Core.Server.Response.Сashier
+namespace Core.Server.Response.Cashier
 {
     /// <summary>
     /// Paged list of combined history. PagesCount is an int here, while the other history replies

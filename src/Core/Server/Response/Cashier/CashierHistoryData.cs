@@ -1,7 +1,7 @@
 using System.Collections.Generic;
 using Newtonsoft.Json;
 
-namespace Core.Server.Response.Сashier
+namespace Core.Server.Response.Cashier
 {
     public sealed class CashierHistoryData
     {

@@ -1,6 +1,6 @@
 using Newtonsoft.Json;
 
-namespace Core.Server.Response.Сashier
+namespace Core.Server.Response.Cashier
 {
     /// <summary>
     /// One input field of a cashier form. Subclasses add typed extras and keep the name, value and

@@ -1,6 +1,6 @@
 using Newtonsoft.Json;
 
-namespace Core.Server.Response.Сashier
+namespace Core.Server.Response.Cashier
 {
     /// <summary>
     /// A money input that adds the sum limits and exchange settings to the base field.

@@ -1,6 +1,6 @@
 using Newtonsoft.Json;
 
-namespace Core.Server.Response.Сashier
+namespace Core.Server.Response.Cashier
 {
     /// <summary>
     /// Reply to a payment request. The link tells the client where to go next.

@@ -2,7 +2,7 @@ using Newtonsoft.Json;
 
 /// <summary>
 /// Not a JSON model, since it has no JsonProperty attributes. It lives in the global namespace,
-/// outside Core.Server.Response.Сashier.
+/// outside Core.Server.Response.Cashier.
 /// </summary>
 public class UnitedHistoryItem
 {
@@ -34,7 +34,7 @@ public class UnitedHistoryItem
     }
 }
 
-namespace Core.Server.Response.Сashier
+namespace Core.Server.Response.Cashier
 {
     /// <summary>
     /// One entry of the deposit history, without transaction details.

@@ -1,7 +1,7 @@
 using System.Collections.Generic;
 using Newtonsoft.Json;
 
-namespace Core.Server.Response.Сashier
+namespace Core.Server.Response.Cashier
 {
     /// <summary>
     /// Settings of one payment method. The ids are nullable so that an absent id is not read as 0.
@@ -26,7 +26,7 @@ namespace Core.Server.Response.Сashier
         /// JSON key is plain "cashier_id".
         /// </summary>
         [JsonProperty(PropertyName = "cashier_id")]
-        public int? СashierId { get; set; }
+        public int? CashierId { get; set; }
 
         [JsonProperty(PropertyName = "cashier")]
         public string Cashier { get; set; }
@@ -71,8 +71,8 @@ namespace Core.Server.Response.Сashier
         {
             // Lists the fields in an order different from their declaration. Nested objects print
             // through their own ToString.
-            return string.Format("Fields: {0}, CashoutRange: {1}, RebillNumbers: {2}, Billing: {3}, CashierDomain: {4}, Cashier: {5}, Action: {6}, SysName: {7}, Name: {8}, СashierId: {9}, BillingId: {10}, IsDisabled: {11}, DepositRange: {12}", 
-                Fields, CashoutRange, RebillNumbers, Billing, CashierDomain, Cashier, Action, SysName, Name, СashierId, BillingId, IsDisabled, DepositRange);
+            return string.Format("Fields: {0}, CashoutRange: {1}, RebillNumbers: {2}, Billing: {3}, CashierDomain: {4}, Cashier: {5}, Action: {6}, SysName: {7}, Name: {8}, CashierId: {9}, BillingId: {10}, IsDisabled: {11}, DepositRange: {12}", 
+                Fields, CashoutRange, RebillNumbers, Billing, CashierDomain, Cashier, Action, SysName, Name, CashierId, BillingId, IsDisabled, DepositRange);
         }
     }
 }
