@@ -206,11 +206,10 @@ public class MultiplierReel : MonoBehaviour
 
     void UpdateIcon(SpriteRenderer place)
     {
-        // Despite the name, full is true in three cases out of four and then picks an empty
-        // bottle, so empty bottles show three times in four.
-        bool full = UnityEngine.Random.Range(0, 4) > 0;
+        // Empty is true in three cases out of four, so empty bottles show three times in four.
+        bool empty = UnityEngine.Random.Range(0, 4) > 0;
         int i = UnityEngine.Random.Range(0, 5);
-        if (full)
+        if (empty)
         {
             place.sprite = emptyBottles[i];
         }

@@ -167,9 +167,9 @@ public class SlotItemActions : BaseController {
 
     private void ShowDownloadDialog(string title, string message) {
         PopupManager.Open("DownloadSlot");
-        GameObject GameHallPopupsC = GameObject.Find(string.Format("{0}(Clone)", "DownloadSlot"));
-        if (GameHallPopupsC != null) {
-            var popupController = GameHallPopupsC.GetComponent<DownloadSlotController>();
+        GameObject confirmDialog = GameObject.Find(string.Format("{0}(Clone)", "DownloadSlot"));
+        if (confirmDialog != null) {
+            var popupController = confirmDialog.GetComponent<DownloadSlotController>();
             if (popupController != null) {
                 popupController.SetText(title, message);
                 popupController.SetDownloadAction(() => {

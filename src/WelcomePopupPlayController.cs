@@ -6,9 +6,9 @@ public class WelcomePopupPlayController : MonoBehaviour {
   public string SlotId;
 
   private void OnClick() {
-    var gameObject = GameObject.FindGameObjectWithTag("SlotsList");
-    if (gameObject != null) {
-      var slotList = gameObject.GetComponent<SlotsList>();
+    var slotsListObject = GameObject.FindGameObjectWithTag("SlotsList");
+    if (slotsListObject != null) {
+      var slotList = slotsListObject.GetComponent<SlotsList>();
       foreach (var slot in slotList.slots) {
         // Slot names are matched case-insensitively. An index of 0 leaves the list where it is.
         if (slot.name.ToLower().Equals(SlotId.ToLower())) {

@@ -3,10 +3,10 @@ using Core.Server.http.impl;
 
 namespace Core.Server.Request {
 	public sealed class SkinRequest : EmptyRequest {
-		private string login;
+		private string udid;
 		
-		public SkinRequest(string login){
-			this.login=login;
+		public SkinRequest(string udid){
+			this.udid=udid;
 		}
 		
 		public override RequestMethod GetRequestMethod()
@@ -16,7 +16,7 @@ namespace Core.Server.Request {
 
         public override string GetRequestPath()
         {
-			return "/user/v2/skin.json?udid="+login;
+			return "/user/v2/skin.json?udid="+udid;
         }
 	}
 }

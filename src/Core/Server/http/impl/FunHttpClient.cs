@@ -160,16 +160,16 @@ namespace Core.Server.http.impl {
             // Builds the base request with its method and parameters; cookies, headers and
             // timeouts are added by the caller.
             HTTPRequest result = null;
-            var requestName = FromRequestType(request.RequestMethod);
+            var httpMethod = FromRequestType(request.RequestMethod);
 
             if (request.RequestParams != null) {
                 // GET parameters go in the URL because GET has no form body.
-                if (requestName == HTTPMethods.Get) {
+                if (httpMethod == HTTPMethods.Get) {
                     // The query is appended to the Uri string, so a URI that already holds "?"
                     // gets a second one.
                     result = new HTTPRequest(new Uri(request.RequestUri + NewGetRequestQuery(request.RequestParams)), FromRequestType(request.RequestMethod));
                 } else {
-                    result = new HTTPRequest(request.RequestUri, requestName);
+                    result = new HTTPRequest(request.RequestUri, httpMethod);
 
                     var requestParams = (IList<HttpRequestParam>)request.RequestParams;
 

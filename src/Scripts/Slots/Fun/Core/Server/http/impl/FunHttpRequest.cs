@@ -49,10 +49,10 @@ namespace Scripts.Slots.Fun.Core.Server.http.impl {
 	public string RequestParamsToStr() {
             var requestParamsStr = new StringBuilder();
 	    // Two parameters give "p1&p2" in the form of each one's ToString.
-	    var columnCount = this.RequestParams.Count;
-	    for (var i = 0; i < columnCount; i++) {
+	    var paramCount = this.RequestParams.Count;
+	    for (var i = 0; i < paramCount; i++) {
 		requestParamsStr.Append(this.RequestParams[i].ToString());
-		if(i != columnCount - 1) {
+		if(i != paramCount - 1) {
 		    requestParamsStr.Append("&");
 		}
 	    }			     
