@@ -163,8 +163,7 @@ namespace Host
             c.ActiveTabList = new List<GameObject> { general, form, agreement };
             foreach (var tab in c.ActiveTabList)
             {
-                var shown = tab;
-                Button(go, tab.name.Replace("Tab", string.Empty), () => c.ActiveTabList.ForEach(t => t.SetActive(t == shown)));
+                Button(go, tab.name.Replace("Tab", string.Empty), () => c.ActiveTabList.ForEach(t => t.SetActive(t == tab)));
             }
             Button(go, "Close", c.OnClosePopup);
             return go;

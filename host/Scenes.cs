@@ -105,8 +105,7 @@ namespace Host
             {
                 foreach (var prefab in method.GetCustomAttributes<PrefabAttribute>())
                 {
-                    var build = method;
-                    Resources.Register(prefab.Path, () => (GameObject)build.Invoke(null, null));
+                    Resources.Register(prefab.Path, () => (GameObject)method.Invoke(null, null));
                 }
             }
             // Each slot's own scene (its id), which the slot loader loads into the slot menu scene.

@@ -7,8 +7,7 @@ public static class CommonHelper {
 			// component is absent.
 			GameObject gameContainer = GameObject.FindGameObjectWithTag("SlotMenuGameContainer");
 			if (gameContainer != null) {
-				SlotController contr = gameContainer.GetComponent<SlotController>();
-				return contr;
+				return gameContainer.GetComponent<SlotController>();
 			}
 			return null;
 		}
@@ -19,8 +18,7 @@ public static class CommonHelper {
 			// Same lookup, using the InfoBarSlotMenu tag.
 			GameObject gameContainer = GameObject.FindGameObjectWithTag("InfoBarSlotMenu");
 			if (gameContainer != null) {
-				SlotMenuInfoBar contr = gameContainer.GetComponent<SlotMenuInfoBar>();
-				return contr;
+				return gameContainer.GetComponent<SlotMenuInfoBar>();
 			}
 			return null;
 		}

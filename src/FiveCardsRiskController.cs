@@ -99,8 +99,7 @@ public class FiveCardsRiskController : RiskController
             var currentGameString = currentGame == null ? "null" : currentGame.Game ?? "empty";
             var message = string.Format("{0} is null with {1} cards in {2} slot by [{3}]",
                 isNull, doubleCards, currentGameString, SessionData.Instance.DeviceIdentifier);
-            var ex = new NullReferenceException(message);
-            throw ex;
+            throw new NullReferenceException(message);
         }
     }
 

@@ -205,14 +205,14 @@ public class SupportController : MonoBehaviour {
         // the method returns false.
         if (String.IsNullOrEmpty(messageInput.value) || (messageInput.value != null && messageInput.value.Length < 10)) {
             PhoneUtils.ShowToast(Constants.SupportMessageFieldError, true);
-            background = MessageInputTransform.FindChild("Background").gameObject.GetComponent<UISprite>() as UISprite;
+            background = MessageInputTransform.FindChild("Background").gameObject.GetComponent<UISprite>();
             background.spriteName = "textfields_anketa_bad";
             answer = false;
         }
 
         if (String.IsNullOrEmpty(nameInput.value)) {
             PhoneUtils.ShowToast(Constants.SupportNameFieldError, true);
-            background = NameInputTransform.FindChild("Background").gameObject.GetComponent<UISprite>() as UISprite;
+            background = NameInputTransform.FindChild("Background").gameObject.GetComponent<UISprite>();
             background.spriteName = "textfields_anketa_bad";
             answer = false;
         }

@@ -26,7 +26,7 @@ namespace Host
             var keys = BuildKeys(root, buttons);
             var boxes = BuildBoxes(root, out var boxSpots);
             NewSlots.StartBonus(root, keys, boxes);
-            var spots = new[] { ((Collider)keys.transform.Find("LeftBox").GetComponent<Collider>(), (Component)keys, "OnPressedLeftBox"),
+            var spots = new[] { (keys.transform.Find("LeftBox").GetComponent<Collider>(), (Component)keys, "OnPressedLeftBox"),
                 (keys.transform.Find("RightBox").GetComponent<Collider>(), keys, "OnPressedRightBox") };
             NewSlots.Taps(buttons, "pick", spots.Concat(boxSpots.Select((spot, i) => (spot, (Component)boxes, "OnPressed" + (i + 1)))).ToArray());
         }

@@ -985,8 +985,7 @@ namespace Core.Server
 
         public void ClearIsAutoPlayWasStopped()
         {
-            SessionData tempvar = Instance;
-            tempvar.IsAutoplayWasStopped = false;
+            Instance.IsAutoplayWasStopped = false;
         }
 
         public SlotInfo GetInfo(string id)

@@ -107,8 +107,7 @@ namespace Core.Server.http.impl {
                     });
 
             if (request.RequestParams != null) {
-                // The cast is a no-op because the property is already IList.
-                var requestParams = (IList<HttpRequestParam>)request.RequestParams;
+                var requestParams = request.RequestParams;
 
                 foreach (var requestParam in requestParams) {
                     httpRequest.AddField(requestParam.Name, requestParam.Value);
@@ -171,7 +170,7 @@ namespace Core.Server.http.impl {
                 } else {
                     result = new HTTPRequest(request.RequestUri, httpMethod);
 
-                    var requestParams = (IList<HttpRequestParam>)request.RequestParams;
+                    var requestParams = request.RequestParams;
 
                     foreach (var requestParam in requestParams) {
                         result.AddField(requestParam.Name, requestParam.Value);
