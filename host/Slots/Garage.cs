@@ -42,7 +42,7 @@ namespace Host
             // Two locks: an arrow per double key saved, and the back that lights up at nine.
             states[5].SetActive(false);
             var superKeyState = states[5].AddComponent<ReelsInfoBoxSuperKeyState>();
-            var arrows = NewSlots.Animators(states[5], "Arrow", 9);
+            var arrows = NewSlots.Animators(states[5], "Arrow", BonusGameKeys.DOUBLE_KEYS_FOR_SUPER_KEY);
             foreach (var arrow in arrows)
             {
                 arrow.gameObject.AddComponent<SpriteRenderer>();

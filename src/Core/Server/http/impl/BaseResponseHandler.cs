@@ -85,15 +85,15 @@ namespace Core.Server.http.impl
         {
             switch (response.GetStatusCode())
             {
-                case 404:
-                case 500:
+                case ResponseStatusCode.HTTP404:
+                case ResponseStatusCode.HTTP500:
                     {
                         LogUtil.E(this, string.Format("Download slot error: {0}", url));
                         _onErrorRequestDelegate.Invoke(new Core.Server.Response.ErrorData(500));
                     }
                     break;
-                case 200:
-                case 304:
+                case ResponseStatusCode.HTTP200:
+                case ResponseStatusCode.HTTP304:
                     if (_onSuccessRequestUrlDelegate != null)
                     {
                         _onSuccessRequestUrlDelegate(response, url);

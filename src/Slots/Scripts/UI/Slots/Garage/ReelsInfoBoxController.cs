@@ -119,7 +119,7 @@ namespace Slots.Scripts.UI.Slots.Garage
 
             // Symbol id 9 is counted as the key or lock symbol; exactly two of them keep the round
             // not done until Animate2Locks finishes.
-            int countKeyBonuses = GameState.CurrentGame.ReelSymbols.FindAll(delegate(int i) { return i == 9; }).Count;
+            int countKeyBonuses = GameState.CurrentGame.ReelSymbols.FindAll(delegate(int i) { return i == BonusGameKeys.SYMBOL_INDEX; }).Count;
             if (countKeyBonuses == 2)
             {
                 GameState.CurrentGame.IsDone = false;

@@ -24,7 +24,7 @@ namespace Slots.Scripts.UI.Slots.Garage
                 // One arrow is shown per collected key, so 3 keys show arrows 0 to 2.
                 arrows[i].gameObject.SetActive(i < BonusGameKeys.GetDoubleKeysCounter());
                 arrows[i].GetComponent<Renderer>().enabled = true;
-                if (BonusGameKeys.GetDoubleKeysCounter() < 9)
+                if (BonusGameKeys.GetDoubleKeysCounter() < BonusGameKeys.DOUBLE_KEYS_FOR_SUPER_KEY)
                 {
                     // Only the newest arrow keeps its Animator running; the others stay shown but
                     // still.
@@ -33,13 +33,13 @@ namespace Slots.Scripts.UI.Slots.Garage
                 else
                 {
                     // From 9 keys on, only the ninth arrow is animated.
-                    arrows[i].enabled = i + 1 == 9;   
+                    arrows[i].enabled = i + 1 == BonusGameKeys.DOUBLE_KEYS_FOR_SUPER_KEY;   
                 }
             }
 
             // The background array needs at least two sprites: index 0 below 9 keys, index 1 from
             // 9 on.
-            backForSuperKey.sprite = BonusGameKeys.GetDoubleKeysCounter() >= 9 ? backForSuperKeyInfo[1] : backForSuperKeyInfo[0];
+            backForSuperKey.sprite = BonusGameKeys.GetDoubleKeysCounter() >= BonusGameKeys.DOUBLE_KEYS_FOR_SUPER_KEY ? backForSuperKeyInfo[1] : backForSuperKeyInfo[0];
         }
     }
 }

@@ -90,7 +90,7 @@ namespace Slots.Scripts.UI.Slots.Dolphins.ReelsState
 
                 if(DolphinsHelper.GetScatterSymbols() >= DolphinsHelper.SCATTERS_COUNT_FOR_FREE_GAMES)
                 {
-                    freeGamesTotal+=15;
+                    freeGamesTotal+=DolphinsHelper.FREE_GAMES_COUNT;
                 }
             }
 

@@ -100,14 +100,14 @@ namespace Scripts.Slots.Fun.Core.Server.http.impl {
             switch (response.GetStatusCode()) {
             // 404 and 500 are reported as request errors with an empty error entity, after logging
             // the URL.
-            case 404:
-            case 500:
+            case ResponseStatusCode.HTTP404:
+            case ResponseStatusCode.HTTP500:
 		LogUtil.E(this, string.Format("Download slot error: {0}", url));
 		_onErrorRequestDelegate(new FunErrorEntity());
 		break;
             // The 200 path checks for null, so a handler without a URL success delegate simply
             // ignores success here.
-            case 200:
+            case ResponseStatusCode.HTTP200:
 		if (_onSuccessRequestUrlDelegate != null) {
 				    _onSuccessRequestUrlDelegate(response, url);
 		}
@@ -126,8 +126,8 @@ namespace Scripts.Slots.Fun.Core.Server.http.impl {
             switch (response.GetStatusCode()) {
             // The error body is parsed as FunErrorEntity, and an empty one is sent if parsing
             // throws.
-            case 404:
-            case 500:
+            case ResponseStatusCode.HTTP404:
+            case ResponseStatusCode.HTTP500:
 		// The catch has no type, so any failure, including one from the delegate, ends in the
 		// empty-entity call.
 		try {
@@ -138,7 +138,7 @@ namespace Scripts.Slots.Fun.Core.Server.http.impl {
 		}
 		break;
             // 201 is handled like 200.
-            case 200:
+            case ResponseStatusCode.HTTP200:
             case 201:
 		// The success delegate runs inside this try, so an exception it throws is reported as a
 		// request error too.
