@@ -120,7 +120,7 @@ public abstract class RiskController : MonoBehaviour {
             // after the screen has closed is dropped.
             if (!gameObject.activeSelf)
             {
-                LogUtil.W(this, "SO-520 case");
+                LogUtil.W(this, "Response after the risk screen closed; dropped");
                 return;
             }
             

@@ -1,5 +1,5 @@
 // Stand-in for UnityEngine's Object (the engine is not rebuilt here): names, ids, Unity's null rule
-// (a engineDestroyed object compares equal to null), Destroy at the end of the frame, Instantiate, Find.
+// (a destroyed object compares equal to null), Destroy at the end of the frame, Instantiate, Find.
 using System;
 using System.Collections.Generic;
 using System.Threading;
