@@ -271,7 +271,7 @@ public static class ServerHelper {
 			{
 				if (error != null)
 				{
-					var message = error.CommonErrDesc != null ? error.CommonErrDesc.Message : Constants.UnknownServerError;
+					var message = ErrorMessage(error);
 					PhoneUtils.ShowToast(message, true);
 					LogUtil.D("===>>>" + message);
 				}
@@ -300,7 +300,7 @@ public static class ServerHelper {
 				if (error != null)
 				{
 					PopupManager.CloseSystemPopup();
-					var message = error.CommonErrDesc != null ? error.CommonErrDesc.Message : Constants.UnknownServerError;
+					var message = ErrorMessage(error);
 					PhoneUtils.ShowToast(message, true);
 					LogUtil.D("===>>>" + message);
 				}
@@ -328,13 +328,21 @@ public static class ServerHelper {
 			},
 		                                    error =>
 			{
-				var message = error != null && error.CommonErrDesc != null ? error.CommonErrDesc.Message : Constants.UnknownServerError;
+				var message = ErrorMessage(error);
 				PhoneUtils.ShowToast(message, true);
 
 				PopupManager.CloseAllPopups();
 
 				LogUtil.D("===>>>" + message);
 			});
+	}
+
+	/// <summary>
+	/// The error's common message, or the generic one when the error carries none.
+	/// </summary>
+	private static string ErrorMessage(ErrorData error)
+	{
+		return error != null && error.CommonErrDesc != null ? error.CommonErrDesc.Message : Constants.UnknownServerError;
 	}
 
 	public static void DeleteOutCashier(string id, Action listener)
