@@ -76,12 +76,9 @@ namespace UI.Cashbox
 
 		private void Start()
 		{
-			CashierSettingData cashierSettings = GetCashierSettings();
 			sessionData = SessionData.Instance;
 			balance = sessionData.UserData.Account.Balance;
 			balanceActual = sessionData.UserData.Account.ActualBalance;
-			minOutSum = cashierSettings.CashoutRange.Min;
-			maxOutSum = cashierSettings.CashoutRange.Max;
 			SetActiveToggle();
 			CheckProfileFilled();
 			CheckConfirmedEmail();
