@@ -63,9 +63,10 @@ namespace UnityEngine
             return key == pressed && Time.frameCount == pressedFrame;
         }
 
+        // A press lasts one frame, so the key is down in the frame it is held.
         public static bool GetKeyDown(KeyCode key)
         {
-            return key == pressed && Time.frameCount == pressedFrame;
+            return GetKey(key);
         }
 
         public static bool GetMouseButton(int button)
