@@ -42,8 +42,10 @@ public static class OfflineDouble
         JsonDataResponse<FiveCardsDoubleResponse> response = JsonConvert.DeserializeObject<JsonDataResponse<FiveCardsDoubleResponse>>(Template, ServerHelper.jsonSettings);
         // An equal rank counts as a win, and the joker (54) beats every rank.
         response.Data.Win = csdc > cardVariant ? 0 : 1;
-        int newCard = GDC();
-        response.Data.Cards = PDC(response.Data.IsWin, newCard, cardVariant, sssci); //cardvar 
+        // The player's cards are dealt around the dealer card that the pick was judged against;
+        // the next dealer card, in slot 0, is dealt after them.
+        response.Data.Cards = PDC(response.Data.IsWin, 0, cardVariant, sssci); //cardvar 
+        response.Data.Cards[0] = GDC();
         return response.Data;
     }
 

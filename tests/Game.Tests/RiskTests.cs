@@ -146,6 +146,15 @@ namespace Game.Tests
                 GameState.CurrentGame.TotalWinScore = 0;
             }
             Assert.True(sawWin && sawLoss && sawForward);
+
+            // No player card repeats the open dealer card; each answer's first card is the next one.
+            var open = OfflineDouble.GDC();
+            for (int step = 0; step < 500; step++)
+            {
+                var cards = OfflineDouble.FCD(1 + step % 4).Cards;
+                Assert.DoesNotContain(open, cards.Skip(1));
+                open = cards[0];
+            }
         }
 
         [Fact]
