@@ -61,7 +61,7 @@ namespace BookOfRa
 
         void Set()
         {
-            var bet = 1;
+            var bet = UnitySlot.GameState.CurrentGame.Bet;
             var linesCount = UnitySlot.GameState.CurrentGame.Lines;
 
             oneTwoThree.text = rewardInfo.GetInfoLabel(1, bet, linesCount);

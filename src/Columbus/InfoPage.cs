@@ -77,8 +77,7 @@ namespace Columbus
 
         private void Set()
         {
-            // A bet of 1 makes the labels show multipliers per unit of bet.
-            int bet = 1;
+            int bet = (int)GameState.CurrentGame.Bet;
             int linesCount = GameState.CurrentGame.Lines;
             this.oneTwo.text = this.rewardInfo.GetInfoLabel(1, bet, linesCount);
             this.threeFourFive.text = this.rewardInfo.GetInfoLabel(3, bet, linesCount);

@@ -68,9 +68,7 @@ namespace LuckyLady {
         }
 
         private void Set() {
-            // The bet is fixed at 1, so labels show payouts per unit bet and only the line count
-            // changes them.
-            int bet = 1;
+            int bet = (int)UnitySlot.GameState.CurrentGame.Bet;
             int lines = UnitySlot.GameState.CurrentGame.Lines;
             one.text = rewardInfo.GetInfoLabel(1, bet, lines);
             two.text = rewardInfo.GetInfoLabel(2, bet, lines);

@@ -56,13 +56,13 @@ namespace OliversBar
 
 		private void Set()
 		{
-			int multiplier = 1;
+			int multiplier = (int)GameState.CurrentGame.Bet;
 			int lineCount = GameState.CurrentGame.Lines;
 
 			foreach (var info in infoList)
 			{
-				// For example, Coef 5 with dependLineCount on 20 lines requests the label for 100.
-				// Multiplier is always 1 here.
+				// For example, Coef 5 with dependLineCount on 20 lines at bet 1 requests the label for
+				// 100. The multiplier is the bet.
 				info.Label.text = rewardInfo.GetInfoLabel(info.Index, info.Coef * multiplier * (info.dependLineCount ? lineCount : 1));
 			}
 		}

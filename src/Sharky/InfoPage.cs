@@ -95,9 +95,8 @@ namespace Sharky
         /// </summary>
         private void Set()
         {
-            // Ставка всегда 1, поэтому подсказка показывает призы за единичную ставку, например
-            // Coef 5 и 10 линий дают 50.
-            int bet = 1;
+            // Призы за текущую ставку, например Coef 5, ставка 2 и 10 линий дают 100.
+            int bet = (int)GameState.CurrentGame.Bet;
 
             int count = GameState.CurrentGame.Lines;
 

@@ -466,14 +466,14 @@ namespace Game.Tests
         [Fact]
         public void InfoPagesShowTheRewardsForTheLinesPlayed()
         {
-            var pages = new Dictionary<string, KeyValuePair<string, Func<int, string>>>
+            var pages = new Dictionary<string, KeyValuePair<string, Func<int, int, string>>>
             {
-                { "bookofra", new KeyValuePair<string, Func<int, string>>("scatter", lines => new BookOfRa.RewardInfo().GetInfoLabel(10, 1, lines)) },
-                { "columbus", new KeyValuePair<string, Func<int, string>>("nine", lines => new Columbus.RewardInfo().GetInfoLabel(9, 1, lines)) },
-                { "luckylady", new KeyValuePair<string, Func<int, string>>("scatter", lines => new LuckyLady.RewardInfo().GetInfoLabel(13, 1, lines)) },
-                { "oliversbar", new KeyValuePair<string, Func<int, string>>("Symbol12", lines => new OliversBar.RewardInfo().GetInfoLabel(12, lines)) },
-                { "sharky", new KeyValuePair<string, Func<int, string>>("Symbol12", lines => new Sharky.RewardInfo().GetInfoLabel(12, lines)) },
-                { "secretelixir", new KeyValuePair<string, Func<int, string>>("scatter", lines => 25 * lines + "\n" + 5 * lines) },
+                { "bookofra", new KeyValuePair<string, Func<int, int, string>>("scatter", (lines, bet) => new BookOfRa.RewardInfo().GetInfoLabel(10, bet, lines)) },
+                { "columbus", new KeyValuePair<string, Func<int, int, string>>("nine", (lines, bet) => new Columbus.RewardInfo().GetInfoLabel(9, bet, lines)) },
+                { "luckylady", new KeyValuePair<string, Func<int, int, string>>("scatter", (lines, bet) => new LuckyLady.RewardInfo().GetInfoLabel(13, bet, lines)) },
+                { "oliversbar", new KeyValuePair<string, Func<int, int, string>>("Symbol12", (lines, bet) => new OliversBar.RewardInfo().GetInfoLabel(12, bet * lines)) },
+                { "sharky", new KeyValuePair<string, Func<int, int, string>>("Symbol12", (lines, bet) => new Sharky.RewardInfo().GetInfoLabel(12, bet * lines)) },
+                { "secretelixir", new KeyValuePair<string, Func<int, int, string>>("scatter", (lines, bet) => 25 * lines + "\n" + 5 * lines) },
             };
             foreach (var page in pages)
             {
@@ -484,7 +484,11 @@ namespace Game.Tests
                     SlotTests.Press("LinesMessage", lines - GameState.CurrentGame.Lines);
                     SlotTests.Press("ShowInfoMessage");
                     Player.Run(2);
-                    Assert.Equal(page.Value.Value(lines), label.text);
+                    Assert.Equal(page.Value.Value(lines, 1), label.text);
+                    // A bet changed while the page is shown changes its rewards.
+                    SlotTests.Press("BetMessage", 1);
+                    Assert.Equal(page.Value.Value(lines, 2), label.text);
+                    SlotTests.Press("BetMessage", -1);
                     SlotTests.Press("ShowInfoMessage");
                 }
             }

@@ -4,7 +4,7 @@ using UnityEngine;
 namespace Slots.Scripts.UI.Slots.Dolphins
 {
     /// <summary>
-    /// Paytable page: fills each label group with payouts for a symbol id at bet 1 and bet 2,
+    /// Paytable page: fills each label group with payouts for a symbol id at the bet and twice it,
     /// scaled by the active line count for scatters only.
     /// </summary>
     public class InfoPage : MonoBehaviour
@@ -94,14 +94,14 @@ namespace Slots.Scripts.UI.Slots.Dolphins
 
         private void Set()
         {
-            var bet=1;
+            var bet=(int)GameState.CurrentGame.Bet;
 
             var lines=GameState.CurrentGame.Lines;
 
             SetValues(rewardInfo.GetInfoLabel(11,bet,lines),dolphin);
             SetValues(rewardInfo.GetInfoLabel(12,bet,lines),scatAndCrab);
-            // The "2" label groups hold the same symbol at double bet. For example, symbol 9 gives
-            // 400/100/20 and 800/200/40.
+            // The "2" label groups hold the same symbol at double bet. For example, at bet 1 symbol 9
+            // gives 400/100/20 and 800/200/40.
             SetValues(rewardInfo.GetInfoLabel(12,bet * 2,lines),scatAndCrab2);
             SetValues(rewardInfo.GetInfoLabel(13,bet,lines),scatter);
             SetValues(rewardInfo.GetInfoLabel(9,bet,lines),seaHorse);
